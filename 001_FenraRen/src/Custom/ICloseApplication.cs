@@ -1,0 +1,11 @@
+using Xamarin.Forms;
+
+namespace FenraRen.Custom
+{
+    public interface ICloseApplication
+    {
+        void CloseApp();
+
+        void ShowPopup();
+    }
+}

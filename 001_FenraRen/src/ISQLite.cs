@@ -1,0 +1,10 @@
+using SQLite;
+
+
+namespace FenraRen
+{
+    public interface ISQLite
+    {
+        SQLiteConnection GetConnection();
+    }
+}

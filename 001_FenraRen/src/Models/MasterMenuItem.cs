@@ -1,0 +1,14 @@
+namespace FenraRen.Models
+{
+    public class MasterMenuItem : BaseModel
+    {
+        public MasterMenuItem()
+        {
+            MenuType = MenuType.Home;
+        }
+
+        public string Icon { get; set; }
+
+        public MenuType MenuType { get; set; }
+    }
+}
