@@ -1,0 +1,86 @@
+// Stand-in for the backend web services that FenraRen calls (BRILEREL service, MVC service, DMS API, DSO service).
+// It keeps its data in memory, loaded from Seed/*.json, and does the work each call implies on that data.
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Hosting;
+using Microsoft.Extensions.Logging;
+using Microsoft.AspNetCore.Http;
+using Microsoft.AspNetCore.Routing;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+namespace StandInServer
+{
+    /// <summary>The server's data: named tables of JSON rows, and the outbox of messages the real backend would send by SMS or e-mail.</summary>
+    public class Db
+    {
+        public readonly Dictionary<string, List<JObject>> Tables = new();
+        public readonly List<string> Outbox = new();
+        public readonly object Lock = new();
+        readonly Random random = new();
+
+        public static Db Load(string folder)
+        {
+            var db = new Db();
+            foreach (var file in Directory.GetFiles(folder, "*.json").OrderBy(f => f))
+                foreach (var table in JObject.Parse(File.ReadAllText(file)).Properties())
+                    db.Table(table.Name).AddRange(table.Value.Children<JObject>());
+            return db;
+        }
+
+        public List<JObject> Table(string name)
+        {
+            if (!Tables.TryGetValue(name, out var rows)) Tables[name] = rows = new List<JObject>();
+            return rows;
+        }
+
+        public IEnumerable<JObject> Where(string table, string field, string value) =>
+            Table(table).Where(r => string.Equals((string)r[field], value, StringComparison.OrdinalIgnoreCase));
+
+        public JObject Retailer(string code) => Where("retailers", "RETAILER_CD", code).FirstOrDefault();
+
+        public string NewOtp() { lock (random) return random.Next(100000, 1000000).ToString(); }
+
+        public void Send(string to, string message) { lock (Outbox) Outbox.Add("To " + to + ": " + message); }
+    }
+
+    /// <summary>The four base paths the app's GlobalClass names, each under its own prefix of this server.</summary>
+    public class Api
+    {
+        public Db Db;
+        public RouteGroupBuilder Svc, Mvc, Dms, Dso;
+
+        /// <summary>A JSON reply as the WCF-JSON and Web API services send it.</summary>
+        public static IResult Json(object value) => Results.Content(JsonConvert.SerializeObject(value), "application/json");
+
+        public static async Task<JObject> Body(HttpRequest request)
+        {
+            using var reader = new StreamReader(request.Body);
+            var text = await reader.ReadToEndAsync();
+            return string.IsNullOrWhiteSpace(text) ? new JObject() : JObject.Parse(text);
+        }
+    }
+
+    public static class Server
+    {
+        /// <summary>Starts the server on url (e.g. http://127.0.0.1:5080) with the seed in folder; the app's base paths are url + "/svc", "/mvc/", "/dms/", "/dso".</summary>
+        public static WebApplication Start(string url, string seedFolder = null)
+        {
+            var builder = WebApplication.CreateSlimBuilder();
+            builder.WebHost.UseUrls(url);
+            builder.Logging.ClearProviders();
+            var app = builder.Build();
+            var api = new Api
+            {
+                Db = Db.Load(seedFolder ?? Path.Combine(AppContext.BaseDirectory, "Seed")),
+                Svc = app.MapGroup("/svc"), Mvc = app.MapGroup("/mvc"), Dms = app.MapGroup("/dms"), Dso = app.MapGroup("/dso")
+            };
+            Current = api.Db;
+            AreaA.Map(api); AreaB.Map(api); AreaC.Map(api); AreaD.Map(api); AreaE.Map(api); AreaF.Map(api); AreaG.Map(api);
+            app.StartAsync().GetAwaiter().GetResult();
+            return app;
+        }
+
+        /// <summary>The data of the last server started in this process.</summary>
+        public static Db Current { get; private set; }
+    }
+}
