@@ -64,8 +64,11 @@ namespace FenraRen.Views
                 HasUnevenRows = true,
                 GroupDisplayBinding = new Binding("Title"),
                 GroupShortNameBinding = new Binding("Subtitle"),
-                IsGroupingEnabled = true
+                IsGroupingEnabled = true,
+                ItemTemplate = new DataTemplate(CreateProgressCardCell),
+                GroupHeaderTemplate = new DataTemplate(CreateSchemeHeaderCell)
             };
+            schemeListView.ItemSelected += OnListItemSelected;
             mainGrid.Children.Add(schemeListView, 0, 0);
 
             annualSchemeLbl = new Label
@@ -151,6 +154,28 @@ namespace FenraRen.Views
         {
             annualSchemeGrid.IsVisible = false;
             annualSchemeLbl.IsVisible = false;
+        }
+
+        protected override async void OnAppearing()
+        {
+            base.OnAppearing();
+            await m_viewModel.Get_NPG_Progress_Card();
+            schemeListView.ItemsSource = m_viewModel.ExpandedItemList;
+            annualSchemeLbl.IsVisible = annualSchemeGrid.IsVisible = !string.IsNullOrWhiteSpace(m_viewModel.AnnualSchemeDetails?.Qtr);
+        }
+
+        private NPGProgressCardViewModel m_viewModel
+        {
+            get => BindingContext as NPGProgressCardViewModel;
+        }
+
+        private void headerBtnTap_Tapped(object sender, EventArgs e)
+        {
+            // The tapped header's binding context is its group object.
+            int index1 = m_viewModel.ExpandedItemList.IndexOf(((StackLayout)sender).BindingContext as NPG_Progress_Card_Group);
+            m_viewModel.ProgressCardList[index1].Expanded = !m_viewModel.ProgressCardList[index1].Expanded;
+            m_viewModel.UpdateListContent();
+            schemeListView.ItemsSource = m_viewModel.ExpandedItemList;
         }
     }
 }

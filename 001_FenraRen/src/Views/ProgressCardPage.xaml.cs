@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace FenraRen.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class NPGProgressCardPage : ContentPage
     {
         private ViewCell CreateProgressCardCell()
@@ -114,7 +113,7 @@ namespace FenraRen.Views
                 HasUnevenRows = true
             };
             freehitListView.SetBinding(ListView.ItemsSourceProperty, new Binding("RetailerFreeHitSku"));
-            freehitListView.ItemTemplate = new DataTemplate(CreateFreeHitSkuCell);
+            freehitListView.ItemTemplate = CreateSkuItemTemplate();
             AddToGrid(freeHitGrid, freehitListView, 3, 0, 2);
 
             AddToGrid(cardGrid, freeHitGrid, 6, 0, 4);

@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 using FenraRen.Models;
 using FenraRen.Services;
 using Xamarin.Essentials;
-using FenraRen.SQLite;
 using Acr.UserDialogs;
 
 namespace FenraRen.Views

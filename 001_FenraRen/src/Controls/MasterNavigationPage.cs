@@ -1,0 +1,11 @@
+using Xamarin.Forms;
+
+namespace FenraRen.Controls
+{
+    public class MasterNavigationPage : NavigationPage
+    {
+        public MasterNavigationPage(Page root) : base(root)
+        {
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace FenraRen.Models
+{
+    public class BaseModel
+    {
+        public string Title { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+using Xamarin.Forms;
+
+namespace FenraRen
+{
+    public class WaitingPage : ContentPage
+    {
+    }
+}
