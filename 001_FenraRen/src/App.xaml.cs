@@ -28,7 +28,7 @@ using FenraRen.Services;
 using FenraRen.Views;
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
+using WindowSoftInputModeAdjust = Xamarin.Forms.PlatformConfiguration.AndroidSpecific.WindowSoftInputModeAdjust;
 using Application = Xamarin.Forms.Application;
 using Location = Xamarin.Essentials.Location;
 
@@ -568,7 +568,7 @@ namespace FenraRen
             {
                 // Sign-in is wrapped in a NavigationPage so it can push further pages onto a
                 // navigation stack.
-                MainPage = new NavigationPage(new Views.Login());
+                MainPage = new NavigationPage(new Login());
             }
 
         }

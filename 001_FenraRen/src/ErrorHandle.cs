@@ -6,7 +6,7 @@ namespace FenraRen
 {
 	public class ErrorHandle
     {
-		public void addError(string pError_type, string pError_msg, string pError_page, int pError_line, string pError_description, string pDSO_Cd, string pIntegration_flag)
+		public void addError(string pError_type, string pError_msg, string pError_page, int pError_line, string pError_description = null, string pDSO_Cd = null, string pIntegration_flag = null)
         {
             try
             {

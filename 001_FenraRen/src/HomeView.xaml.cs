@@ -202,7 +202,7 @@ namespace FenraRen
                         string status = await new clsCommonDA().Check_Survey_Status(GlobalClass.Retailer_code, surveyData.Survey_Id);
                         if (status == "Y")
                         {
-                            var surveyQAData = await new clsCommonDA().GetSurveyQAData(surveyData.Survey_Id);
+                            App.SurveyQAData_Join = await new clsCommonDA().GetSurveyQAData(surveyData.Survey_Id);
                             await PopupNavigation.Instance.PushAsync(new SurveyQAPage(surveyData, "Start"), true);
                         }
                     }

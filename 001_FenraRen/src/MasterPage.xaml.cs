@@ -30,7 +30,7 @@ namespace FenraRen
             BindingContext = new ViewModels.BaseViewModel { Title = GlobalClass.Retailer_name, Icon = "slideout.png" };
 
             Device.SetFlags(new string[] { "CarouselView_Experimental", "IndicatorView_Experimental" });
-            Pages.Add((int)MenuPage.MenuItemType.Dashboard, new Controls.MasterNavigationPage(new Views.HomeView()));
+            Pages.Add((int)MenuPage.MenuItemType.Dashboard, new Controls.MasterNavigationPage(new HomeView()));
             Detail = Pages[(int)MenuPage.MenuItemType.Dashboard];
 
             App.temp_masterPage = Detail as MasterNavigationPage;
@@ -51,25 +51,25 @@ namespace FenraRen
                 switch (id)
                 {
                     case (int)MenuPage.MenuItemType.Dashboard:
-                        Pages.Add(id, new Controls.MasterNavigationPage(new Views.HomeView()));
+                        Pages.Add(id, new Controls.MasterNavigationPage(new HomeView()));
                         break;
                     case (int)MenuPage.MenuItemType.NewsLetter:
-                        Pages.Add(id, new Controls.MasterNavigationPage(new Views.BRILERELNewsLetter()));
+                        Pages.Add(id, new Controls.MasterNavigationPage(new BRILERELNewsLetter()));
                         break;
                     case (int)MenuPage.MenuItemType.New_Launches:
-                        Pages.Add(id, new Controls.MasterNavigationPage(new Views.CatalogueListView()));
+                        Pages.Add(id, new Controls.MasterNavigationPage(new CatalogueListView()));
                         break;
                     case (int)MenuPage.MenuItemType.Product_Update:
-                        Pages.Add(id, new Controls.MasterNavigationPage(new Views.frmdailyUpdate()));
+                        Pages.Add(id, new Controls.MasterNavigationPage(new frmdailyUpdate()));
                         break;
                     case (int)MenuPage.MenuItemType.Earned_Points:
-                        Pages.Add(id, new Controls.MasterNavigationPage(new Views.frmEarnedPoints()));
+                        Pages.Add(id, new Controls.MasterNavigationPage(new frmEarnedPoints()));
                         break;
                     case (int)MenuPage.MenuItemType.Redeem_Rewards:
                         Pages.Add(id, new Controls.MasterNavigationPage(new Views.RedeemGiftsView()));
                         break;
                     case (int)MenuPage.MenuItemType.Service_Request:
-                        Pages.Add(id, new Controls.MasterNavigationPage(new Views.ServiceRequestCreateView()));
+                        Pages.Add(id, new Controls.MasterNavigationPage(new ServiceRequestCreateView()));
                         break;
                     case (int)MenuPage.MenuItemType.Service_Tracker:
                         Pages.Add(id, new Controls.MasterNavigationPage(new Views.ServiceRequestView()));

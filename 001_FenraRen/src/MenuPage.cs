@@ -215,6 +215,48 @@ namespace FenraRen
             });
 
         }
+
+        /// <summary>The pages MasterPage opens, each valued as the Models.MenuType of the menu item that opens it.</summary>
+        public enum MenuItemType
+        {
+            Dashboard = (int)MenuType.Home,
+            NewsLetter = (int)MenuType.BRILERELNewsLetter,
+            New_Launches = (int)MenuType.ProdCatalog,
+            Product_Update = (int)MenuType.MyWeeklyUpDate,
+            Earned_Points = (int)MenuType.MyEarnedPoint,
+            Redeem_Rewards = (int)MenuType.RedemptionPoints,
+            Service_Request = (int)MenuType.NewServiceRequest,
+            Service_Tracker = (int)MenuType.ViewServiceRequest,
+            My_Consumers = (int)MenuType.MyConsumer,
+            Track_Your_Complaint = (int)MenuType.TrackComplaint,
+            Track_Gifts = (int)MenuType.TrackGift,
+            My_Profile = (int)MenuType.Profile,
+            Incentive_Scheme = (int)MenuType.OneTimeAppreciation,
+            Cataloge_List = (int)MenuType.ProductsDemo,
+            ProductVideo = (int)MenuType.MyVideos,
+            My_Diwali_List = (int)MenuType.FocusedProducts,
+            Logout = (int)MenuType.Logout,
+            PriceList = (int)MenuType.PriceList,
+            Outstanding = (int)MenuType.Outstanding,
+            Stock = (int)MenuType.Ledger,
+            Report = (int)MenuType.SOReport,
+            SubStockist_Order = (int)MenuType.SubStockiestSO,
+            CollectionEntry = (int)MenuType.Collection,
+            RetailerKYC = (int)MenuType.ChangeKYC,
+            NotificationEmail = (int)MenuType.MyNotifications,
+            RetailerKYCWithEditProfile = (int)MenuType.ChangeAddress,
+            OmniDelivery = (int)MenuType.OmniChannel,
+            OmniDeclaration = (int)MenuType.OmniChannelDeclaration,
+            OmniDeclarationEdit = (int)MenuType.EditOmniOrders,
+            MR_Scheme_Report = (int)MenuType.MRScheme,
+            NPGScheme = (int)MenuType.NPGScheme,
+            NPGProgressCard = (int)MenuType.SchemeProgressCard,
+            NewLaunchScheme = (int)MenuType.SchemeNewLaunch,
+            UpdateStocks = (int)MenuType.UpdateStocks,
+            DiwaliDhamaka = (int)MenuType.DiwaliDhamaka,
+            Contact_Us = (int)MenuType.ContactUs,
+            Inactive_Retailer_Draft = (int)MenuType.InactiveLetter
+        }
     }
 
 

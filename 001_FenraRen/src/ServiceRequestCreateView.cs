@@ -394,13 +394,13 @@ namespace FenraRen
 				itemGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
 
 				var lblPName = new Label { FontSize = 14, HorizontalOptions = LayoutOptions.StartAndExpand };
-				lblPName.SetBinding(Label.TextProperty, "Pr_Name");
+				lblPName.SetBinding(Label.TextProperty, "PRODUCT_Name");
 				Grid.SetColumn(lblPName, 0);
 				Grid.SetRow(lblPName, 0);
 				itemGrid.Children.Add(lblPName);
 
 				var lblPIssue = new Label { FontSize = 14, HorizontalOptions = LayoutOptions.StartAndExpand };
-				lblPIssue.SetBinding(Label.TextProperty, "PrDescription");
+				lblPIssue.SetBinding(Label.TextProperty, "PRODUCT_ISSUE");
 				Grid.SetColumn(lblPIssue, 1);
 				Grid.SetRow(lblPIssue, 0);
 				itemGrid.Children.Add(lblPIssue);

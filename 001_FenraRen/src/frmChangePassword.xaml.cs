@@ -102,7 +102,7 @@ namespace FenraRen
                             return;
                         }
                         await DisplayAlert(AppResources.ResourceManager.GetString("Notification", new CultureInfo(App.LanguagePreference)), AppResources.ResourceManager.GetString("Passowrdchangedsuccessfully", new CultureInfo(App.LanguagePreference)), AppResources.ResourceManager.GetString("OK", new CultureInfo(App.LanguagePreference)));
-                        Application.Current.MainPage = new Login();
+                        Application.Current.MainPage = new NavigationPage(new Login());
                     }
                     else
                     {

@@ -57,7 +57,7 @@ namespace FenraRen
                 }
                 else if (string.IsNullOrWhiteSpace(txtConfirmPasswd.Text))
                 {
-                    await DisplayAlert(FenraRen.Resx.AppResources.ResourceManager.GetString("Alert", new System.Globalization.CultureInfo(App.LanguagePreference)), FenraRen.Resx.AppResources.ResourceManager.GetString("UnabletoConnecttoServer", new System.Globalization.CultureInfo(App.LanguagePreference)),
+                    await DisplayAlert(FenraRen.Resx.AppResources.ResourceManager.GetString("Alert", new System.Globalization.CultureInfo(App.LanguagePreference)), FenraRen.Resx.AppResources.ResourceManager.GetString("ReEnterNewPassword", new System.Globalization.CultureInfo(App.LanguagePreference)),
                                             FenraRen.Resx.AppResources.ResourceManager.GetString("OK", new System.Globalization.CultureInfo(App.LanguagePreference)));
                     errorFlag = 1;
                 }

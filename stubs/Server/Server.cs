@@ -5,6 +5,7 @@ using Microsoft.AspNetCore.Hosting;
 using Microsoft.Extensions.Logging;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Routing;
+using System.Text;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
@@ -52,6 +53,22 @@ namespace StandInServer
         /// <summary>A JSON reply as the WCF-JSON and Web API services send it.</summary>
         public static IResult Json(object value) => Results.Content(JsonConvert.SerializeObject(value), "application/json");
 
+        /// <summary>The address under which this server serves the document, video or image called name (a blank placeholder file).</summary>
+        public static string FileUrl(HttpRequest request, string name) => $"{request.Scheme}://{request.Host}/files/{name}";
+
+        /// <summary>A small blank placeholder of the kind the name's extension says.</summary>
+        static IResult Placeholder(string name)
+        {
+            var ext = Path.GetExtension(name).ToLowerInvariant();
+            if (ext == ".pdf")
+                return Results.Bytes(Encoding.ASCII.GetBytes("%PDF-1.4\n1 0 obj<</Type/Catalog/Pages 2 0 R>>endobj 2 0 obj<</Type/Pages/Kids[3 0 R]/Count 1>>endobj 3 0 obj<</Type/Page/Parent 2 0 R/MediaBox[0 0 200 200]>>endobj\ntrailer<</Root 1 0 R>>\n%%EOF\n"), "application/pdf");
+            if (ext == ".png")
+                return Results.Bytes(Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8/5+hHgAHggJ/PchI7wAAAABJRU5ErkJggg=="), "image/png");
+            return Results.Bytes(new byte[16], ext == ".mp4" ? "video/mp4" : "application/octet-stream");
+        }
+
+        internal static void MapFiles(WebApplication app) => app.MapGet("/files/{**name}", (string name) => Placeholder(name));
+
         public static async Task<JObject> Body(HttpRequest request)
         {
             using var reader = new StreamReader(request.Body);
@@ -75,6 +92,7 @@ namespace StandInServer
                 Svc = app.MapGroup("/svc"), Mvc = app.MapGroup("/mvc"), Dms = app.MapGroup("/dms"), Dso = app.MapGroup("/dso")
             };
             Current = api.Db;
+            Api.MapFiles(app);
             AreaA.Map(api); AreaB.Map(api); AreaC.Map(api); AreaD.Map(api); AreaE.Map(api); AreaF.Map(api); AreaG.Map(api);
             app.StartAsync().GetAwaiter().GetResult();
             return app;

@@ -13,6 +13,8 @@ namespace FenraRen.ViewModels
             set { SetProperty(ref isBusy, value); }
         }
 
+        public const string TitlePropertyName = "Title";
+
         string title = string.Empty;
         public string Title
         {

@@ -7,6 +7,7 @@ using Acr.UserDialogs;
 using FenraRen.Models;
 using FenraRen.Services;
 using FenraRen.ViewModels;
+using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -38,9 +39,9 @@ namespace FenraRen.Views
 
         private async void TxtSearch_TextChanged(object sender, TextChangedEventArgs e)
         {
-            StackLayout StkView = (StackLayout)sender;
+            SearchBar _txtSearch = (SearchBar)sender;
 
-            await Navigation.PushAsync(new VideoPage(StkView.ClassId));
+            ProductList.ItemsSource = m_viewModel.ProductVideoList.Where(x => (x.Itm_cd + " " + x.Itm_nm).ToLower().Contains((_txtSearch.Text ?? "").Trim().ToLower()));
         }
 
         private async void TapGestureRecognizer_Tapped(object sender, System.EventArgs e)

@@ -234,14 +234,14 @@ namespace FenraRen.Views
         {
 			txtReasonForDissatisfaction.IsVisible = true;
 			txtReasonForDissatisfaction.Text = string.Empty;
-            reason = serviceRadioButton.Text;
+            reason = serviceRadioButton.ContentAsString();
 		}
 
         private void OnSalesCheckBoxCheckedChanged(object sender, CheckedChangedEventArgs e)
         {
             txtReasonForDissatisfaction.IsVisible = true;
             txtReasonForDissatisfaction.Text = string.Empty;
-            reason = salesRadioButton.Text;
+            reason = salesRadioButton.ContentAsString();
         }
     }
 }

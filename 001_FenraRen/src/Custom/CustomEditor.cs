@@ -1,0 +1,8 @@
+using Xamarin.Forms;
+
+namespace FenraRen.Custom
+{
+    public class CustomEditor : Editor
+    {
+    }
+}

@@ -1,0 +1,3 @@
+// Namespaces the app imports without using anything from them.
+namespace FenraRen.Util { }
+namespace FenraRen.Utils { }
