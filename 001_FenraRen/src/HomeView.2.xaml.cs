@@ -15,7 +15,7 @@ using System.Linq;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static FenraRen.ApiRequest.Enums;
+using static FenraRen.Enums;
 using System.Threading.Tasks;
 using FenraRen.ViewModels;
 using Rg.Plugins.Popup.Contracts;
@@ -23,7 +23,6 @@ using Newtonsoft.Json;
 
 namespace FenraRen
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class HomeView : ContentPage
     {
         protected override async void OnAppearing()

@@ -11,10 +11,21 @@ namespace FenraRen
 {
     public partial class HomeView : ContentPage
     {
-		public HomeView()
+		Image imgMainPage, btnClose, imgTabOne, imgTabTwo, imgTabThree, imgTabFour, imgTabFive, imgTabSix, imgTabSeven;
+		Image imgTabOneBG, imgTabTwoBG, imgTabThreeBG, imgTabFourBG, imgTabFiveBG, imgTabSixBG, imgTabSevenBG;
+		Frame txtSelectClub;
+		StackLayout regionSelectedTarget, viewConfirm;
+		Label txtCurrentMonth, txtCurrentYear, txtCurrentTarget, txtYear2, txtYear3, txtYear4, txtQuarter2Target, txtQuarter3Target, txtQuarter4Target, txtTotalTarget;
+		Label lblTabOne, lblTabTwo, lblTabThree, lblTabFour, lblTabFive, lblTabSix, lblTabSeven;
+		Grid gridTabOne, gridTabTwo, gridTabThree, gridTabFour, gridTabFive, gridTabSix, gridTabSeven;
+		CarouselView imgAnnouncement;
+		ScrollView viewMainScroll;
+
+		class AnnouncementTemplate
 		{
-			InitializeComponent();
-        }
+			internal HomeView root;
+			internal object LoadDataTemplate() => CreateAnnouncementItemTemplate().CreateContent();
+		}
 
 		private void InitializeComponent()
 		{

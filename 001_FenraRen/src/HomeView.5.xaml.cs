@@ -26,7 +26,7 @@ namespace FenraRen
 {
     public partial class HomeView : ContentPage
     {
-        protected async Task OnPageLaunch()
+        protected async Task SetSelectedTarget()
         {
            
             try

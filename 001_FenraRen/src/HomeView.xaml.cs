@@ -12,7 +12,7 @@ using Xamarin.Essentials;
 using FenraRen.Resx;
 using Acr.UserDialogs;
 using Xamarin.Forms.Xaml.Internals;
-using ISavePdf = FenraRen.Services.ISavePdf;
+using ISavePdf = FenraRen.ISavePdf;
 using Newtonsoft.Json;
 using FenraRen.Views;
 using Xamarin.Forms.Internals;
@@ -213,7 +213,7 @@ namespace FenraRen
                         await RequestStoragePermission();
                         if (this.status == PermissionStatus.Granted && status1 == PermissionStatus.Granted)
                         {
-                            var path = await Xamarin.Forms.DependencyService.Get<Services.ISavePdf>().SavePdfToDisk(Guid.NewGuid().ToString(), inactiveRetDetails.Draft_Url);
+                            var path = await Xamarin.Forms.DependencyService.Get<ISavePdf>().SavePdfToDisk(Guid.NewGuid().ToString(), inactiveRetDetails.Draft_Url);
                             inactiveRetDetails.Draft_File_Path = path;
                             await Navigation.PushAsync(new InactiveRetDraftPage(inactiveRetDetails, false));
                         }

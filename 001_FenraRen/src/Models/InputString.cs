@@ -1,6 +1,6 @@
 namespace FenraRen.Models
 {
-    public class InputString
+    public class BORequest
     {
         
         

@@ -8,9 +8,10 @@ using Xamarin.Forms.Xaml;
 
 namespace FenraRen.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class GoldSchemeScreen1Popup : PopupPage
     {
+        StackLayout QuarterBonus, RangeBonus;
+        Button ContinuewithGoldButton, UpgradetoPlatinumButton;
         private static readonly Color HeaderColor = Color.FromHex("#2D68C4");
         private static readonly Color SectionColor = Color.FromHex("#B0C4DE");
         private static readonly Color PopupColor = Color.FromHex("#94B0DA");

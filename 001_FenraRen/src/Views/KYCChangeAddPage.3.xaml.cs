@@ -8,6 +8,15 @@ namespace FenraRen.Views
 {
   public partial class KYCChangeAddPage : ContentPage
   {
+    Editor txtProprietorNm, txtAddress1, txtAddress2, txtAddress3;
+    Entry stateEntry, cityEntry, areaEntry, pincodeEntry, pincodeManualEntry, whatsappEntry, emailEntry, spouseEntry;
+    DatePicker birthDtPicker;
+    Label imgDocName, gstMainImg, electricMainImg, mobileMainImg, letterMainImg;
+    Image imgDocPhoto;
+    TapGestureRecognizer docNameGesture, docPhotoGesture, gstGesture, electricGesture, mobileGesture, letterGesture;
+    StackLayout gstMainStk, electricMainStk, mobileMainStk, letterMainStk;
+    Button proceedBtn;
+
     private void InitializeComponent()
     {
       Title = "Change Address";

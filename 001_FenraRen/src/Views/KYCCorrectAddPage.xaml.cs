@@ -16,6 +16,7 @@ using System.Threading.Tasks;
 using Xamarin.Essentials;
 using Plugin.Permissions;
 using Plugin.Permissions.Abstractions;
+using PermissionStatus = Plugin.Permissions.Abstractions.PermissionStatus;
 using Plugin.DeviceInfo;
 
 namespace FenraRen.Views

@@ -6,6 +6,11 @@ namespace FenraRen.Views
 {
     public partial class KYCPage : ContentPage
     {
+        Image imgShopPhoto, emptySORadioBtn, filledSORadioBtn, emptyManualRadioBtn, filledManualRadioBtn;
+        StackLayout SOStk, ManualStk, mapStk;
+        Label SOLbl, ManualLbl;
+        Map customMap;
+
         private void InitializeComponent()
         {
             BindingContext = new KYCViewModel();
