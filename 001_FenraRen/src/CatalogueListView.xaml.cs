@@ -70,7 +70,7 @@ namespace FenraRen
                             if (catalogueLinks != null)
                             {
                                 await Navigation.PushAsync(new
-                                CatalogueDisplay(catalogueLinks));
+                                Views.CatalogueDisplay(catalogueLinks));
                             }
                         }
                         else

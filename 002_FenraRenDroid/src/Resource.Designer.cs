@@ -6,7 +6,12 @@ namespace FenraRen.Droid {
 	/// <summary>
 	///  Class containing all compiled resource identifier values for this project/library
 	/// </summary>
+    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Android.Build.Tasks", "13.2.0.99")]
 	public partial class Resource {
+        
+        static Resource() {
+            global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+        }
 			
 		public partial class Color {
 			public const int Alternate = 2131558526;
@@ -1126,6 +1131,795 @@ namespace FenraRen.Droid {
 			public const int zaffre = 2131559397;
 			public const int zinnwaldite_brown = 2131559398;
 			public const int zombie_green = 2131559399;
+		}
+		
+		public class Id {
+			public const int ALT = 2131755132;
+			public const int CTRL = 2131755133;
+			public const int FUNCTION = 2131755134;
+			public const int META = 2131755135;
+			public const int SHIFT = 2131755136;
+			public const int SYM = 2131755137;
+			public const int accessibility_action_clickable_span = 2131755036;
+			public const int accessibility_custom_action_0 = 2131755037;
+			public const int accessibility_custom_action_1 = 2131755038;
+			public const int accessibility_custom_action_10 = 2131755039;
+			public const int accessibility_custom_action_11 = 2131755040;
+			public const int accessibility_custom_action_12 = 2131755041;
+			public const int accessibility_custom_action_13 = 2131755042;
+			public const int accessibility_custom_action_14 = 2131755043;
+			public const int accessibility_custom_action_15 = 2131755044;
+			public const int accessibility_custom_action_16 = 2131755045;
+			public const int accessibility_custom_action_17 = 2131755046;
+			public const int accessibility_custom_action_18 = 2131755047;
+			public const int accessibility_custom_action_19 = 2131755048;
+			public const int accessibility_custom_action_2 = 2131755049;
+			public const int accessibility_custom_action_20 = 2131755050;
+			public const int accessibility_custom_action_21 = 2131755051;
+			public const int accessibility_custom_action_22 = 2131755052;
+			public const int accessibility_custom_action_23 = 2131755053;
+			public const int accessibility_custom_action_24 = 2131755054;
+			public const int accessibility_custom_action_25 = 2131755055;
+			public const int accessibility_custom_action_26 = 2131755056;
+			public const int accessibility_custom_action_27 = 2131755057;
+			public const int accessibility_custom_action_28 = 2131755058;
+			public const int accessibility_custom_action_29 = 2131755059;
+			public const int accessibility_custom_action_3 = 2131755060;
+			public const int accessibility_custom_action_30 = 2131755061;
+			public const int accessibility_custom_action_31 = 2131755062;
+			public const int accessibility_custom_action_4 = 2131755063;
+			public const int accessibility_custom_action_5 = 2131755064;
+			public const int accessibility_custom_action_6 = 2131755065;
+			public const int accessibility_custom_action_7 = 2131755066;
+			public const int accessibility_custom_action_8 = 2131755067;
+			public const int accessibility_custom_action_9 = 2131755068;
+			public const int action0 = 2131755333;
+			public const int action_bar = 2131755197;
+			public const int action_bar_activity_content = 2131755016;
+			public const int action_bar_container = 2131755196;
+			public const int action_bar_root = 2131755192;
+			public const int action_bar_spinner = 2131755017;
+			public const int action_bar_subtitle = 2131755162;
+			public const int action_bar_title = 2131755161;
+			public const int action_container = 2131755330;
+			public const int action_context_bar = 2131755198;
+			public const int action_divider = 2131755337;
+			public const int action_image = 2131755331;
+			public const int action_menu_divider = 2131755018;
+			public const int action_menu_presenter = 2131755019;
+			public const int action_mode_bar = 2131755194;
+			public const int action_mode_bar_stub = 2131755193;
+			public const int action_mode_close_button = 2131755163;
+			public const int action_text = 2131755332;
+			public const int actions = 2131755346;
+			public const int activity_chooser_view_content = 2131755164;
+			public const int add = 2131755112;
+			public const int adjust_height = 2131755154;
+			public const int adjust_width = 2131755155;
+			public const int alertTitle = 2131755183;
+			public const int all = 2131755146;
+			public const int always = 2131755138;
+			public const int async = 2131755147;
+			public const int auto = 2131755090;
+			public const int beginning = 2131755130;
+			public const int blocking = 2131755148;
+			public const int bottom = 2131755094;
+			public const int bottomtab_navarea = 2131755213;
+			public const int bottomtab_tabbar = 2131755214;
+			public const int browser_actions_header_text = 2131755216;
+			public const int browser_actions_menu_item_icon = 2131755218;
+			public const int browser_actions_menu_item_text = 2131755219;
+			public const int browser_actions_menu_items = 2131755217;
+			public const int browser_actions_menu_view = 2131755215;
+			public const int buttonPanel = 2131755170;
+			public const int cancel_action = 2131755334;
+			public const int center = 2131755088;
+			public const int center_horizontal = 2131755095;
+			public const int center_vertical = 2131755096;
+			public const int checkbox = 2131755190;
+			public const int @checked = 2131755356;
+			public const int chronometer = 2131755342;
+			public const int clip_horizontal = 2131755143;
+			public const int clip_vertical = 2131755144;
+			public const int collapseActionView = 2131755139;
+			public const int container = 2131755255;
+			public const int content = 2131755186;
+			public const int contentFrame = 2131755355;
+			public const int contentPanel = 2131755173;
+			public const int coordinator = 2131755256;
+			public const int custom = 2131755180;
+			public const int customPanel = 2131755179;
+			public const int dark = 2131755159;
+			public const int decor_content_parent = 2131755195;
+			public const int default_activity_button = 2131755167;
+			public const int design_bottom_sheet = 2131755258;
+			public const int design_menu_item_action_area = 2131755263;
+			public const int design_menu_item_action_area_stub = 2131755262;
+			public const int design_menu_item_text = 2131755261;
+			public const int design_navigation_view = 2131755260;
+			public const int dialog_button = 2131755252;
+			public const int disableHome = 2131755122;
+			public const int edit_query = 2131755199;
+			public const int end = 2131755089;
+			public const int end_padder = 2131755348;
+			public const int enterAlways = 2131755082;
+			public const int enterAlwaysCollapsed = 2131755083;
+			public const int exitUntilCollapsed = 2131755084;
+			public const int expand_activities_button = 2131755165;
+			public const int expanded_menu = 2131755189;
+			public const int fill = 2131755111;
+			public const int fill_horizontal = 2131755145;
+			public const int fill_vertical = 2131755097;
+			public const int filled = 2131755118;
+			public const int @fixed = 2131755109;
+			public const int flyoutcontent_appbar = 2131755267;
+			public const int flyoutcontent_recycler = 2131755268;
+			public const int forever = 2131755149;
+			public const int ghost_view = 2131755026;
+			public const int ghost_view_holder = 2131755027;
+			public const int group_divider = 2131755185;
+			public const int home = 2131755020;
+			public const int homeAsUp = 2131755123;
+			public const int hybrid = 2131755151;
+			public const int icon = 2131755169;
+			public const int icon_group = 2131755347;
+			public const int icon_only = 2131755156;
+			public const int ifRoom = 2131755140;
+			public const int image = 2131755166;
+			public const int info = 2131755343;
+			public const int italic = 2131755150;
+			public const int item_touch_helper_previous_elevation = 2131755025;
+			public const int labeled = 2131755091;
+			public const int largeLabel = 2131755254;
+			public const int lblConsistentCycle = 2131755236;
+			public const int lblConsistentPoints = 2131755238;
+			public const int lblSpecialPoints = 2131755242;
+			public const int lblSpecialPointsDesc = 2131755240;
+			public const int left = 2131755098;
+			public const int light = 2131755160;
+			public const int linLayout = 2131755326;
+			public const int linLayout1 = 2131755328;
+			public const int line1 = 2131755069;
+			public const int line3 = 2131755070;
+			public const int listMode = 2131755120;
+			public const int list_item = 2131755168;
+			public const int loadingImage = 2131755271;
+			public const int loadingProgressBar = 2131755269;
+			public const int loadingProgressWheel = 2131755272;
+			public const int main_appbar = 2131755349;
+			public const int main_tablayout = 2131755351;
+			public const int main_toolbar = 2131755350;
+			public const int main_viewpager = 2131755352;
+			public const int masked = 2131755361;
+			public const int media_actions = 2131755336;
+			public const int message = 2131755212;
+			public const int middle = 2131755131;
+			public const int mini = 2131755105;
+			public const int mr_art = 2131755306;
+			public const int mr_cast_checkbox = 2131755293;
+			public const int mr_cast_close_button = 2131755285;
+			public const int mr_cast_divider = 2131755281;
+			public const int mr_cast_group_icon = 2131755274;
+			public const int mr_cast_group_name = 2131755276;
+			public const int mr_cast_group_progress_bar = 2131755275;
+			public const int mr_cast_header_name = 2131755282;
+			public const int mr_cast_list = 2131755273;
+			public const int mr_cast_meta_art = 2131755286;
+			public const int mr_cast_meta_background = 2131755283;
+			public const int mr_cast_meta_black_scrim = 2131755284;
+			public const int mr_cast_meta_subtitle = 2131755288;
+			public const int mr_cast_meta_title = 2131755287;
+			public const int mr_cast_mute_button = 2131755279;
+			public const int mr_cast_route_icon = 2131755290;
+			public const int mr_cast_route_name = 2131755292;
+			public const int mr_cast_route_progress_bar = 2131755291;
+			public const int mr_cast_stop_button = 2131755289;
+			public const int mr_cast_volume_layout = 2131755278;
+			public const int mr_cast_volume_slider = 2131755280;
+			public const int mr_chooser_list = 2131755295;
+			public const int mr_chooser_route_desc = 2131755298;
+			public const int mr_chooser_route_icon = 2131755296;
+			public const int mr_chooser_route_name = 2131755297;
+			public const int mr_chooser_title = 2131755294;
+			public const int mr_close = 2131755303;
+			public const int mr_control_divider = 2131755309;
+			public const int mr_control_playback_ctrl = 2131755321;
+			public const int mr_control_subtitle = 2131755324;
+			public const int mr_control_title = 2131755323;
+			public const int mr_control_title_container = 2131755322;
+			public const int mr_custom_control = 2131755304;
+			public const int mr_default_control = 2131755305;
+			public const int mr_dialog_area = 2131755300;
+			public const int mr_expandable_area = 2131755299;
+			public const int mr_group_expand_collapse = 2131755325;
+			public const int mr_group_volume_route_name = 2131755277;
+			public const int mr_media_main_control = 2131755307;
+			public const int mr_name = 2131755302;
+			public const int mr_picker_close_button = 2131755315;
+			public const int mr_picker_header_name = 2131755317;
+			public const int mr_picker_list = 2131755316;
+			public const int mr_picker_route_icon = 2131755318;
+			public const int mr_picker_route_name = 2131755320;
+			public const int mr_picker_route_progress_bar = 2131755319;
+			public const int mr_playback_control = 2131755308;
+			public const int mr_title_bar = 2131755301;
+			public const int mr_volume_control = 2131755310;
+			public const int mr_volume_group_list = 2131755311;
+			public const int mr_volume_item_icon = 2131755313;
+			public const int mr_volume_slider = 2131755314;
+			public const int mtrl_child_content_container = 2131755008;
+			public const int mtrl_internal_children_alpha_tag = 2131755009;
+			public const int multiply = 2131755113;
+			public const int navigation_header_container = 2131755259;
+			public const int never = 2131755141;
+			public const int none = 2131755102;
+			public const int normal = 2131755106;
+			public const int notification_background = 2131755345;
+			public const int notification_main_column = 2131755339;
+			public const int notification_main_column_container = 2131755338;
+			public const int off = 2131755359;
+			public const int on = 2131755358;
+			public const int outline = 2131755119;
+			public const int parallax = 2131755103;
+			public const int parentPanel = 2131755172;
+			public const int parent_matrix = 2131755028;
+			public const int pin = 2131755104;
+			public const int progress_circular = 2131755021;
+			public const int progress_horizontal = 2131755022;
+			public const int radio = 2131755191;
+			public const int right = 2131755099;
+			public const int right_icon = 2131755344;
+			public const int right_side = 2131755340;
+			public const int satellite = 2131755152;
+			public const int save_non_transition_alpha = 2131755029;
+			public const int save_overlay_view = 2131755030;
+			public const int screen = 2131755114;
+			public const int scroll = 2131755085;
+			public const int scrollIndicatorDown = 2131755178;
+			public const int scrollIndicatorUp = 2131755174;
+			public const int scrollView = 2131755175;
+			public const int scrollable = 2131755110;
+			public const int search_badge = 2131755201;
+			public const int search_bar = 2131755200;
+			public const int search_button = 2131755202;
+			public const int search_close_btn = 2131755207;
+			public const int search_edit_frame = 2131755203;
+			public const int search_go_btn = 2131755209;
+			public const int search_mag_icon = 2131755204;
+			public const int search_plate = 2131755205;
+			public const int search_src_text = 2131755206;
+			public const int search_voice_btn = 2131755210;
+			public const int select_dialog_listview = 2131755211;
+			public const int selected = 2131755092;
+			public const int shellcontent_appbar = 2131755353;
+			public const int shellcontent_toolbar = 2131755354;
+			public const int shortcut = 2131755187;
+			public const int showCustom = 2131755124;
+			public const int showHome = 2131755125;
+			public const int showTitle = 2131755126;
+			public const int sliding_tabs = 2131755265;
+			public const int smallLabel = 2131755253;
+			public const int snackbar_action = 2131755010;
+			public const int snackbar_text = 2131755011;
+			public const int snap = 2131755086;
+			public const int snapMargins = 2131755087;
+			public const int spacer = 2131755171;
+			public const int split_action_bar = 2131755023;
+			public const int src_atop = 2131755115;
+			public const int src_in = 2131755116;
+			public const int src_over = 2131755117;
+			public const int standard = 2131755157;
+			public const int start = 2131755100;
+			public const int status_bar_latest_event_content = 2131755335;
+			public const int stretch = 2131755108;
+			public const int submenuarrow = 2131755188;
+			public const int submit_area = 2131755208;
+			public const int tabMode = 2131755121;
+			public const int tag_accessibility_actions = 2131755071;
+			public const int tag_accessibility_clickable_spans = 2131755072;
+			public const int tag_accessibility_heading = 2131755073;
+			public const int tag_accessibility_pane_title = 2131755074;
+			public const int tag_screen_reader_focusable = 2131755075;
+			public const int tag_transition_group = 2131755076;
+			public const int tag_unhandled_key_event_manager = 2131755077;
+			public const int tag_unhandled_key_listeners = 2131755078;
+			public const int terrain = 2131755153;
+			public const int text = 2131755079;
+			public const int text2 = 2131755080;
+			public const int textSpacerNoButtons = 2131755177;
+			public const int textSpacerNoTitle = 2131755176;
+			public const int textStart = 2131755107;
+			public const int textViewStatus = 2131755270;
+			public const int text_input_password_toggle = 2131755264;
+			public const int textinput_counter = 2131755012;
+			public const int textinput_error = 2131755013;
+			public const int textinput_helper_text = 2131755014;
+			public const int time = 2131755341;
+			public const int title = 2131755081;
+			public const int titleDividerNoCustom = 2131755184;
+			public const int title_template = 2131755182;
+			public const int toolbar = 2131755266;
+			public const int top = 2131755101;
+			public const int topPanel = 2131755181;
+			public const int touch_outside = 2131755257;
+			public const int transition_current_scene = 2131755031;
+			public const int transition_layout_save = 2131755032;
+			public const int transition_position = 2131755033;
+			public const int transition_scene_layoutid_cache = 2131755034;
+			public const int transition_transform = 2131755035;
+			public const int txtBa = 2131755226;
+			public const int txtBasic = 2131755222;
+			public const int txtBasicEarnedPts = 2131755223;
+			public const int txtBonusMultiplie = 2131755232;
+			public const int txtBonusMultiplier = 2131755233;
+			public const int txtConsistentCycle = 2131755237;
+			public const int txtConsistentPoints = 2131755239;
+			public const int txtCummPtsEarne = 2131755248;
+			public const int txtCummPtsEarned = 2131755249;
+			public const int txtCummRedeeme = 2131755250;
+			public const int txtCummRedeemed = 2131755251;
+			public const int txtDate = 2131755329;
+			public const int txtLoyaltyBonus = 2131755234;
+			public const int txtLoyaltyBonusPts = 2131755235;
+			public const int txtNetbasicPts = 2131755227;
+			public const int txtPointsRedeemedInCycl = 2131755246;
+			public const int txtPointsRedeemedInCycle = 2131755247;
+			public const int txtRMA = 2131755224;
+			public const int txtRMAPts = 2131755225;
+			public const int txtRangeMultiplierP = 2131755228;
+			public const int txtRangeMultiplierPts = 2131755229;
+			public const int txtSecondarySales = 2131755220;
+			public const int txtSpecialPoints = 2131755243;
+			public const int txtSpecialPointsDesc = 2131755241;
+			public const int txtTotSecondarySales = 2131755221;
+			public const int txtTotalPointsEarne = 2131755244;
+			public const int txtTotalPointsEarned = 2131755245;
+			public const int txtView = 2131755327;
+			public const int txtbillingFreq = 2131755230;
+			public const int txtbillingFreqmul = 2131755231;
+			public const int @unchecked = 2131755357;
+			public const int uniform = 2131755128;
+			public const int unlabeled = 2131755093;
+			public const int up = 2131755024;
+			public const int useLogo = 2131755127;
+			public const int view_offset_helper = 2131755015;
+			public const int visible = 2131755360;
+			public const int volume_item_container = 2131755312;
+			public const int wide = 2131755158;
+			public const int withText = 2131755142;
+			public const int wrap_content = 2131755129;
+			
+			static Id() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Id() {
+			}
+		}
+		
+		public class Integer {
+			public const int abc_config_activityDefaultDur = 2131623952;
+			public const int abc_config_activityShortDur = 2131623953;
+			public const int app_bar_elevation_anim_duration = 2131623943;
+			public const int bottom_sheet_slide_duration = 2131623944;
+			public const int cancel_button_image_alpha = 2131623941;
+			public const int config_tooltipAnimTime = 2131623954;
+			public const int design_snackbar_text_max_lines = 2131623942;
+			public const int design_tab_indicator_anim_duration_ms = 2131623945;
+			public const int google_play_services_version = 2131623956;
+			public const int hide_password_duration = 2131623946;
+			public const int mr_cast_volume_slider_layout_animation_duration_ms = 2131623936;
+			public const int mr_controller_volume_group_list_animation_duration_ms = 2131623937;
+			public const int mr_controller_volume_group_list_fade_in_duration_ms = 2131623938;
+			public const int mr_controller_volume_group_list_fade_out_duration_ms = 2131623939;
+			public const int mr_update_routes_delay_ms = 2131623940;
+			public const int mtrl_btn_anim_delay_ms = 2131623947;
+			public const int mtrl_btn_anim_duration_ms = 2131623948;
+			public const int mtrl_chip_anim_duration = 2131623949;
+			public const int mtrl_tab_indicator_anim_duration_ms = 2131623950;
+			public const int show_password_duration = 2131623951;
+			public const int status_bar_notification_info_maxnum = 2131623955;
+			
+			static Integer() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Integer() {
+			}
+		}
+		
+		public class Interpolator {
+			public const int btn_checkbox_checked_mtrl_animation_interpolator_0 = 2131165184;
+			public const int btn_checkbox_checked_mtrl_animation_interpolator_1 = 2131165185;
+			public const int btn_checkbox_unchecked_mtrl_animation_interpolator_0 = 2131165186;
+			public const int btn_checkbox_unchecked_mtrl_animation_interpolator_1 = 2131165187;
+			public const int btn_radio_to_off_mtrl_animation_interpolator_0 = 2131165188;
+			public const int btn_radio_to_on_mtrl_animation_interpolator_0 = 2131165189;
+			public const int fast_out_slow_in = 2131165190;
+			public const int mr_fast_out_slow_in = 2131165191;
+			public const int mr_linear_out_slow_in = 2131165192;
+			public const int mtrl_fast_out_linear_in = 2131165193;
+			public const int mtrl_fast_out_slow_in = 2131165194;
+			public const int mtrl_linear = 2131165195;
+			public const int mtrl_linear_out_slow_in = 2131165196;
+			
+			static Interpolator() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Interpolator() {
+			}
+		}
+		
+		public class Layout {
+			public const int abc_action_bar_title_item = 2130968576;
+			public const int abc_action_bar_up_container = 2130968577;
+			public const int abc_action_menu_item_layout = 2130968578;
+			public const int abc_action_menu_layout = 2130968579;
+			public const int abc_action_mode_bar = 2130968580;
+			public const int abc_action_mode_close_item_material = 2130968581;
+			public const int abc_activity_chooser_view = 2130968582;
+			public const int abc_activity_chooser_view_list_item = 2130968583;
+			public const int abc_alert_dialog_button_bar_material = 2130968584;
+			public const int abc_alert_dialog_material = 2130968585;
+			public const int abc_alert_dialog_title_material = 2130968586;
+			public const int abc_cascading_menu_item_layout = 2130968587;
+			public const int abc_dialog_title_material = 2130968588;
+			public const int abc_expanded_menu_layout = 2130968589;
+			public const int abc_list_menu_item_checkbox = 2130968590;
+			public const int abc_list_menu_item_icon = 2130968591;
+			public const int abc_list_menu_item_layout = 2130968592;
+			public const int abc_list_menu_item_radio = 2130968593;
+			public const int abc_popup_menu_header_item_layout = 2130968594;
+			public const int abc_popup_menu_item_layout = 2130968595;
+			public const int abc_screen_content_include = 2130968596;
+			public const int abc_screen_simple = 2130968597;
+			public const int abc_screen_simple_overlay_action_mode = 2130968598;
+			public const int abc_screen_toolbar = 2130968599;
+			public const int abc_search_dropdown_item_icons_2line = 2130968600;
+			public const int abc_search_view = 2130968601;
+			public const int abc_select_dialog_material = 2130968602;
+			public const int abc_tooltip = 2130968603;
+			public const int BottomTabLayout = 2130968604;
+			public const int browser_actions_context_menu_page = 2130968605;
+			public const int browser_actions_context_menu_row = 2130968606;
+			public const int ChildCell = 2130968607;
+			public const int custom_dialog = 2130968608;
+			public const int design_bottom_navigation_item = 2130968609;
+			public const int design_bottom_sheet_dialog = 2130968610;
+			public const int design_layout_snackbar = 2130968611;
+			public const int design_layout_snackbar_include = 2130968612;
+			public const int design_layout_tab_icon = 2130968613;
+			public const int design_layout_tab_text = 2130968614;
+			public const int design_menu_item_action_area = 2130968615;
+			public const int design_navigation_item = 2130968616;
+			public const int design_navigation_item_header = 2130968617;
+			public const int design_navigation_item_separator = 2130968618;
+			public const int design_navigation_item_subheader = 2130968619;
+			public const int design_navigation_menu = 2130968620;
+			public const int design_navigation_menu_item = 2130968621;
+			public const int design_text_input_password_icon = 2130968622;
+			public const int FallbackTabbarDoNotUse = 2130968623;
+			public const int FallbackToolbarDoNotUse = 2130968624;
+			public const int FlyoutContent = 2130968625;
+			public const int image_layout = 2130968626;
+			public const int loading = 2130968627;
+			public const int loadingimage = 2130968628;
+			public const int loadingprogress = 2130968629;
+			public const int mr_cast_dialog = 2130968630;
+			public const int mr_cast_group_item = 2130968631;
+			public const int mr_cast_group_volume_item = 2130968632;
+			public const int mr_cast_header_item = 2130968633;
+			public const int mr_cast_media_metadata = 2130968634;
+			public const int mr_cast_route_item = 2130968635;
+			public const int mr_chooser_dialog = 2130968636;
+			public const int mr_chooser_list_item = 2130968637;
+			public const int mr_controller_material_dialog_b = 2130968638;
+			public const int mr_controller_volume_item = 2130968639;
+			public const int mr_picker_dialog = 2130968640;
+			public const int mr_picker_header_item = 2130968641;
+			public const int mr_picker_route_item = 2130968642;
+			public const int mr_playback_control = 2130968643;
+			public const int mr_volume_control = 2130968644;
+			public const int mtrl_layout_snackbar = 2130968645;
+			public const int mtrl_layout_snackbar_include = 2130968646;
+			public const int NativeListViewCell = 2130968647;
+			public const int notification_action = 2130968648;
+			public const int notification_action_tombstone = 2130968649;
+			public const int notification_media_action = 2130968650;
+			public const int notification_media_cancel_action = 2130968651;
+			public const int notification_template_big_media = 2130968652;
+			public const int notification_template_big_media_custom = 2130968653;
+			public const int notification_template_big_media_narrow = 2130968654;
+			public const int notification_template_big_media_narrow_custom = 2130968655;
+			public const int notification_template_custom_big = 2130968656;
+			public const int notification_template_icon_group = 2130968657;
+			public const int notification_template_lines_media = 2130968658;
+			public const int notification_template_media = 2130968659;
+			public const int notification_template_media_custom = 2130968660;
+			public const int notification_template_part_chronometer = 2130968661;
+			public const int notification_template_part_time = 2130968662;
+			public const int RootLayout = 2130968663;
+			public const int select_dialog_item_material = 2130968664;
+			public const int select_dialog_multichoice_material = 2130968665;
+			public const int select_dialog_singlechoice_material = 2130968666;
+			public const int ShellContent = 2130968667;
+			public const int support_simple_spinner_dropdown_item = 2130968668;
+			public const int Tabbar = 2130968669;
+			public const int tabs = 2130968670;
+			public const int Toolbar = 2130968671;
+			public const int zxingscanneractivitylayout = 2130968672;
+			public const int zxingscannerfragmentlayout = 2130968673;
+			
+			static Layout() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Layout() {
+			}
+		}
+		
+		public class Mipmap {
+			public const int icon = 2130903040;
+			public const int icon_round = 2130903041;
+			public const int launcher_foreground = 2130903042;
+			
+			static Mipmap() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Mipmap() {
+			}
+		}
+		
+		public class Raw {
+			public const int sox = 2131296257;
+			public const int ffmpeg = 2131296256;
+			
+			static Raw() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Raw() {
+			}
+		}
+		
+		public class String {
+			public const int appbar_scrolling_view_behavior = 2131361816;
+			public const int bottom_sheet_behavior = 2131361817;
+			public const int character_counter_content_description = 2131361818;
+			public const int character_counter_pattern = 2131361819;
+			public const int common_google_play_services_enable_button = 2131361860;
+			public const int common_google_play_services_enable_text = 2131361861;
+			public const int common_google_play_services_enable_title = 2131361862;
+			public const int common_google_play_services_install_button = 2131361863;
+			public const int common_google_play_services_install_text = 2131361864;
+			public const int common_google_play_services_install_title = 2131361865;
+			public const int common_google_play_services_notification_channel_name = 2131361866;
+			public const int common_google_play_services_notification_ticker = 2131361867;
+			public const int common_google_play_services_unknown_issue = 2131361859;
+			public const int common_google_play_services_unsupported_text = 2131361868;
+			public const int common_google_play_services_update_button = 2131361869;
+			public const int common_google_play_services_update_text = 2131361870;
+			public const int common_google_play_services_update_title = 2131361871;
+			public const int common_google_play_services_updating_text = 2131361872;
+			public const int common_google_play_services_wear_update_text = 2131361873;
+			public const int common_open_on_phone = 2131361874;
+			public const int common_signin_button_text = 2131361875;
+			public const int common_signin_button_text_long = 2131361876;
+			public const int default_web_client_id = 2131361882;
+			public const int fab_transformation_scrim_behavior = 2131361820;
+			public const int fab_transformation_sheet_behavior = 2131361821;
+			public const int fcm_fallback_notification_channel_label = 2131361877;
+			public const int firebase_database_url = 2131361883;
+			public const int gcm_defaultSenderId = 2131361880;
+			public const int google_api_key = 2131361884;
+			public const int google_app_id = 2131361881;
+			public const int google_crash_reporting_api_key = 2131361885;
+			public const int google_storage_bucket = 2131361886;
+			public const int hide_bottom_view_on_scroll_behavior = 2131361822;
+			public const int library_name = 2131361858;
+			public const int mr_button_content_description = 2131361792;
+			public const int mr_cast_button_connected = 2131361793;
+			public const int mr_cast_button_connecting = 2131361794;
+			public const int mr_cast_button_disconnected = 2131361795;
+			public const int mr_cast_dialog_title_view_placeholder = 2131361796;
+			public const int mr_chooser_searching = 2131361797;
+			public const int mr_chooser_title = 2131361798;
+			public const int mr_controller_album_art = 2131361799;
+			public const int mr_controller_casting_screen = 2131361800;
+			public const int mr_controller_close_description = 2131361801;
+			public const int mr_controller_collapse_group = 2131361802;
+			public const int mr_controller_disconnect = 2131361803;
+			public const int mr_controller_expand_group = 2131361804;
+			public const int mr_controller_no_info_available = 2131361805;
+			public const int mr_controller_no_media_selected = 2131361806;
+			public const int mr_controller_pause = 2131361807;
+			public const int mr_controller_play = 2131361808;
+			public const int mr_controller_stop = 2131361809;
+			public const int mr_controller_stop_casting = 2131361810;
+			public const int mr_controller_volume_slider = 2131361811;
+			public const int mr_dialog_groupable_header = 2131361812;
+			public const int mr_dialog_transferable_header = 2131361813;
+			public const int mr_system_route_name = 2131361814;
+			public const int mr_user_route_category_name = 2131361815;
+			public const int mtrl_chip_close_icon_content_description = 2131361823;
+			public const int password_toggle_content_description = 2131361824;
+			public const int path_password_eye = 2131361825;
+			public const int path_password_eye_mask_strike_through = 2131361826;
+			public const int path_password_eye_mask_visible = 2131361827;
+			public const int path_password_strike_through = 2131361828;
+			public const int project_id = 2131361887;
+			public const int search_menu_title = 2131361856;
+			public const int status_bar_notification_info_overflow = 2131361857;
+			public const int ApplicationName = 2131361879;
+			public const int Hello = 2131361878;
+			public const int abc_action_bar_home_description = 2131361829;
+			public const int abc_action_bar_up_description = 2131361830;
+			public const int abc_action_menu_overflow_description = 2131361831;
+			public const int abc_action_mode_done = 2131361832;
+			public const int abc_activity_chooser_view_see_all = 2131361833;
+			public const int abc_activitychooserview_choose_application = 2131361834;
+			public const int abc_capital_off = 2131361835;
+			public const int abc_capital_on = 2131361836;
+			public const int abc_menu_alt_shortcut_label = 2131361837;
+			public const int abc_menu_ctrl_shortcut_label = 2131361838;
+			public const int abc_menu_delete_shortcut_label = 2131361839;
+			public const int abc_menu_enter_shortcut_label = 2131361840;
+			public const int abc_menu_function_shortcut_label = 2131361841;
+			public const int abc_menu_meta_shortcut_label = 2131361842;
+			public const int abc_menu_shift_shortcut_label = 2131361843;
+			public const int abc_menu_space_shortcut_label = 2131361844;
+			public const int abc_menu_sym_shortcut_label = 2131361845;
+			public const int abc_prepend_shortcut_label = 2131361846;
+			public const int abc_search_hint = 2131361847;
+			public const int abc_searchview_description_clear = 2131361848;
+			public const int abc_searchview_description_query = 2131361849;
+			public const int abc_searchview_description_search = 2131361850;
+			public const int abc_searchview_description_submit = 2131361851;
+			public const int abc_searchview_description_voice = 2131361852;
+			public const int abc_shareactionprovider_share_with = 2131361853;
+			public const int abc_shareactionprovider_share_with_application = 2131361854;
+			public const int abc_toolbar_collapse_description = 2131361855;
+			
+			static String() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private String() {
+			}
+		}
+		public partial class Xml {
+			// aapt resource value: 0x7f080000
+			public const int file_paths = 2131230720;
+
+			// aapt resource value: 0x7f080001
+			public const int xamarin_essentials_fileprovider_file_paths = 2131230721;
+			static Xml () {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues ();
+			}
+			private Xml () {
+			}
+		}
+		public partial class Style {
+			static Style () {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues ();
+			}
+			private Style () {
+			}
+		}
+		
+		public partial class Styleable {
+			
+			static Styleable() {
+				ActionBar = new int[] { 2130772101, 2130772174, 2130772176, 2130772177, 2130772178, 2130772179, 2130772180, 2130772181, 2130772182, 2130772183, 2130772184, 2130772185, 2130772186, 2130772187, 2130772188, 2130772189, 2130772190, 2130772191, 2130772192, 2130772193, 2130772194, 2130772195, 2130772196, 2130772197, 2130772198, 2130772199, 2130772200, 2130772201, 2130772286 };
+				ActionBarLayout = new int[] { 16842931 };
+				ActionMenuItemView = new int[] { 16843071 };
+				ActionMode = new int[] { 2130772174, 2130772180, 2130772181, 2130772184, 2130772186, 2130772202 };
+				ActivityChooserView = new int[] { 2130772203, 2130772204 };
+				AlertDialog = new int[] { 16842994, 2130772205, 2130772206, 2130772207, 2130772208, 2130772209, 2130772210, 2130772211 };
+				AnimatedStateListDrawableCompat = new int[] { 16843036, 16843156, 16843157, 16843158, 16843532, 16843533 };
+				AnimatedStateListDrawableItem = new int[] { 16842960, 16843161 };
+				AnimatedStateListDrawableTransition = new int[] { 16843161, 16843849, 16843850, 16843851 };
+				AppBarLayout = new int[] { 16842964, 16843919, 16844096, 2130772019, 2130772020, 2130772200 };
+				AppBarLayoutStates = new int[] { 2130772021, 2130772022, 2130772023, 2130772024 };
+				AppBarLayout_Layout = new int[] { 2130772025, 2130772026 };
+				AppCompatImageView = new int[] { 16843033, 2130772212, 2130772213, 2130772214 };
+				AppCompatSeekBar = new int[] { 16843074, 2130772215, 2130772216, 2130772217 };
+				AppCompatTextHelper = new int[] { 16842804, 16843117, 16843118, 16843119, 16843120, 16843666, 16843667 };
+				AppCompatTextView = new int[] { 16842804, 2130772218, 2130772219, 2130772220, 2130772221, 2130772222, 2130772223, 2130772224, 2130772225, 2130772226, 2130772227, 2130772228, 2130772229, 2130772230, 2130772231, 2130772232, 2130772233, 2130772234, 2130772235, 2130772236, 2130772237 };
+				AppCompatTheme = new int[] { 16842839, 16842926, 2130772238, 2130772239,
+					2130772240, 2130772241, 2130772242, 2130772243, 2130772244, 2130772245, 2130772246, 2130772247, 2130772248, 2130772249,
+					2130772250, 2130772251, 2130772252, 2130772253, 2130772254, 2130772255, 2130772256, 2130772257, 2130772258, 2130772259,
+					2130772260, 2130772261, 2130772262, 2130772263, 2130772264, 2130772265, 2130772266, 2130772267, 2130772268, 2130772269,
+					2130772270, 2130772271, 2130772272, 2130772273, 2130772274, 2130772275, 2130772276, 2130772277, 2130772278, 2130772279,
+					2130772280, 2130772281, 2130772282, 2130772283, 2130772284, 2130772285, 2130772286, 2130772287, 2130772288, 2130772289,
+					2130772290, 2130772291, 2130772292, 2130772293, 2130772294, 2130772295, 2130772296, 2130772297, 2130772298, 2130772299,
+					2130772300, 2130772301, 2130772302, 2130772303, 2130772304, 2130772305, 2130772306, 2130772307, 2130772308, 2130772309,
+					2130772310, 2130772311, 2130772312, 2130772313, 2130772314, 2130772315, 2130772316, 2130772317, 2130772318, 2130772319,
+					2130772320, 2130772321, 2130772322, 2130772323, 2130772324, 2130772325, 2130772326, 2130772327, 2130772328, 2130772329,
+					2130772330, 2130772331, 2130772332, 2130772333, 2130772334, 2130772335, 2130772336, 2130772337, 2130772338, 2130772339,
+					2130772340, 2130772341, 2130772342, 2130772343, 2130772344, 2130772345, 2130772346, 2130772347, 2130772348, 2130772349,
+					2130772350, 2130772351, 2130772352, 2130772353, 2130772354, 2130772355, 2130772356, 2130772357, 2130772358, 2130772359,
+					2130772360 };
+				BottomAppBar = new int[] { 2130772027, 2130772028, 2130772029, 2130772030, 2130772031, 2130772434 };
+				BottomNavigationView = new int[] { 2130772032, 2130772033, 2130772034, 2130772035, 2130772036, 2130772107, 2130772108, 2130772109, 2130772110, 2130772200 };
+				BottomSheetBehavior_Layout = new int[] { 2130772037, 2130772038, 2130772039, 2130772040 };
+				ButtonBarLayout = new int[] { 2130772361 };
+				CardView = new int[] { 16843071, 16843072, 2130772437, 2130772438, 2130772439, 2130772440, 2130772441, 2130772442, 2130772443, 2130772444, 2130772445, 2130772446, 2130772447 };
+				Chip = new int[] { 16842804, 16842923, 16843039, 16843087, 16843237, 2130771995, 2130771999, 2130772001,
+					2130772041, 2130772042, 2130772043, 2130772044, 2130772045, 2130772046, 2130772047, 2130772048, 2130772049,
+					2130772050, 2130772051, 2130772052, 2130772053, 2130772054, 2130772055, 2130772056, 2130772057, 2130772058, 2130772059,
+					2130772060, 2130772061, 2130772062, 2130772063, 2130772064, 2130772065, 2130772066 };
+				ChipGroup = new int[] { 2130772067, 2130772068, 2130772069, 2130772070, 2130772071, 2130772072 };
+				CollapsingToolbarLayout = new int[] { 2130772073, 2130772074, 2130772075, 2130772076, 2130772077, 2130772078, 2130772079, 2130772080, 2130772081, 2130772082, 2130772083, 2130772084, 2130772085, 2130772086, 2130772087, 2130772176 };
+				CollapsingToolbarLayout_Layout = new int[] { 2130772088, 2130772089 };
+				ColorStateListItem = new int[] { 16843173, 16843551, 2130772467 };
+				CompoundButton = new int[] { 16843015, 2130772362, 2130772363, 2130772364 };
+				CoordinatorLayout = new int[] { 2130772449, 2130772450 };
+				CoordinatorLayout_Layout = new int[] { 16842931, 2130772451, 2130772452, 2130772453, 2130772454, 2130772455, 2130772456 };
+				DesignTheme = new int[] { 2130771988, 2130771989 };
+				DrawerArrowToggle = new int[] { 2130772365, 2130772366, 2130772367, 2130772368, 2130772369, 2130772370, 2130772371, 2130772372 };
+				FloatingActionButton = new int[] { 2130771995, 2130771999, 2130772001, 2130772090, 2130772091, 2130772092, 2130772093, 2130772094, 2130772095, 2130772096, 2130772200, 2130772434, 2130772435 };
+				FloatingActionButton_Behavior_Layout = new int[] { 2130772097 };
+				FlowLayout = new int[] { 2130772098, 2130772099 };
+				FontFamily = new int[] { 2130772468, 2130772469, 2130772470, 2130772471, 2130772472, 2130772473 };
+				FontFamilyFont = new int[] { 16844082, 16844083, 16844095, 16844143, 16844144, 2130772229, 2130772474, 2130772475, 2130772476, 2130772477 };
+				ForegroundLinearLayout = new int[] { 16843017, 16843264, 2130772100 };
+				GradientColor = new int[] { 16843165, 16843166, 16843169, 16843170, 16843171, 16843172, 16843265, 16843275, 16844048, 16844049, 16844050, 16844051 };
+				GradientColorItem = new int[] { 16843173, 16844052 };
+				ItemsViewRendererTheme = new int[] { 2130772508 };
+				LinearLayoutCompat = new int[] { 16842927, 16842948, 16843046, 16843047, 16843048, 2130772183, 2130772373, 2130772374, 2130772375 };
+				LinearLayoutCompat_Layout = new int[] { 16842931, 16842996, 16842997, 16843137 };
+				ListPopupWindow = new int[] { 16843436, 16843437 };
+				LoadingImageView = new int[] { 2130772502, 2130772503, 2130772504 };
+				MapAttrs = new int[] { 2130772478, 2130772479, 2130772480, 2130772481, 2130772482, 2130772483, 2130772484, 2130772485, 2130772486, 2130772487, 2130772488, 2130772489,
+					2130772490, 2130772491, 2130772492, 2130772493, 2130772494, 2130772495, 2130772496, 2130772497, 2130772498, 2130772499, 2130772500, 2130772501 };
+				MaterialButton = new int[] { 16843191, 16843192, 16843193, 16843194, 2130771999, 2130772002, 2130772003, 2130772101, 2130772102, 2130772103, 2130772104, 2130772105, 2130772106, 2130772384, 2130772434, 2130772435 };
+				MaterialCardView = new int[] { 2130772002, 2130772003 };
+				MaterialComponentsTheme = new int[] { 2130771988, 2130771989, 2130771990, 2130771991, 2130771992, 2130771993, 2130771994, 2130771996, 2130771997, 2130771998, 2130772000,
+					2130772004, 2130772005, 2130772006, 2130772007, 2130772008, 2130772009, 2130772010, 2130772011, 2130772012, 2130772013, 2130772014, 2130772015, 2130772016, 2130772017, 2130772018,
+					2130772118, 2130772323, 2130772324, 2130772325, 2130772332, 2130772346 };
+				MediaRouteButton = new int[] { 16843071, 16843072, 2130771983, 2130771984, 2130771985 };
+				MenuGroup = new int[] { 16842766, 16842960, 16843156, 16843230, 16843231, 16843232 };
+				MenuItem = new int[] { 16842754, 16842766, 16842960, 16843014, 16843156, 16843230, 16843231, 16843233, 16843234, 16843235, 16843236, 16843237, 16843375, 2130772105, 2130772376, 2130772377, 2130772378, 2130772379, 2130772380, 2130772381, 2130772382, 2130772383, 2130772384 };
+				MenuView = new int[] { 16842926, 16843052, 16843053, 16843054, 16843055, 16843056, 16843057, 2130772385, 2130772386 };
+				NavigationView = new int[] { 16842964, 16842973, 16843039, 2130772107, 2130772108, 2130772109, 2130772110, 2130772111, 2130772112, 2130772113, 2130772114, 2130772200 };
+				PopupWindow = new int[] { 16843126, 16843465, 2130772387 };
+				PopupWindowBackgroundState = new int[] { 2130772388 };
+				ProgressWheel = new int[] { 2130772509, 2130772510, 2130772511, 2130772512, 2130772513, 2130772514, 2130772515, 2130772516, 2130772517, 2130772518, 2130772519, 2130772520 };
+				RecycleListView = new int[] { 2130772389, 2130772390 };
+				RecyclerView = new int[] { 16842948, 16842987, 16842993, 2130772458, 2130772459, 2130772460, 2130772461, 2130772462, 2130772463, 2130772464, 2130772465, 2130772466 };
+				ScrimInsetsFrameLayout = new int[] { 2130772115 };
+				ScrollingViewBehavior_Layout = new int[] { 2130772116 };
+				SearchView = new int[] { 16842970, 16843039, 16843296, 16843364, 2130772053, 2130772391, 2130772392, 2130772393, 2130772394, 2130772395, 2130772396, 2130772397, 2130772398, 2130772399, 2130772400, 2130772401, 2130772402 };
+				SignInButton = new int[] { 2130772505, 2130772506, 2130772507 };
+				Snackbar = new int[] { 2130772117, 2130772118 };
+				SnackbarLayout = new int[] { 16843039, 2130772119, 2130772200 };
+				Spinner = new int[] { 16842930, 16843126, 16843131, 16843362, 2130772201 };
+				StateListDrawable = new int[] { 16843036, 16843156, 16843157, 16843158, 16843532, 16843533 };
+				StateListDrawableItem = new int[] { 16843161 };
+				SwitchCompat = new int[] { 16843044, 16843045, 16843074, 2130772403, 2130772404, 2130772405, 2130772406, 2130772407, 2130772408, 2130772409, 2130772410, 2130772411, 2130772412, 2130772413 };
+				TabItem = new int[] { 16842754, 16842994, 16843087 };
+				TabLayout = new int[] { 2130772120, 2130772121, 2130772122, 2130772123, 2130772124, 2130772125, 2130772126, 2130772127, 2130772128, 2130772129,
+					2130772130, 2130772131, 2130772132, 2130772133, 2130772134, 2130772135, 2130772136, 2130772137, 2130772138, 2130772139,
+					2130772140, 2130772141, 2130772142, 2130772143, 2130772144 };
+				TextAppearance = new int[] { 16842901, 16842902, 16842903, 16842904, 16842906, 16842907, 16843105, 16843106, 16843107, 16843108, 16843692, 16844165, 2130772218, 2130772219, 2130772225, 2130772229 };
+				TextInputLayout = new int[] { 16842906, 16843088, 2130772145, 2130772146, 2130772147, 2130772148, 2130772149,
+					2130772150, 2130772151, 2130772152, 2130772153, 2130772154, 2130772155, 2130772156, 2130772157, 2130772158, 2130772159,
+					2130772160, 2130772161, 2130772162, 2130772163, 2130772164, 2130772165, 2130772166, 2130772167, 2130772168, 2130772169,
+					2130772170 };
+				ThemeEnforcement = new int[] { 16842804, 2130772171, 2130772172 };
+				Toolbar = new int[] { 16842927, 16843072, 2130772107, 2130772176, 2130772179, 2130772182, 2130772194, 2130772195, 2130772196, 2130772197, 2130772198, 2130772199, 2130772201,
+					2130772414, 2130772415, 2130772416, 2130772417, 2130772418, 2130772419, 2130772420, 2130772421, 2130772422, 2130772423, 2130772424, 2130772425, 2130772426, 2130772427, 2130772428, 2130772429, 2130772430 };
+				View = new int[] { 16842752, 16842970, 2130772431, 2130772432, 2130772433 };
+				ViewBackgroundHelper = new int[] { 16842964, 2130772434, 2130772435 };
+				ViewStubCompat = new int[] { 16842960, 16842994, 16842995 };
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Styleable() {
+			}
 		}
 	}
 }

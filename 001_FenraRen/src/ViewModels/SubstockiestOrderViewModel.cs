@@ -3,6 +3,7 @@ using FenraRen.Models;
 using FenraRen.Services;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Essentials;
 
@@ -47,6 +48,17 @@ namespace FenraRen.ViewModels
         }
 
 
+        private string _totalAmt;
+        public string TotalAmt
+        {
+            get { return _totalAmt; }
+            set
+            {
+                _totalAmt = value;
+                OnPropertyChanged(nameof(TotalAmt));
+            }
+        }
+
         #endregion
 
         #region Constructor and other method
@@ -76,6 +88,7 @@ namespace FenraRen.ViewModels
                             OrderDetailsData.AddRange(order.Detail_List); ;
                     }
                 }
+                TotalAmt = Convert.ToString(OrderList.Sum(x => Convert.ToDouble(x.Ord_Amt)));
             }
             else
             {

@@ -15,7 +15,7 @@ using System.Net.NetworkInformation;
 using System.Data;
 using Microsoft.WindowsAzure.Storage;
 using Microsoft.WindowsAzure.Storage.Blob;
-using static FenraRen.Services.Model.GlobalClass;
+using static FenraRen.GlobalClass;
 using ZXing.Net.Mobile.Forms;
 using System.Net.Http;
 using Newtonsoft.Json;

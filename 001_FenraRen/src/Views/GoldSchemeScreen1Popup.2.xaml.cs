@@ -104,7 +104,7 @@ namespace FenraRen.Views
                     }
                 }
             });
-            quarterBonusContainer.Children.Add(QuarterBonus);
+            quarterBonusContainer.Children.Add(QuarterBonus, (Constraint)null);
             var quarterBonusInfoButton = new ImageButton { Source = "i_icon", HeightRequest = 15 };
             quarterBonusInfoButton.Clicked += QuarterBonusInfoCicked;
             var quarterBonusLayout = QuarterBonus;
@@ -127,7 +127,7 @@ namespace FenraRen.Views
                     }
                 }
             });
-            rangeBonusContainer.Children.Add(RangeBonus);
+            rangeBonusContainer.Children.Add(RangeBonus, (Constraint)null);
             var rangeBonusInfoButton = new ImageButton { Source = "i_icon", HeightRequest = 15 };
             rangeBonusInfoButton.Clicked += RangeBonusInfoCicked;
             var rangeBonusLayout = RangeBonus;

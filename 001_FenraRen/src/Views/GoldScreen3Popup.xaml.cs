@@ -35,6 +35,7 @@ namespace FenraRen.Views
             var saveRetailerResponse = await m_viewModel.SaveRetailerClubPreference(selectedClub, selectedTarget);
             if (saveRetailerResponse == "\"S\"")
             {               
+                await m_viewModel.GetQuaterTargets();
                 App.QuaterTargets = m_viewModel.QuarterTargetsModel;
                 App.SelectedTarget = selectedTarget;
                 MessagingCenter.Send<GoldScreen3Popup, string>(this, "DataSubmitted", App.SelectedTarget);

@@ -12,7 +12,6 @@ using Xamarin.Forms.Xaml;
 
 namespace FenraRen.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class OmniOrderDetailPage : ContentPage
     {
         OmniOrderDetailViewModel vm;
@@ -210,7 +209,7 @@ namespace FenraRen.Views
                 SeparatorColor = Color.FromHex("#F3794B"),
                 HasUnevenRows = true,
                 HeightRequest = 300,
-                ItemTemplate = new DataTemplate(CreateProductItemTemplate)
+                ItemTemplate = new DataTemplate(LoadOrderItemTemplate)
             };
             orderDetailsFrame.Content = ProductListView;
             Place(mainGrid, orderDetailsFrame, 5, 0, 2);

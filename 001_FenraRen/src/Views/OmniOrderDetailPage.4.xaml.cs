@@ -5,7 +5,6 @@ using FenraRen.ViewModels;
 
 namespace FenraRen.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class OmniOrderDetailPage : ContentPage
     {
         private object LoadOrderItemTemplate()
@@ -129,13 +128,6 @@ namespace FenraRen.Views
             grid.Children.Add(stockLabel);
 
             return new ViewCell { View = grid };
-        }
-
-        private Style FindStyle(string key)
-        {
-            if (Resources != null && Resources.TryGetValue(key, out var value))
-                return (Style)value;
-            return (Style)Application.Current.Resources[key];
         }
     }
 }

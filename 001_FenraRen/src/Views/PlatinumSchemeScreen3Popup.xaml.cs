@@ -37,6 +37,7 @@ namespace FenraRen.Views
 
             if( retialerclubResult == "\"S\"")
             {
+                await m_viewModel.GetQuaterTargets();
                 App.QuaterTargets = m_viewModel.QuarterTargetsModel;
 				string message = App.SelectedTarget = selectedTarget;
                 MessagingCenter.Send(this, "DataSubmitted", message);

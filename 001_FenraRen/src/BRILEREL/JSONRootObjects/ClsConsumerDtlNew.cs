@@ -1,0 +1,7 @@
+namespace BRILEREL.JSONRootObjects
+{
+    public class ClsConsumerDtlNew : ClsConsumerDtl
+    {
+        public string AreaCode { get; set; }
+    }
+}
