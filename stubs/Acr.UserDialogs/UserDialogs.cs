@@ -65,12 +65,14 @@ namespace Acr.UserDialogs
     {
         public static UserDialogs Instance { get; } = new UserDialogs();
 
+        static string loadingText;
+
         /// <summary>The text of the loading indicator while it shows, else null.</summary>
-        public static string LoadingText { get; private set; }
+        public static string LoadingText => loadingText;
 
-        public void ShowLoading(string title = null, MaskType? maskType = null) => LoadingText = title ?? "Loading";
+        public void ShowLoading(string title = null, MaskType? maskType = null) => loadingText = title ?? "Loading";
 
-        public void HideLoading() => LoadingText = null;
+        public void HideLoading() => loadingText = null;
 
         public void Alert(string message, string title = null, string okText = null) =>
             Alert(new AlertConfig { Message = message, Title = title, OkText = okText ?? "Ok" });

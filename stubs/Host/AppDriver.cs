@@ -225,6 +225,14 @@ namespace FenraRen.Host
 
         public void Close(string why) => Closed ??= why;
 
+        /// <summary>Signs in on the Login page as a user does.</summary>
+        public void SignIn(string user, string password)
+        {
+            Do("type txtUserName " + user);
+            Do("type txtPassword " + password);
+            Do("tap buttonLogin");
+        }
+
         // ---------- the screen ----------
 
         public string Screen()
@@ -355,9 +363,9 @@ namespace FenraRen.Host
         static bool Eq(string a, string b) => a != null && string.Equals(a.Trim(), b, StringComparison.OrdinalIgnoreCase);
 
         /// <summary>The best match on the top layer: the x:Name, then the whole text, then part of the text.</summary>
-        Node Find(string what, string kind, Func<string, bool> kinds, bool quiet = false)
+        Node Find(string what, string kind, Func<string, bool> kinds, bool quiet = false, Scene s = null)
         {
-            var s = Build();
+            s ??= Build();
             var top = s.Nodes.Count == 0 ? 0 : s.Nodes.Max(x => x.Layer);
             var nodes = s.Nodes.Where(x => x.Layer == top && kinds(x.Kind)).ToList();
             var n = nodes.FirstOrDefault(x => Eq(x.Name, what)) ?? nodes.FirstOrDefault(x => Eq(x.Text, what) && x.Kind != "label" && x.Kind != "row")
@@ -372,12 +380,13 @@ namespace FenraRen.Host
         (Node, string) Split(string arg, string kind, Func<string, bool> kinds)
         {
             var words = arg.Split(' ');
+            var s = Build();
             for (int i = words.Length - 1; i >= 1; i--)
             {
-                var n = Find(string.Join(" ", words[..i]), kind, kinds, quiet: true);
+                var n = Find(string.Join(" ", words[..i]), kind, kinds, true, s);
                 if (n != null) return (n, string.Join(" ", words[i..]));
             }
-            if (words.Length == 1 && Find(arg, kind, kinds, quiet: true) is Node only) return (only, "");
+            if (words.Length == 1 && Find(arg, kind, kinds, true, s) is Node only) return (only, "");
             Find(words[0], kind, kinds);
             throw new ArgumentException($"{kind} and value expected: {arg}");
         }
@@ -465,6 +474,7 @@ namespace FenraRen.Host
         public void Dispose()
         {
             OnLoop(() => { try { App?.SendSleep(); } catch (Exception) { } });
+            loop.Stopped = true;
             loop.Clear();
             loop.AfterEach = null;
             MessagingCenter.Unsubscribe<Page, AlertArguments>(this, Page.AlertSignalName);

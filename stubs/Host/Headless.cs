@@ -20,14 +20,20 @@ namespace FenraRen.Host
         /// <summary>How many HTTP requests are out (HttpClient, WebClient), seen through the runtime's diagnostics.</summary>
         public static int HttpOut;
 
-        public override void Post(SendOrPostCallback d, object state) => queue.Add(() => d(state));
+        /// <summary>Set when the app is gone: work posted later is dropped.</summary>
+        public bool Stopped;
+
+        public override void Post(SendOrPostCallback d, object state) => Enqueue(() => d(state));
         public override void Send(SendOrPostCallback d, object state)
         {
             if (Environment.CurrentManagedThreadId == MainThreadId) d(state);
             else Device.InvokeOnMainThreadAsync(() => d(state)).Wait();
         }
         public override SynchronizationContext CreateCopy() => this;
-        public void Enqueue(Action a) => queue.Add(a);
+        public void Enqueue(Action a)
+        {
+            if (!Stopped) queue.Add(a);
+        }
 
         /// <summary>Runs queued work on this thread until nothing has come for idleMs and no HTTP call is out, or until maxMs.</summary>
         public void Drain(int idleMs = 300, int maxMs = 15000)
@@ -144,7 +150,11 @@ namespace FenraRen.Host
         readonly UiLoop loop;
         Timer timer;
         public LoopTicker(UiLoop loop) => this.loop = loop;
-        protected override void EnableTimer() => timer ??= new Timer(_ => loop.Enqueue(() => SendSignals()), null, 16, 16);
+        protected override void EnableTimer() => timer ??= new Timer(_ =>
+        {
+            if (loop.Stopped) DisableTimer();
+            else loop.Enqueue(() => SendSignals());
+        }, null, 16, 16);
         protected override void DisableTimer() { timer?.Dispose(); timer = null; }
     }
 

@@ -22,8 +22,12 @@ namespace FenraRen.Host
             // the screen goes to standard output; what the app logs (logcat on a phone) to standard error
             var screen = new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true };
             Console.SetOut(Console.Error);
-            var app = AppDriver.Start(settings);
+            AppDriver app;
+            string failed = null;
+            try { app = AppDriver.Start(settings); }
+            catch (Exception e) when (AppDriver.Current?.App != null) { app = AppDriver.Current; failed = "!! the app failed: " + e; }
             screen.WriteLine("FenraRen on " + settings.Platform + ", server " + app.ServerUrl + ", data " + app.DataDir + (app.AzureConnection != null ? ", blob storage " + app.AzureConnection.Split("BlobEndpoint=")[^1] : ""));
+            if (failed != null) screen.WriteLine(failed);
             screen.WriteLine(app.Screen());
             string line;
             while (app.Closed == null && (line = Console.ReadLine()) != null)

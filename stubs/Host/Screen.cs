@@ -94,8 +94,9 @@ namespace FenraRen.Host
             for (Element p = page; p is Page pg; p = p.Parent) tools.AddRange(pg.ToolbarItems);
             if (tools.Count > 0)
             {
-                Lines.Add("toolbar: " + string.Join(" ", tools.Select(t => "[" + (t.Text ?? t.IconImageSource?.ToString()) + "]")));
-                foreach (var t in tools) Nodes.Add(new Node { Kind = "toolbar", Tool = t, Text = t.Text, Name = t.AutomationId, Layer = 0 });
+                Name(page);
+                Lines.Add("toolbar: " + string.Join(" ", tools.Select(t => "[" + (t.Text ?? NameOf(t) ?? Src(t.IconImageSource)) + "]")));
+                foreach (var t in tools) Nodes.Add(new Node { Kind = "toolbar", Tool = t, Text = t.Text ?? Src(t.IconImageSource), Name = NameOf(t), Layer = 0 });
             }
             if (page.Parent is TabbedPage tabs)
             {
@@ -159,13 +160,33 @@ namespace FenraRen.Host
             return n;
         }
 
-        static string Src(ImageSource s) => s switch
+        /// <summary>An image's file, address, glyph or embedded resource name.</summary>
+        public static string Src(ImageSource s)
         {
-            FileImageSource f => f.File,
-            UriImageSource u => u.Uri?.ToString(),
-            null => null,
-            _ => "image"
-        };
+            var src = s switch
+            {
+                FileImageSource f => f.File,
+                UriImageSource u => u.Uri?.ToString(),
+                FontImageSource g => g.Glyph,
+                StreamImageSource st => Captured(st.Stream, 3) ?? "image",
+                _ => null
+            };
+            var i = src?.IndexOf("Resources.") ?? -1;
+            return string.IsNullOrEmpty(src) ? null : i >= 0 ? src[(i + 10)..] : src;
+        }
+
+        /// <summary>The resource name a stream delegate (ImageSource.FromResource) holds.</summary>
+        static string Captured(Delegate d, int depth)
+        {
+            if (d?.Target == null || depth == 0) return null;
+            foreach (var f in d.Target.GetType().GetFields())
+            {
+                var v = f.GetValue(d.Target);
+                if (v is string text) return text;
+                if (v is Delegate inner && Captured(inner, depth - 1) is string found) return found;
+            }
+            return null;
+        }
 
         /// <summary>The lines an element shows (a leaf is one line; rows of a horizontal layout or grid are joined).</summary>
         List<string> Walk(Element e, Node row)
@@ -174,8 +195,7 @@ namespace FenraRen.Host
             if (e is VisualElement ve && !ve.IsVisible) return lines;
             Name(e);
             var off = e is VisualElement { IsEnabled: false } ? " (disabled)" : "";
-            if (e is View tv && Tappable(tv) && e is not Label && e is not Image)
-                Add(e, "tap", null, row);
+            var box = e is View tv && Tappable(tv) && e is not Label && e is not Image ? Add(e, "tap", null, row) : null;
             switch (e)
             {
                 case Label l:
@@ -229,7 +249,7 @@ namespace FenraRen.Host
                 case Image im:
                     var src = Src(im.Source);
                     if (Tappable(im)) { Add(e, "tap", src, row); lines.Add("[img " + (NameOf(e) ?? src) + "]"); }
-                    else if (src != null && src != "image") lines.Add("(img " + src + ")");
+                    else if (src != null) lines.Add("(img " + src + ")");
                     return lines;
                 case ActivityIndicator ai:
                     if (ai.IsRunning) lines.Add("(busy)");
@@ -251,6 +271,15 @@ namespace FenraRen.Host
                 var parts = grp.Select(k => Walk(k, row)).Where(p => p.Count > 0).ToList();
                 if (parts.Count > 1 && parts.All(p => p.Count == 1)) lines.Add(string.Join("  ", parts.Select(p => p[0])));
                 else foreach (var p in parts) lines.AddRange(p);
+            }
+            if (box != null && lines.Count > 0)
+            {
+                // a tap target around other views: [ ... ], its pictures left out when it has words
+                var words = lines.Select(l => System.Text.RegularExpressions.Regex.Replace(l, @"\(img [^)]*\)\s*", "").Trim()).Where(l => l.Length > 0).ToList();
+                if (words.Count > 0) lines = words;
+                box.Text = string.Join(" ", lines);
+                lines[0] = "[" + lines[0];
+                lines[^1] += "]";
             }
             return lines;
         }

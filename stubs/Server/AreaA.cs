@@ -71,7 +71,8 @@ namespace StandInServer
                     db.Table("activity_log").Add(new JObject { ["Module_type"] = type, ["Module_nm"] = module, ["Last_upd_by"] = ret, ["Ip"] = device, ["Last_upd_dt"] = DateTime.Now.ToString("dd-MMM-yyyy HH:mm:ss") });
                 return Api.Json("Success");
             });
-            api.Svc.MapGet("/CheckSubstockiest/{ret}", (string ret) => Api.Json((string)db.Retailer(ret)?["SUBSTOCKIEST"] == "Y" ? "Y" : "N"));
+            api.Svc.MapGet("/CheckSubstockiest/{ret}", (string ret) => Api.Json(new { isStockAvailable = (string)db.Retailer(ret)?["SUBSTOCKIEST"] == "Y" ? "Y" : "N",
+                tally_retailer_cd = (string)db.Where("substockiests", "RETAILER_CD", ret).FirstOrDefault()?["TALLY_RETAILER_CD"] }));
             api.Svc.MapGet("/CheckInactiveRetPDFGenStatus/{ret}", (string ret) => Api.Json(db.Where("inactive_letters", "RETAILER_CD", ret).Any() ? "Y" : "N"));
             api.Svc.MapGet("/Get_Inactive_Ret_Draft_Detail/{ret}", (HttpRequest request, string ret) =>
             {

@@ -130,7 +130,9 @@ namespace Xamarin.Essentials
     public static class Geolocation
     {
         /// <summary>The device's position, null while it has no fix (this machine has no GPS).</summary>
-        public static Location CurrentLocation { get; set; }
+        public static Location CurrentLocation { get => current; set => current = value; }
+
+        static Location current;
 
         public static Task<Location> GetLastKnownLocationAsync() => Task.FromResult(CurrentLocation);
 

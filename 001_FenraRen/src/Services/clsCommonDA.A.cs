@@ -34,8 +34,13 @@ namespace FenraRen.Services
         public Task<string> CheckInactiveRetPDFGenStatus(string retailerCd) =>
             Get<string>(Path("CheckInactiveRetPDFGenStatus", retailerCd));
 
-        public Task<string> CheckSubstockiest(string retailerCd) =>
-            Get<string>(Path("CheckSubstockiest", retailerCd));
+        /// <summary>"Y" for a sub-stockiest; keeps its code in the sub-stockiest's accounts (GlobalClass.Tally_Retailer_code) for its stock calls.</summary>
+        public async Task<string> CheckSubstockiest(string retailerCd)
+        {
+            var result = await Get<clsRetailerStockModel>(Path("CheckSubstockiest", retailerCd));
+            GlobalClass.Tally_Retailer_code = result?.tally_retailer_cd ?? "";
+            return result?.isStockAvailable;
+        }
 
         public Task<clsDiwaliDhamkaDetails> GET_DIWALI_DHAMAKA_DETAILS(string retailerCd) =>
             Get<clsDiwaliDhamkaDetails>(Path("GET_DIWALI_DHAMAKA_DETAILS", retailerCd));
