@@ -121,7 +121,7 @@ namespace FenraRen.Host
             GlobalClass.MvcServicePath = ServerUrl + "/mvc/";
             GlobalClass.DMSServicePath = ServerUrl + "/dms/";
             GlobalClass.DSOservicePath = ServerUrl + "/dso";
-            SetAzureHook(AzureConnection);
+            if (AzureConnection != null) FenraRen.Services.AzureStorage.ConnectionString = AzureConnection;
 
             typeof(MessagingCenter).GetMethod("ClearSubscribers", BindingFlags.NonPublic | BindingFlags.Instance)?.Invoke(MessagingCenter.Instance, null);
             MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (p, a) => dialogs.Add(a));
@@ -136,16 +136,6 @@ namespace FenraRen.Host
                 App.SendStart();
             });
             Settle();
-        }
-
-        /// <summary>Gives the app's AzureStorage class the connection string, if it has a static ConnectionString.</summary>
-        static void SetAzureHook(string connection)
-        {
-            var t = typeof(App).Assembly.GetTypes().FirstOrDefault(x => x.Name == "AzureStorage");
-            var m = (MemberInfo)t?.GetProperty("ConnectionString", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
-                ?? t?.GetField("ConnectionString", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
-            if (m is PropertyInfo p && p.CanWrite) p.SetValue(null, connection);
-            else if (m is FieldInfo f && !f.IsLiteral) f.SetValue(null, connection);
         }
 
         static readonly string[] resetPrefixes = { "FenraRen", "Acr.", "Rg.", "Plugin.", "FFImageLoading", "ZXing.Net.Mobile", "Microsoft.AppCenter", "Xamarin.Essentials", "Xamarin.Forms.Maps", "Xamarin.Forms.Expander" };
