@@ -219,6 +219,14 @@ namespace FenraRen
                         }
                     }
 
+                    var schemeDocs = await new clsCommonDA().Get_Scheme_Acceptance_Details(GlobalClass.Retailer_code);
+                    if (schemeDocs != null && !string.IsNullOrWhiteSpace(schemeDocs.Header_Id))
+                    {
+                        App.schemeDocs = schemeDocs;
+                        await OpenFile(schemeDocs.Scheme_Docket_URL);
+                        await Navigation.PushAsync(new SchemeAcceptancePage(App.schemeDocs));
+                    }
+
                     var announcementImageList = await objclsCommonDA.Get_Announcement_Image();
 
                     if (announcementImageList != null && announcementImageList.Count > 0)

@@ -68,11 +68,11 @@ namespace StandInServer
                 };
             }
             object Rejected(string msg) => new[] { new { REDEMPTION_HDR_ID = msg, REDEMPTION_DTL_ID = "-1", ALERTMSG = "" } };
-            List<JObject> CartLines(string hdr) => Lines(hdr).Select(l =>
+            List<JObject> CartLines(string hdr, HttpRequest request) => Lines(hdr).Select(l =>
             {
                 var g = Gift((string)l["ITM_CD"]);
                 var row = (JObject)l.DeepClone();
-                row["ITM_NM"] = g["ITM_NM"]; row["ITM_DESC"] = g["ITM_DESC"]; row["ITM_IMG"] = g["ITM_IMG"]; row["ITM_TYPE"] = g["ITM_TYPE"];
+                row["ITM_NM"] = g["ITM_NM"]; row["ITM_DESC"] = g["ITM_DESC"]; row["ITM_IMG"] = Api.FileUrl(request, "gifts/" + g["ITM_IMG"]); row["ITM_TYPE"] = g["ITM_TYPE"];
                 row["ShowOneTime"] = (string)g["ITM_TYPE"] == "INTL";
                 row["IsOneTimeGift"] = (string)g["ITM_TYPE"] == "INTL" ? "One time gift" : "";
                 return row;
@@ -123,7 +123,7 @@ namespace StandInServer
                     return Api.Json(new[] { line });
                 }
             });
-            api.Svc.MapGet("/Get_retailer_cart_dtls/{ret}", (string ret) => Api.Json(Cart(ret) is JObject c ? CartLines((string)c["REDEMPTION_HDR_ID"]) : new List<JObject>()));
+            api.Svc.MapGet("/Get_retailer_cart_dtls/{ret}", (string ret, HttpRequest request) => Api.Json(Cart(ret) is JObject c ? CartLines((string)c["REDEMPTION_HDR_ID"], request) : new List<JObject>()));
             api.Svc.MapGet("/Delete_Cart_item/{ret}/{hdr}/{dtl}", (string ret, string hdr, string dtl) =>
             {
                 lock (db.Lock)
@@ -201,7 +201,7 @@ namespace StandInServer
             // Orders and tracking
             JObject Order(string ret, string hdr) => Orders(ret).FirstOrDefault(h => (string)h["REDEMPTION_HDR_ID"] == hdr && (string)h["STATUS"] != "C");
             api.Svc.MapGet("/fillHeader/{ret}/{hdr}", (string ret, string hdr) => Api.Json(Order(ret, hdr) is JObject o ? new[] { o } : new JObject[0]));
-            api.Svc.MapGet("/fillDetail/{ret}/{hdr}", (string ret, string hdr) => Api.Json(Order(ret, hdr) != null ? CartLines(hdr) : new List<JObject>()));
+            api.Svc.MapGet("/fillDetail/{ret}/{hdr}", (string ret, string hdr, HttpRequest request) => Api.Json(Order(ret, hdr) != null ? CartLines(hdr, request) : new List<JObject>()));
             api.Svc.MapGet("/fillTrackGiftsHist/{ret}/{hdr}", (string ret, string hdr) =>
                 Api.Json(Order(ret, hdr) != null ? db.Where("redemption_history", "REDEMPTION_HDR_ID", hdr).ToList() : new List<JObject>()));
             api.Svc.MapGet("/fillDetailsTrackGifts/{ret}", (string ret) => Api.Json(Orders(ret).Where(h => (string)h["STATUS"] != "C")

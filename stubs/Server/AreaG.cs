@@ -55,6 +55,15 @@ namespace StandInServer
                     .ToList());
             });
 
+            // The retailer's first scheme policy still waiting for acceptance (null when none), with its documents.
+            api.Svc.MapGet("/Get_Scheme_Acceptance_Details/{ret}", (string ret, HttpRequest request) =>
+                Api.Json(db.Where("scheme_acceptance", "RETAILER_CD", ret).Where(h => (string)h["STATUS"] == "P").Select(h => new
+                {
+                    Header_Id = (string)h["Header_Id"], Obritia_Retailer_Cd = ret, Scheme_Desc = (string)h["SCHEME_DESC"],
+                    Scheme_Docket_URL = Api.FileUrl(request, (string)h["DOCKET"]), Scheme_Slab_URL = Api.FileUrl(request, (string)h["SLAB"]),
+                    Forceful = (string)h["FORCEFUL"], Scheme_Dynamic_Content = (string)h["CONTENT"]
+                }).FirstOrDefault()));
+
             api.Svc.MapPost("/SaveSchemeAcceptanceDetail", async (HttpRequest request) =>
             {
                 var body = await Api.Body(request);
@@ -139,7 +148,7 @@ namespace StandInServer
                             scheme_id = (string)s["scheme_id"], scheme_description = (string)s["scheme_description"], scheme_type = (string)s["scheme_type"],
                             scheme_start_dt = (string)s["scheme_start_dt"], scheme_end_dt = (string)s["scheme_end_dt"],
                             tot_milestone = milestones.Count.ToString(), incentive_achieve = milestones.Sum(m => m.incentive).ToString("0.00"),
-                            scheme_docket = Api.FileUrl(request, (string)s["scheme_id"] + ".pdf")
+                            scheme_docket = string.IsNullOrEmpty((string)s["DOCKET"]) ? "" : Api.FileUrl(request, (string)s["DOCKET"])
                         };
                     }).ToList()));
 

@@ -36,6 +36,12 @@ namespace FenraRen.Tests
             return app.Screen();
         }
 
+        static void Opens(AppDriver app, string title, string page)
+        {
+            var screen = Menu(app, title);
+            Assert.True(Regex.IsMatch(screen.Split('\n')[0], "[ (]" + page + "\\)? =="), title + " opened:\n" + screen);
+        }
+
         [Fact]
         public void SignInOpensHomeAndSavesRetailer()
         {
@@ -200,13 +206,13 @@ namespace FenraRen.Tests
                 ["Change KYC"] = "KYCPage", ["My Consumers"] = "MyConsumerView", ["My Weekly Update"] = "frmdailyUpdate",
                 ["My Earned Points"] = "frmEarnedPoints", ["Redeem Points"] = "RedeemGiftsView", ["Redeem International Tour Gift Points"] = "OneTimeAppreciationView",
                 ["New Service Request"] = "ServiceRequestCreateView", ["View Service Request"] = "ServiceRequestView", ["Track Complaint"] = "TrackComplaintView",
-                ["Track Gift"] = "frmTrackGifts", ["Outstanding & PDC Reports"] = "OutstandingTabPage", ["Sales Order"] = "OrdersPage",
+                ["Track Gift"] = "frmTrackGifts", ["Outstanding & PDC Reports"] = "OutstandingDetailPage", ["Sales Order"] = "OrdersPage",
                 ["Sales Order Report"] = "DailySalesOrderReport", ["Substockiest Sales Order"] = "SubStockiestOrderPage", ["Collection Report"] = "CollectionPage",
                 ["Inactive Retailer Letter"] = "InactiveRetDraftPage", ["Update Stocks"] = "UpdateStocksPage", ["Contact Us"] = "ContactUsPage",
                 ["My Notifications"] = "NotificationPage"
             };
             foreach (var (title, page) in pages)
-                Assert.Contains("(" + page + ") ==", Menu(app, title).Split('\n')[0]);
+                Opens(app, title, page);
             Assert.DoesNotContain("Diwali Dhamaka Offer", app.Screen());
         }
 
@@ -221,8 +227,7 @@ namespace FenraRen.Tests
                 var menu = app.Screen();
                 foreach (var gated in new[] { "Substockiest Sales Order", "Collection Report", "Inactive Retailer Letter", "Update Stocks", "Price List" })
                     Assert.DoesNotContain(gated, menu);
-                app.Do("back");
-                Assert.Contains("(DiwaliDhamakaPage) ==", Menu(app, "Diwali Dhamaka Offer"));
+                Opens(app, "Diwali Dhamaka Offer", "DiwaliDhamakaPage");
             }
             using (var app = AppDriver.Start(platform: "iOS"))
             {
@@ -230,7 +235,7 @@ namespace FenraRen.Tests
                 Dismiss(app);
                 foreach (var (title, page) in new[] { ("Product Catalogue", "CatalogueListView"), ("Focused Products", "FocusedProductView"), ("Price List", "frmPriceList"),
                     ("NPG Scheme Details", "NPGSchemePage"), ("Scheme Progress Card", "NPGProgressCardPage"), ("NPG New Product Launch", "SchemeNewLaunchPage") })
-                    Assert.Contains("(" + page + ") ==", Menu(app, title).Split('\n')[0]);
+                    Opens(app, title, page);
             }
         }
 

@@ -133,6 +133,7 @@ namespace FenraRen.Tests
             app.Do("wait");
             while (!app.Screen().Contains("-- popup MandatoryKYCPopupPage") && app.Screen().Contains("-- popup")) app.Do("back");
             Assert.Contains("Ravi Sharma", app.Screen());
+            File.WriteAllText("/tmp/ad/dbg.txt", app.Screen() + "\nSTACK " + Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.Count + " SUBS " + string.Join(",", ((System.Collections.IDictionary)typeof(Xamarin.Forms.MessagingCenter).GetField("_subscriptions", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Xamarin.Forms.MessagingCenter.Instance)).Values.Cast<System.Collections.IList>().Select(l => l.Count)));
             app.Do("tap Maybe Later");
             Assert.DoesNotContain("MandatoryKYCPopupPage", app.Screen());
             Assert.Equal(DateTime.Today.ToString("dd-MMM-yyyy"), (string)Kyc(app.Db)["POPUP_LATER_DT"]);

@@ -12,6 +12,9 @@ namespace FenraRen.Services
         public Task<List<SKUModel>> GET_SCHEME_SKU_DATA(string retailerCd, string schemeId, string cycleId) =>
             Get<List<SKUModel>>(Path("GET_SCHEME_SKU_DATA", retailerCd, schemeId, cycleId));
 
+        public Task<Scheme_Retailer_Acceptance_Model> Get_Scheme_Acceptance_Details(string retailerCd) =>
+            Get<Scheme_Retailer_Acceptance_Model>(Path("Get_Scheme_Acceptance_Details", retailerCd));
+
         public Task<string> SaveSchemeAcceptanceDetail(Scheme_Retailer_Acceptance_Model acceptance) =>
             Post<string>(GlobalClass.servicePath + "/SaveSchemeAcceptanceDetail", acceptance);
 

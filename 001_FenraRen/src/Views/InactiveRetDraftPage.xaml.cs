@@ -87,7 +87,6 @@ namespace FenraRen.Views
             finally
             {
                 UserDialogs.Instance.HideLoading();
-                await Navigation.PopAsync();
 
             }
            

@@ -1,0 +1,264 @@
+using FenraRen.Host;
+using FenraRen.Views;
+using Newtonsoft.Json.Linq;
+using StandInServer;
+using Xamarin.Forms;
+using Xunit;
+
+namespace FenraRen.Tests
+{
+    /// <summary>Area B: home dashboard, start-up prompts, annual club and targets, bonus tables, weekly points, Diwali offer.</summary>
+    public class AreaBTests
+    {
+        /// <summary>Starts with the seed changed by <paramref name="seed"/> and signs in as 100001 (Home, Gold club, target GS).</summary>
+        static AppDriver Home(Action<Db> seed = null)
+        {
+            var app = AppDriver.Start(seed: seed);
+            app.SignIn("100001", "pass123");
+            app.Do("wait");
+            return app;
+        }
+
+        static JObject Club(Db db) => db.Where("retailer_clubs", "RETAILER_CD", "100001").FirstOrDefault();
+
+        static void NoClub(Db db) => db.Table("retailer_clubs").Clear();
+
+        /// <summary>Opens a page that nothing in the app's menu opens, as the page that holds its link does.</summary>
+        static void Open(AppDriver app, Page page)
+        {
+            Device.BeginInvokeOnMainThread(() => ((MasterDetailPage)Application.Current.MainPage).Detail.Navigation.PushAsync(page));
+            app.Do("wait");
+        }
+
+        [Fact]
+        public void HomeShowsTilesAndSelectedTargets()
+        {
+            using var app = Home();
+            var screen = app.Screen();
+            foreach (var tile in new[] { "[Schemes]", "[My Weekly Update]", "[Sales Order]", "[Redeem Other Gifts]", "[Redeem Gifts]", "[Service Request]" })
+                Assert.Contains(tile, screen);
+            Assert.DoesNotContain("Product Catalogue", screen);
+            Assert.DoesNotContain("Select Annual Club", screen);
+            app.Do("tap Target:");
+            screen = app.Screen();
+            Assert.Contains("Jul-Sep '  26  Rs.325000", screen);
+            Assert.Contains("Jan-Mar '  27  Rs.416000", screen);
+            Assert.Contains("Total (Q2+Q3+Q4)  Rs.1105000", screen);
+        }
+
+        [Fact]
+        public void TileOpensItsPageOnlyOnline()
+        {
+            using var app = Home();
+            app.Do("tap Sales Order");
+            Assert.Contains("(OrdersPage)", app.Screen());
+            app.Do("back");
+            app.Do("network off");
+            app.Do("tap Sales Order");
+            Assert.Contains("Unable to connect to Server", app.Screen());
+            app.Do("answer OK");
+            Assert.Contains("(HomeView)", app.Screen());
+        }
+
+        [Fact]
+        public void SchemesTileDownloadsTheDocumentOnceAndOpensIt()
+        {
+            using var app = Home();
+            app.Do("tap Schemes");
+            Assert.Contains("(HomeView)", app.Screen());
+            app.Do("tap Schemes");
+            Assert.Contains("CatalogueDisplay", app.Screen());
+            var path = App.settingModel.BRILEREL2Doc.FilePath;
+            Assert.True(File.Exists(path), "no document at " + path);
+            Assert.Contains(Path.GetFileName(path), Helpers.Settings.GeneralSettings);
+            app.Do("back");
+            app.Do("tap Schemes");
+            Assert.Equal(path, App.settingModel.BRILEREL2Doc.FilePath);
+        }
+
+        [Fact]
+        public void BellShowsTheUnreadCount()
+        {
+            using var app = Home(db =>
+            {
+                var mine = db.Where("notifications", "Obritia_retailer_cd", "100001").ToList();
+                for (int i = 0; i < mine.Count; i++) mine[i]["Status"] = i < 3 ? "U" : "R";
+            });
+            Assert.Contains("toolbar: [notification_home_3.png]", app.Screen());
+            app.Do("tap notification_home_3.png");
+            Assert.Contains("(NotificationPage)", app.Screen());
+        }
+
+        [Fact]
+        public void NewerVersionPromptsTheUpdate()
+        {
+            using var app = Home(db => db.Where("app_versions", "PLATFORM", "ANDROID").Single()["VERSION"] = "2.4");
+            Assert.Contains("Latest version is 2.4, Please Update from Play Store", app.Screen());
+            app.Do("answer Ok");
+            Assert.Contains("opened browser https://play.google.com/store/apps/details?id=com.example.retailerapp", app.Screen());
+        }
+
+        [Fact]
+        public void AppliancesOfferAnswerIsSavedOnce()
+        {
+            Action<Db> invited = db => db.Table("appliance_offer").Add(new JObject { ["RETAILER_CD"] = "100001", ["ENROLLED"] = "" });
+            using (var app = Home(invited))
+            {
+                Assert.Contains("-- popup BRILERELSchemePopup --", app.Screen());
+                app.Do("tap No");
+                app.Do("answer Cancel");
+                Assert.Equal("", (string)app.Db.Where("appliance_offer", "RETAILER_CD", "100001").Single()["ENROLLED"]);
+                app.Do("tap Yes");
+                Assert.Contains("Thanks for your input.", app.Screen());
+                app.Do("answer OK");
+                Assert.DoesNotContain("BRILERELSchemePopup", app.Screen());
+                Assert.Equal("Yes", (string)app.Db.Where("appliance_offer", "RETAILER_CD", "100001").Single()["ENROLLED"]);
+            }
+            using (var again = Home(db => { invited(db); db.Table("appliance_offer")[0]["ENROLLED"] = "No"; }))
+                Assert.DoesNotContain("BRILERELSchemePopup", again.Screen());
+        }
+
+        [Fact]
+        public void DiwaliOfferPopupAndMenuPage()
+        {
+            using var app = Home(db => db.Table("diwali_offers").Add(new JObject { ["RETAILER_CD"] = "100001", ["FLAG"] = "Y", ["URL"] = "https://offers.example/d1", ["PIN"] = "7788" }));
+            var screen = app.Screen();
+            Assert.Contains("-- popup DiwaliDhamakaPopup --", screen);
+            Assert.Contains("PIN:  7788", screen);
+            app.Do("tap DiwaliDhamakaUrl");
+            Assert.Contains("opened browser https://offers.example/d1", app.Screen());
+            app.Do("tap btnClose");
+            app.Do("menu");
+            app.Do("tap Diwali Dhamaka Offer");
+            screen = app.Screen();
+            Assert.Contains("(DiwaliDhamakaPage)", screen);
+            Assert.Contains("[https://offers.example/d1]", screen);
+        }
+
+        [Fact]
+        public void AnnouncementAndInactiveLetterShowAtStart()
+        {
+            using var app = Home(db =>
+            {
+                db.Table("announcements")[0]["ACTIVE"] = "Y";
+                db.Table("inactive_letters").Add(new JObject { ["RETAILER_CD"] = "100001", ["Gen_Id"] = "2", ["Generation_Dt"] = "01-Dec-2026", ["Draft_File"] = "letter_100001.pdf", ["Draft_Read_Flag"] = "N" });
+            });
+            var screen = app.Screen();
+            Assert.Contains("(InactiveRetDraftPage)", screen);
+            Assert.Contains("/files/announcement_1.png", screen);
+            app.Do("tap btnClose");
+            Assert.DoesNotContain("AnnouncementImagePopup", app.Screen());
+        }
+
+        [Fact]
+        public void GoldClubChoiceIsSavedAndShownOnHome()
+        {
+            using var app = Home(NoClub);
+            Assert.Contains("-- popup GoldSchemeScreen1Popup --", app.Screen());
+            app.Do("tap Continue with Gold");
+            app.Do("tap Submit");
+            Assert.Contains("Please select one target", app.Screen());
+            app.Do("answer Ok");
+            Assert.Null(Club(app.Db));
+            app.Do("check radioButton25");
+            app.Do("tap Submit");
+            app.Do("tap Yes");
+            Assert.Contains("Welcome to the Obritia BRILEREL family", app.Screen());
+            app.Do("tap Thanks");
+            Assert.Equal("GG", (string)Club(app.Db)["TARGET_TYP"]);
+            app.Do("tap Target:");
+            Assert.Contains("Total (Q2+Q3+Q4)  Rs.1020000", app.Screen());
+        }
+
+        [Fact]
+        public void PlatinumAndSilverPathsSaveTheirTargets()
+        {
+            using (var app = Home(db => { NoClub(db); foreach (var q in db.Table("quarter_sales")) q["LY_SALE"] = 600000; }))
+            {
+                app.Do("tap Okay");
+                app.Do("check radioButton25");
+                app.Do("tap Submit");
+                Assert.Contains("You will lose out on Annual Bonus points", app.Screen());
+                app.Do("tap Yes");
+                app.Do("tap Thanks");
+                Assert.Equal("P/PG", Club(app.Db)["Ret_Club"] + "/" + Club(app.Db)["TARGET_TYP"]);
+            }
+            using (var app = Home(db => { NoClub(db); foreach (var q in db.Table("quarter_sales")) q["LY_SALE"] = 1000; }))
+            {
+                app.Do("tap Continue with Silver");
+                app.Do("tap Back");
+                app.Do("tap Upgrade to Gold Club");
+                app.Do("tap Submit");
+                app.Do("tap Thanks");
+                Assert.Equal("G/GS", Club(app.Db)["Ret_Club"] + "/" + Club(app.Db)["TARGET_TYP"]);
+            }
+        }
+
+        [Fact]
+        public void RemindLaterOffersTheChoiceAgainFromHome()
+        {
+            using var app = Home(NoClub);
+            app.Do("tap Continue with Gold");
+            app.Do("tap Remind Later");
+            Assert.Contains("[Select Annual Club]", app.Screen());
+            app.Do("tap Select Annual Club");
+            Assert.Contains("-- popup GoldSchemeScreen1Popup --", app.Screen());
+        }
+
+        [Theory]
+        [InlineData("GG", "Rs.1020000")]
+        [InlineData("GS", "Rs.1105000")]
+        [InlineData("PG", "Rs.1062500")]
+        [InlineData("PS", "Rs.1147500")]
+        public void EachTargetTypeShowsItsTargets(string type, string total)
+        {
+            using var app = Home(db => db.Table("retailer_clubs")[0]["TARGET_TYP"] = type);
+            app.Do("tap Target:");
+            Assert.Contains("Total (Q2+Q3+Q4)  " + total, app.Screen());
+        }
+
+        [Fact]
+        public void BonusTablesAndSymbolsComeFromTheServer()
+        {
+            using var app = Home(db => { NoClub(db); db.Table("multipliers").First(m => (string)m["TYPE"] == "QUARTER" && (string)m["CLUB"] == "G")["Column2"] = "33%"; });
+            app.Do("tap QuarterBonus");
+            var screen = app.Screen();
+            Assert.Contains("QuarterBonusMultiplierTablePopup", screen);
+            Assert.Contains("33%", screen);
+            Assert.Contains("Minimum growth of 20% for bonus", screen);
+            app.Do("back");
+            app.Do("tap asterisk");
+            Assert.Contains("On achievement of Annual target", app.Screen());
+        }
+
+        [Fact]
+        public void WeeklyPointsForCpAndMr()
+        {
+            using var app = Home();
+            Open(app, new BRILERELPointsPage());
+            var screen = app.Screen();
+            Assert.Contains("Earned Points: 160", screen);
+            Assert.Contains("Total Secondary Sales: 16000", screen);
+            Assert.Contains("1500  3000  4500  2000", screen);
+            Assert.Contains("Range multiplier earned  10%", screen);
+            Assert.Contains("Frequency multiplier earned  20%", screen);
+            Assert.Contains("Downlight 12W", screen);
+            Assert.DoesNotContain("Wall Fan", screen);
+            app.Do("tap MR");
+            screen = app.Screen();
+            Assert.Contains("Mixer Grinder 750W", screen);
+            Assert.Contains("Range multiplier earned  0%", screen);
+            Assert.DoesNotContain("Downlight 12W", screen);
+        }
+
+        [Fact]
+        public void MilestonesPopupListsTheMilestones()
+        {
+            using var app = Home();
+            Device.BeginInvokeOnMainThread(() => Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(new MilestonesPopup(new List<Models.CLsBRILERELSchemeDetail>
+                { new() { milestone = "M1", period = "Q3", value_target = "50000", value_actual = "42000", percentage_achieve = "84" } })));
+            app.Do("wait");
+            Assert.Contains("42000", app.Screen());
+        }
+    }
+}
