@@ -185,7 +185,7 @@ namespace FenraRen
             {
                 foreach (var item in giftsList)
                 {
-                    if (claimedGifts?.Find(x => x.ITM_CD == item.ITM_CD) != null)
+                    if (item.ITM_CD == objBRILEREL_gift_master.ITM_CD && claimedGifts?.Find(x => x.ITM_CD == item.ITM_CD) != null)
                     {
                         giftClamied.Add(claimedGifts?.Find(x => x.ITM_CD == item.ITM_CD));
                     }

@@ -92,6 +92,8 @@ namespace FenraRen.Host
                 l.Start();
                 ServerUrl = "http://127.0.0.1:" + ((IPEndPoint)l.LocalEndpoint).Port;
                 l.Stop();
+                // no watching of configuration files (each watcher takes one of the machine's few inotify instances)
+                Environment.SetEnvironmentVariable("DOTNET_hostBuilder__reloadConfigOnChange", "false");
                 server = StandInServer.Server.Start(ServerUrl);
                 Db = StandInServer.Server.Current;
                 seed?.Invoke(Db);
@@ -201,7 +203,7 @@ namespace FenraRen.Host
         }
 
         /// <summary>Runs the app until it is idle (no work queued for idleMs, no HTTP call out).</summary>
-        void Settle(int idleMs = 300, int maxMs = 20000)
+        void Settle(int idleMs = 100, int maxMs = 20000)
         {
             for (int i = 0; i < 5; i++)
             {
@@ -275,7 +277,7 @@ namespace FenraRen.Host
                 catch (Exception e) { error = e; }
             });
             if (error != null) throw error;
-            Settle(verb == "wait" ? 1000 : 300, verb == "wait" ? 60000 : 20000);
+            Settle(verb == "wait" ? 1000 : 100, verb == "wait" ? 60000 : 20000);
         }
 
         void Run(string verb, string arg)
@@ -471,6 +473,7 @@ namespace FenraRen.Host
             MessagingCenter.Unsubscribe<Page, ActionSheetArguments>(this, Page.ActionSheetSignalName);
             MessagingCenter.Unsubscribe<Page, PromptArguments>(this, Page.PromptSignalName);
             server?.StopAsync().GetAwaiter().GetResult();
+            server?.DisposeAsync().AsTask().GetAwaiter().GetResult();
             server = null;
             if (ownData) try { Directory.Delete(Phone.DataDir, true); } catch (Exception) { }
             if (Current == this) Current = null;

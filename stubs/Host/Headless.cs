@@ -36,7 +36,7 @@ namespace FenraRen.Host
         }
 
         /// <summary>Runs queued work on this thread until nothing has come for idleMs and no HTTP call is out, or until maxMs.</summary>
-        public void Drain(int idleMs = 300, int maxMs = 15000)
+        public void Drain(int idleMs, int maxMs)
         {
             MainThreadId = Environment.CurrentManagedThreadId;
             var old = Current;

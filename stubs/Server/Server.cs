@@ -82,7 +82,7 @@ namespace StandInServer
         /// <summary>Starts the server on url (e.g. http://127.0.0.1:5080) with the seed in folder; the app's base paths are url + "/svc", "/mvc/", "/dms/", "/dso".</summary>
         public static WebApplication Start(string url, string seedFolder = null)
         {
-            var builder = WebApplication.CreateSlimBuilder();
+            var builder = WebApplication.CreateSlimBuilder(new[] { "--hostBuilder:reloadConfigOnChange=false" });
             builder.WebHost.UseUrls(url);
             builder.Logging.ClearProviders();
             var app = builder.Build();

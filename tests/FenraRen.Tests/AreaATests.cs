@@ -301,6 +301,22 @@ namespace FenraRen.Tests
         }
 
         [Fact]
+        public void NewsletterChatBotAndProfileOpenFromNotifications()
+        {
+            using var app = AppDriver.Start();
+            SignIn(app, "100001", "pass123");
+            app.Do("tap notification_home_2.png");
+            app.Do("tap Newsletter");
+            Assert.Contains("(web http://newsletter.example:1985/BRILERELApplication/frmNewsLetter.aspx)", app.Screen());
+            app.Do("back");
+            app.Do("tap Chat with us");
+            Assert.Contains("Chat with a Bot", app.Screen());
+            app.Do("tap BackArrow");
+            app.Do("tap Your profile");
+            Assert.Contains("Welcome to Xamarin.Forms!", app.Screen());
+        }
+
+        [Fact]
         public void ContactUsShowsTheRetailersContacts()
         {
             using (var app = AppDriver.Start())

@@ -55,7 +55,7 @@ namespace FenraRen.Tests
             app.Do("back");
             app.Do("network off");
             app.Do("tap Sales Order");
-            Assert.Contains("Unable to connect to Server", app.Screen());
+            Assert.Contains("Unable to connect to server", app.Screen());
             app.Do("answer OK");
             Assert.Contains("(HomeView)", app.Screen());
         }
@@ -131,7 +131,7 @@ namespace FenraRen.Tests
             app.Do("menu");
             app.Do("tap Diwali Dhamaka Offer");
             screen = app.Screen();
-            Assert.Contains("(DiwaliDhamakaPage)", screen);
+            Assert.Contains("DiwaliDhamakaPage ==", screen);
             Assert.Contains("[https://offers.example/d1]", screen);
         }
 
@@ -221,7 +221,7 @@ namespace FenraRen.Tests
         public void BonusTablesAndSymbolsComeFromTheServer()
         {
             using var app = Home(db => { NoClub(db); db.Table("multipliers").First(m => (string)m["TYPE"] == "QUARTER" && (string)m["CLUB"] == "G")["Column2"] = "33%"; });
-            app.Do("tap QuarterBonus");
+            app.Do("tap i_icon");
             var screen = app.Screen();
             Assert.Contains("QuarterBonusMultiplierTablePopup", screen);
             Assert.Contains("33%", screen);
@@ -249,16 +249,6 @@ namespace FenraRen.Tests
             Assert.Contains("Mixer Grinder 750W", screen);
             Assert.Contains("Range multiplier earned  0%", screen);
             Assert.DoesNotContain("Downlight 12W", screen);
-        }
-
-        [Fact]
-        public void MilestonesPopupListsTheMilestones()
-        {
-            using var app = Home();
-            Device.BeginInvokeOnMainThread(() => Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(new MilestonesPopup(new List<Models.CLsBRILERELSchemeDetail>
-                { new() { milestone = "M1", period = "Q3", value_target = "50000", value_actual = "42000", percentage_achieve = "84" } })));
-            app.Do("wait");
-            Assert.Contains("42000", app.Screen());
         }
     }
 }

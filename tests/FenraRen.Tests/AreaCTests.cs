@@ -35,7 +35,7 @@ namespace FenraRen.Tests
             .SelectMany(h => app.Db.Where("redemption_lines", "REDEMPTION_HDR_ID", (string)h["REDEMPTION_HDR_ID"])).ToList();
 
         /// <summary>The Steel Water Bottle (500 points) in the cart, the cart page on top.</summary>
-        static AppDriver InCart() => Open("tap Redeem Other Gifts", "tap VIEW", "tap Add to Cart");
+        static AppDriver InCart() => Open("tap Redeem Other Gifts", "tap VIEW", "tap Accept the Terms", "tap Add to Cart");
 
         [Fact]
         public void GiftCatalogueOpensGiftDetails()
@@ -50,6 +50,10 @@ namespace FenraRen.Tests
             Assert.Contains("== Product Description", screen);
             Assert.Contains("1 litre insulated bottle", screen);
             Assert.Contains("Stainless steel, keeps cold 24 h", screen);
+            Assert.Contains("Delivery within 30 days of the order.", screen);
+            Assert.Contains("[Add to Cart (disabled)]", screen);
+            Do(app, "tap Accept the Terms");
+            Assert.Contains("[Add to Cart]", app.Screen());
             Assert.Equal(Balance().ToString(), GlobalClass.EarnedPoints);
         }
 
@@ -72,6 +76,8 @@ namespace FenraRen.Tests
             var rejected = new clsCommonDA().PROC_ADD_TO_CARTV2("100001", "E", "0", "T301", "1", "0", "0", "x").Result[0];
             Assert.Equal("-1", rejected.REDEMPTION_DTL_ID);
             Assert.Equal("This one time gift is already claimed", rejected.REDEMPTION_HDR_ID);
+            Do(app, "back", "back", "tap VIEW");
+            Assert.Contains("[Add to Cart (disabled)]", app.Screen());
         }
 
         [Fact]
@@ -93,7 +99,7 @@ namespace FenraRen.Tests
             Assert.Equal("400", (string)Lines(app, "C").Single()["TOTAL_PT"]);
             Do(app, "tap -", "tap -");
             Assert.Contains("Total Points (1 Items):200", app.Screen());
-            Do(app, "back", "back", "back", "tap Redeem Other Gifts", "tap VIEW", "tap Add to Cart");
+            Do(app, "back", "back", "back", "tap Redeem Other Gifts", "tap VIEW", "tap Accept the Terms", "tap Add to Cart");
             Assert.Contains("Total Points (2 Items):700", app.Screen());
             Do(app, "tap Delete");
             Do(app, "tap Delete");
@@ -155,7 +161,7 @@ namespace FenraRen.Tests
         [Fact]
         public void PointsMustCoverTheGift()
         {
-            using var app = Open(db => db.Table("points_opening").Clear(), "Android", "tap Redeem Other Gifts", "tap VIEW", "tap Add to Cart");
+            using var app = Open(db => db.Table("points_opening").Clear(), "Android", "tap Redeem Other Gifts", "tap VIEW", "tap Accept the Terms", "tap Add to Cart");
             Alert(app, "You do not have sufficient points", "OK");
             var rejected = new clsCommonDA().PROC_ADD_TO_CARTV2("100001", "E", "99999", "G101", "1", "0", "0", "x").Result[0];
             Assert.Equal("Insufficient points", rejected.REDEMPTION_HDR_ID);
@@ -209,6 +215,8 @@ namespace FenraRen.Tests
             var cycles = new clsCommonDA().Get_Cycle_data().Result;
             Assert.Contains("<cyclePicker: " + cycles[1].TEXT + " | " + cycles[0].TEXT + ", " + cycles[1].TEXT, screen);
             Assert.Contains("(Cumulative sales: 305000)", screen);
+            Do(app, "pick cyclePicker " + cycles[0].TEXT);
+            Assert.Contains("(Cumulative sales: 321000)", app.Screen());
         }
 
         [Fact]
@@ -245,10 +253,11 @@ namespace FenraRen.Tests
         {
             using var app = Open(seed: null, "iOS", "menu", "tap Focused Products");
             Assert.Contains("1. Ceiling Fan 1200mm (5001)  [Play Video]\n    2. LED Batten 20W (A102)", app.Screen());
-            Do(app, "type Search product item BATTEN");
-            Assert.DoesNotContain("Ceiling Fan", app.Screen());
-            Do(app, "type Search product item ", "tap Play Video");
+            Do(app, "tap Play Video");
             Assert.Contains("(VideoPage)", app.Screen());
+            Do(app, "back", "type Search product item BATTEN");
+            Assert.Contains("1. LED Batten 20W (A102)", app.Screen());
+            Assert.DoesNotContain("Ceiling Fan", app.Screen());
         }
 
         [Fact]

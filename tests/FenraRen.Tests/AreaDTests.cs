@@ -83,8 +83,9 @@ namespace FenraRen.Tests
                 "type whatsappEntry 9876500001", "pick birthDtPicker 1980-03-14", "type spouseEntry Sunita Sharma",
                 "tap Shop Electricity Bill", "answer Select Document", "answer " + Pdf);
             Assert.Contains("{pincodeEntry \"Select Pincode\": 411001}", app.Screen());
-            Assert.Contains("Address-100001-" + Year + ".pdf", app.Screen());
-            app.Do("tap Proceed");
+            app.Do("tap imgDocName");
+            Assert.Contains("-- popup KYCViewDocPopup", app.Screen());
+            Do(app, "back", "tap Proceed");
             var change = Assert.Single(app.Db.Table("kyc_changes"));
             Assert.Equal(new[] { "I", "45 Mall Road", "Camp", "411001", "ELECTRIC", "14-Mar-1980" },
                 new[] { "STATUS", "ADDRESS1", "AREA_NM", "PINCODE", "UPLOADED_DOC_TYPE", "BIRTH_DT" }.Select(f => (string)change[f]));
@@ -125,15 +126,28 @@ namespace FenraRen.Tests
             Assert.Contains("KYCChangeAddr2Page", app.Screen());
         }
 
-        [Fact]
-        public void KycReminderLaterIsSavedOnTheServer()
+        static AppDriver Reminder()
         {
-            using var app = AppDriver.Start(seed: db => Kyc(db)["KYC_CONFIRMED"] = "N");
+            var app = AppDriver.Start(seed: db => Kyc(db)["KYC_CONFIRMED"] = "N");
             app.SignIn("100001", "pass123");
             app.Do("wait");
             while (!app.Screen().Contains("-- popup MandatoryKYCPopupPage") && app.Screen().Contains("-- popup")) app.Do("back");
-            Assert.Contains("Ravi Sharma", app.Screen());
-            File.WriteAllText("/tmp/ad/dbg.txt", app.Screen() + "\nSTACK " + Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.Count + " SUBS " + string.Join(",", ((System.Collections.IDictionary)typeof(Xamarin.Forms.MessagingCenter).GetField("_subscriptions", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Xamarin.Forms.MessagingCenter.Instance)).Values.Cast<System.Collections.IList>().Select(l => l.Count)));
+            Assert.Contains("Sharma Electricals", app.Screen());
+            return app;
+        }
+
+        [Fact]
+        public void KycReminderUpdateNowOpensKyc()
+        {
+            using var app = Reminder();
+            app.Do("tap Update Now");
+            Assert.Contains("== KYC Details (KYCPage) ==", app.Screen());
+        }
+
+        [Fact]
+        public void KycReminderLaterIsSavedOnTheServer()
+        {
+            using var app = Reminder();
             app.Do("tap Maybe Later");
             Assert.DoesNotContain("MandatoryKYCPopupPage", app.Screen());
             Assert.Equal(DateTime.Today.ToString("dd-MMM-yyyy"), (string)Kyc(app.Db)["POPUP_LATER_DT"]);

@@ -36,13 +36,13 @@ namespace FenraRen.Tests
             app.Do("row npgSchemeListView 1");
             app.Do("row npgSchemeListView 1");
             app.Do("answer OK");
-            Assert.Contains("(CatalogueDisplay) ==", app.Screen());
+            Assert.Contains("== CatalogueDisplay ==", app.Screen());
             var path = Assert.Single(App.settingModel.NPGSchemeList).FilePath;
             Assert.StartsWith("%PDF", File.ReadAllText(path));
             Assert.Contains(path, Helpers.Settings.GeneralSettings);
             app.Do("back");
             app.Do("row npgSchemeListView 1");
-            Assert.Contains("(CatalogueDisplay) ==", app.Screen());
+            Assert.Contains("== CatalogueDisplay ==", app.Screen());
             Assert.Equal(path, Assert.Single(App.settingModel.NPGSchemeList).FilePath);
         }
 

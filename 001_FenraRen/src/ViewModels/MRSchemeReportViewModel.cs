@@ -68,7 +68,6 @@ namespace FenraRen.ViewModels
                     return status;
                 }
 
-
                 SchemeList = new ObservableCollection<ClsBRILERELSchemeHeader>(result);
                 status = "S";
             }
