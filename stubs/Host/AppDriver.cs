@@ -4,7 +4,9 @@
 // Commands (one a line; names match x:Name or the visible text/placeholder, case-insensitive; exact before partial;
 // only the layer on top is reachable: a popup over the side menu over the page):
 //   type <entry> <text>     type into an Entry/Editor/SearchBar (focus, text, leave)
-//   tap <text|name>         tap a button, a view with a tap recognizer (or the label in it), a toolbar item, a list row
+//   tap <text|name>         tap a button, a view with a tap recognizer (or the label in it), a toolbar item, a tab, a
+//                           list row, an entry (it gets and loses the focus)
+//   enter <entry>           the keyboard's return/search key on an Entry (Completed) or SearchBar (search pressed)
 //   pick <picker> <item>    pick an item of a Picker (or a date/time of a DatePicker/TimePicker)
 //   check <name>            tick/untick a CheckBox or Switch, choose a RadioButton
 //   answer <button|text>    answer the alert/confirm/action sheet on top by its button; a prompt: the text to enter,
@@ -12,10 +14,12 @@
 //   back                    the phone's back button (closes a popup, the side menu, pops a page; at the root the app closes)
 //   menu                    open the side menu
 //   row <list> <n>          tap row n (from 1, as numbered on the screen) of a list; `row <n>` when one list shows
+//   scroll <list>           scroll a ListView through all its rows (each row's ItemAppearing)
 //   network on|off          the phone's network (Xamarin.Essentials Connectivity)
 //   gps on|off              the phone's GPS (ISettingsService)
 //   screen                  print the screen again
-//   wait                    wait until the app is idle (longer than after other commands)
+//   wait                    wait until the app is idle for a second (each command already waits until no work is
+//                           queued for 0.1 s, no HTTP call is out and no new timer of up to 2.5 s is pending)
 //   quit                    end the program
 // The screen: "== title ==" (and "(back)" when a page can be popped), "toolbar: [..]", then the page: text lines,
 // [button or tap target], {entry name "placeholder": text}, <picker: selected | items>, [x]/[ ] check boxes,
@@ -268,7 +272,7 @@ namespace FenraRen.Host
             var verb = (sp < 0 ? command : command[..sp]).ToLowerInvariant();
             var arg = sp < 0 ? "" : command[(sp + 1)..].Trim();
             if (Closed != null && verb != "screen" && verb != "quit") throw new InvalidOperationException("The app has ended (" + Closed + ")");
-            if (dialogs.Count > 0 && verb is "type" or "tap" or "pick" or "check" or "back" or "menu" or "row")
+            if (dialogs.Count > 0 && verb is "type" or "tap" or "enter" or "pick" or "check" or "back" or "menu" or "row" or "scroll")
                 throw new InvalidOperationException("A dialog is open, answer it first: " + DialogLine(dialogs[^1]));
             Exception error = null;
             OnLoop(() =>
@@ -294,6 +298,20 @@ namespace FenraRen.Host
                         break;
                     }
                 case "tap": Tap(Find(arg, "tap target", k => k != "list")); break;
+                case "enter":
+                    {
+                        var n = Find(arg, "entry", k => k == "entry");
+                        if (n.El is SearchBar sb) sb.OnSearchButtonPressed();
+                        else if (n.El is Entry en) en.SendCompleted();
+                        break;
+                    }
+                case "scroll":
+                    {
+                        var n = Find(arg, "list", k => k == "list");
+                        if (n.El is ListView lv)
+                            foreach (var c in lv.TemplatedItems.ToList()) lv.SendCellAppearing(c);
+                        break;
+                    }
                 case "pick":
                     {
                         var (n, item) = Split(arg, "picker", k => k == "picker");
@@ -345,7 +363,7 @@ namespace FenraRen.Host
                 case "gps": Phone.GpsOn = OnOff(arg); break;
                 case "screen": case "wait": break;
                 case "quit": Close("quit"); break;
-                default: throw new ArgumentException($"Unknown command '{verb}' (type, tap, pick, check, answer, back, menu, row, network, gps, screen, wait, quit)");
+                default: throw new ArgumentException($"Unknown command '{verb}' (type, tap, enter, pick, check, answer, back, menu, row, scroll, network, gps, screen, wait, quit)");
             }
         }
 
@@ -393,6 +411,11 @@ namespace FenraRen.Host
                 case "toolbar": ((IMenuItemController)n.Tool).Activate(); return;
                 case "tab": ((TabbedPage)n.El.Parent).CurrentPage = (Page)n.El; return;
                 case "check": Run("check", n.Name ?? n.Text); return;
+                case "entry":
+                    // a tap gives the entry the focus; the next tap elsewhere takes it away
+                    ((IElementController)n.El).SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, true);
+                    ((IElementController)n.El).SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, false);
+                    return;
             }
             if (n.Span != null)
             {

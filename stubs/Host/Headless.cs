@@ -19,6 +19,8 @@ namespace FenraRen.Host
         public Action AfterEach;
         /// <summary>How many HTTP requests are out (HttpClient, WebClient), seen through the runtime's diagnostics.</summary>
         public static int HttpOut;
+        /// <summary>Timers of up to 2.5 s started and not yet fired once (the app's "in a second" work).</summary>
+        public int NewTimers;
 
         /// <summary>Set when the app is gone: work posted later is dropped.</summary>
         public bool Stopped;
@@ -53,7 +55,7 @@ namespace FenraRen.Host
                         AfterEach?.Invoke();
                         idle.Restart();
                     }
-                    else if (Volatile.Read(ref HttpOut) > 0) idle.Restart();
+                    else if (Volatile.Read(ref HttpOut) > 0 || Volatile.Read(ref NewTimers) > 0) idle.Restart();
                     else if (idle.ElapsedMilliseconds >= idleMs) return;
                 }
             }
@@ -123,9 +125,18 @@ namespace FenraRen.Host
         public void StartTimer(TimeSpan interval, Func<bool> callback)
         {
             Timer timer = null;
+            var fresh = interval <= TimeSpan.FromSeconds(2.5);
+            if (fresh) Interlocked.Increment(ref loop.NewTimers);
             timer = new Timer(_ => loop.Enqueue(() =>
             {
-                if (callback()) timer.Change(interval, Timeout.InfiniteTimeSpan);
+                bool again;
+                try { again = callback(); }
+                finally
+                {
+                    if (fresh) Interlocked.Decrement(ref loop.NewTimers);
+                    fresh = false;
+                }
+                if (again) timer.Change(interval, Timeout.InfiniteTimeSpan);
                 else timer.Dispose();
             }), null, interval, Timeout.InfiniteTimeSpan);
         }
