@@ -25,6 +25,10 @@
 // [button or tap target], {entry name "placeholder": text}, <picker: selected | items>, [x]/[ ] check boxes,
 // (o)/( ) radio buttons, "list name:" with numbered rows ("# header" for groups), "-- side menu --", "-- popup X --",
 // ".. loading ..", ">> " notices (server outbox SMS/e-mail, what the phone opened) and "!! " open dialogs.
+// "tabs: [a] [*b*]" shows a tabbed page's tabs (the current one in stars).
+// In tests: `using var app = AppDriver.Start(platform: "Android", dataDir: null, seed: db => ...)` (a fresh data folder
+// and an in-process server per start), app.Do(command) (throws when the target is not on the screen or the app threw),
+// app.Screen(), app.SignIn(user, password), app.Db (the server's data), app.Closed (why the app ended, else null).
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
@@ -108,6 +112,7 @@ namespace FenraRen.Host
 
             // Forms.Init
             Device.PlatformServices = new PlatformServices(loop, s.Platform == "iOS" ? Device.iOS : Device.Android, Path.Combine(Phone.DataDir, "store"));
+            Ticker.SetDefault(null);
             Device.Info = new PhoneInfo();
             Device.SetIdiom(TargetIdiom.Phone);
             DependencyService.Register<ISystemResourcesProvider, SystemResources>();

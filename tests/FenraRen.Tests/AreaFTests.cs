@@ -262,7 +262,8 @@ namespace FenraRen.Tests
             Assert.EndsWith("Invoice-WO1002.pdf", (string)app.Db.Where("omni_orders", "Order_id", "WO1002").Single()["invoice_doc_url"]);
             OpenFromNotification(app, "EditOmniOrderListPage");
             Do(app, "pick statusPicker Order Delivered and invoice copy uploaded", "row OrderListView 1");
-            Assert.Contains("[Invoice-WO1002.pdf]", app.Screen());
+            Do(app, "tap Invoice-WO1002.pdf");
+            Assert.Contains("-- popup KYCViewDocPopup --", app.Screen());
         }
     }
 }
