@@ -19,8 +19,12 @@ namespace FenraRen.Host
         public Action AfterEach;
         /// <summary>How many HTTP requests are out (HttpClient, WebClient), seen through the runtime's diagnostics.</summary>
         public static int HttpOut;
+        /// <summary>When the last HTTP request ended (its reply may still be read and posted back for a moment).</summary>
+        public static long HttpEnded;
         /// <summary>Timers of up to 2.5 s started and not yet fired once (the app's "in a second" work).</summary>
         public int NewTimers;
+        /// <summary>Set while an animation runs.</summary>
+        public volatile bool Ticking;
 
         /// <summary>Set when the app is gone: work posted later is dropped.</summary>
         public bool Stopped;
@@ -55,8 +59,8 @@ namespace FenraRen.Host
                         AfterEach?.Invoke();
                         idle.Restart();
                     }
-                    else if (Volatile.Read(ref HttpOut) > 0 || Volatile.Read(ref NewTimers) > 0) idle.Restart();
-                    else if (idle.ElapsedMilliseconds >= idleMs) return;
+                    else if (Volatile.Read(ref HttpOut) > 0 || Volatile.Read(ref NewTimers) > 0 || Ticking) idle.Restart();
+                    else if (idle.ElapsedMilliseconds >= idleMs && Environment.TickCount64 - Volatile.Read(ref HttpEnded) >= 150) return;
                 }
             }
             finally { SetSynchronizationContext(old); }
@@ -80,7 +84,11 @@ namespace FenraRen.Host
             public void OnNext(KeyValuePair<string, object> e)
             {
                 if (e.Key == "System.Net.Http.HttpRequestOut.Start") Interlocked.Increment(ref HttpOut);
-                else if (e.Key == "System.Net.Http.HttpRequestOut.Stop") Interlocked.Decrement(ref HttpOut);
+                else if (e.Key == "System.Net.Http.HttpRequestOut.Stop")
+                {
+                    Volatile.Write(ref HttpEnded, Environment.TickCount64);
+                    Interlocked.Decrement(ref HttpOut);
+                }
             }
             public void OnCompleted() { }
             public void OnError(Exception error) { }
@@ -161,12 +169,22 @@ namespace FenraRen.Host
         readonly UiLoop loop;
         Timer timer;
         public LoopTicker(UiLoop loop) => this.loop = loop;
-        protected override void EnableTimer() => timer ??= new Timer(_ =>
+        protected override void EnableTimer()
         {
-            if (loop.Stopped) DisableTimer();
-            else loop.Enqueue(() => SendSignals());
-        }, null, 16, 16);
-        protected override void DisableTimer() { timer?.Dispose(); timer = null; }
+            loop.Ticking = true;
+            timer ??= new Timer(_ =>
+            {
+                if (loop.Stopped) DisableTimer();
+                else loop.Enqueue(() => SendSignals());
+            }, null, 16, 16);
+        }
+
+        protected override void DisableTimer()
+        {
+            loop.Ticking = false;
+            timer?.Dispose();
+            timer = null;
+        }
     }
 
     /// <summary>A phone screen of 1080x1920 pixels at density 3.</summary>
