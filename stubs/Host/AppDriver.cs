@@ -4,8 +4,9 @@
 // Commands (one a line; names match x:Name or the visible text/placeholder, case-insensitive; exact before partial;
 // only the layer on top is reachable: a popup over the side menu over the page):
 //   type <entry> <text>     type into an Entry/Editor/SearchBar (focus, text, leave)
-//   tap <text|name>         tap a button, a view with a tap recognizer (or the label in it), a toolbar item, a tab, a
-//                           list row, an entry (it gets and loses the focus)
+//   tap <text|name> [n]     tap a button, a view with a tap recognizer (or the label in it), a toolbar item, a tab, a
+//                           list row, an entry (it gets and loses the focus); n: the nth of several with that text
+//                           (`tap VIEW 2`)
 //   enter <entry>           the keyboard's return/search key on an Entry (Completed) or SearchBar (search pressed)
 //   pick <picker> <item>    pick an item of a Picker (or a date/time of a DatePicker/TimePicker)
 //   check <name>            tick/untick a CheckBox or Switch, choose a RadioButton
@@ -16,7 +17,7 @@
 //   row <list> <n>          tap row n (from 1, as numbered on the screen) of a list; `row <n>` when one list shows
 //   scroll <list>           scroll a ListView through all its rows (each row's ItemAppearing)
 //   network on|off          the phone's network (Xamarin.Essentials Connectivity)
-//   gps on|off              the phone's GPS (ISettingsService)
+//   gps on|off              the phone's GPS (ISettingsService) and its position (Xamarin.Essentials; --location)
 //   screen                  print the screen again
 //   wait                    wait until the app is idle for a second (each command already waits until no work is
 //                           queued for 0.1 s, no HTTP call is out and no new timer of up to 2.5 s is pending)
@@ -24,7 +25,7 @@
 // The screen: "== title ==" (and "(back)" when a page can be popped), "toolbar: [..]", then the page: text lines,
 // [button or tap target], {entry name "placeholder": text}, <picker: selected | items>, [x]/[ ] check boxes,
 // (o)/( ) radio buttons, "list name:" with numbered rows ("# header" for groups), "-- side menu --", "-- popup X --",
-// ".. loading ..", ">> " notices (server outbox SMS/e-mail, what the phone opened) and "!! " open dialogs.
+// "(web <file or address>)" a web view, ".. loading ..", ">> " notices (server outbox SMS/e-mail, what the phone opened) and "!! " open dialogs.
 // "tabs: [a] [*b*]" shows a tabbed page's tabs (the current one in stars).
 // In tests: `using var app = AppDriver.Start(platform: "Android", dataDir: null, seed: db => ...)` (a fresh data folder
 // and an in-process server per start), app.Do(command) (throws when the target is not on the screen or the app threw),
@@ -51,6 +52,10 @@ namespace FenraRen.Host
         public string DataDir;
         /// <summary>--azure / FENRAREN_AZURE: the Azure storage connection string; empty: Azurite when installed; "none": no blob storage.</summary>
         public string Azure;
+        /// <summary>--docs / FENRAREN_DOCS: where the documents of the app's fixed *.example document hosts are fetched from; empty: the server's /files.</summary>
+        public string Docs;
+        /// <summary>--location / FENRAREN_LOCATION: the phone's GPS position "LAT,LON"; "none": the GPS finds no fix.</summary>
+        public string Location = "18.5204,73.8567";
     }
 
     public class AppDriver : IDisposable
@@ -107,6 +112,7 @@ namespace FenraRen.Host
                 seed?.Invoke(Db);
             }
             else ServerUrl = s.Server.TrimEnd('/');
+            SavePdfStandIn.DocsUrl = (string.IsNullOrEmpty(s.Docs) ? ServerUrl + "/files" : s.Docs).TrimEnd('/');
             if (Db != null) outboxMark = Db.Outbox.Count;
             AzureConnection = s.Azure == "none" ? null : string.IsNullOrEmpty(s.Azure) ? Azurite.Start() : s.Azure;
 
@@ -124,7 +130,10 @@ namespace FenraRen.Host
             UiLoop.WatchHttp();
             if (started) ResetStatics();
             started = true;
-            Phone.GpsOn = Phone.AutoTime = true;
+            var ll = s.Location.Split(',').Select(v => double.TryParse(v, System.Globalization.CultureInfo.InvariantCulture, out var d) ? d : double.NaN).ToArray();
+            Phone.Location = ll.Length == 2 && !ll.Any(double.IsNaN) ? new Xamarin.Essentials.Location(ll[0], ll[1]) : null;
+            Phone.AutoTime = true;
+            Phone.Gps(true);
             lock (Phone.Notices) Phone.Notices.Clear();
             lock (Xamarin.Essentials.StandIn.Opened) Xamarin.Essentials.StandIn.Opened.Clear();
 
@@ -134,7 +143,7 @@ namespace FenraRen.Host
             GlobalClass.DSOservicePath = ServerUrl + "/dso";
             if (AzureConnection != null) FenraRen.Services.AzureStorage.ConnectionString = AzureConnection;
 
-            typeof(MessagingCenter).GetMethod("ClearSubscribers", BindingFlags.NonPublic | BindingFlags.Instance)?.Invoke(MessagingCenter.Instance, null);
+            typeof(MessagingCenter).GetMethod("ClearSubscribers", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
             MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (p, a) => dialogs.Add(a));
             MessagingCenter.Subscribe<Page, ActionSheetArguments>(this, Page.ActionSheetSignalName, (p, a) => dialogs.Add(a));
             MessagingCenter.Subscribe<Page, PromptArguments>(this, Page.PromptSignalName, (p, a) => dialogs.Add(a));
@@ -302,7 +311,12 @@ namespace FenraRen.Host
                         ((IElementController)v).SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, false);
                         break;
                     }
-                case "tap": Tap(Find(arg, "tap target", k => k != "list")); break;
+                case "tap":
+                    {
+                        var m = System.Text.RegularExpressions.Regex.Match(arg, @"^(.+) (\d+)$");
+                        Tap(Find(arg, "tap target", k => k != "list", m.Success) ?? Find(m.Groups[1].Value, "tap target", k => k != "list", nth: int.Parse(m.Groups[2].Value)));
+                        break;
+                    }
                 case "enter":
                     {
                         var n = Find(arg, "entry", k => k == "entry");
@@ -365,7 +379,7 @@ namespace FenraRen.Host
                         break;
                     }
                 case "network": Xamarin.Essentials.Connectivity.NetworkAccess = OnOff(arg) ? Xamarin.Essentials.NetworkAccess.Internet : Xamarin.Essentials.NetworkAccess.None; break;
-                case "gps": Phone.GpsOn = OnOff(arg); break;
+                case "gps": Phone.Gps(OnOff(arg)); break;
                 case "screen": case "wait": break;
                 case "quit": Close("quit"); break;
                 default: throw new ArgumentException($"Unknown command '{verb}' (type, tap, enter, pick, check, answer, back, menu, row, scroll, network, gps, screen, wait, quit)");
@@ -377,17 +391,16 @@ namespace FenraRen.Host
 
         static bool Eq(string a, string b) => a != null && string.Equals(a.Trim(), b, StringComparison.OrdinalIgnoreCase);
 
-        /// <summary>The best match on the top layer: the x:Name, then the whole text, then part of the text.</summary>
-        Node Find(string what, string kind, Func<string, bool> kinds, bool quiet = false, Scene s = null)
+        /// <summary>The best match on the top layer (the nth of its kind): the x:Name, then the whole text, then part of the text.</summary>
+        Node Find(string what, string kind, Func<string, bool> kinds, bool quiet = false, Scene s = null, int nth = 1)
         {
             s ??= Build();
             var top = s.Nodes.Count == 0 ? 0 : s.Nodes.Max(x => x.Layer);
             var nodes = s.Nodes.Where(x => x.Layer == top && kinds(x.Kind)).ToList();
-            var n = nodes.FirstOrDefault(x => Eq(x.Name, what)) ?? nodes.FirstOrDefault(x => Eq(x.Text, what) && x.Kind != "label" && x.Kind != "row")
-                ?? nodes.FirstOrDefault(x => Eq(x.Text, what))
-                ?? nodes.FirstOrDefault(x => x.Kind != "row" && x.Text != null && x.Text.Contains(what, StringComparison.OrdinalIgnoreCase))
-                ?? nodes.FirstOrDefault(x => x.Text != null && x.Text.Contains(what, StringComparison.OrdinalIgnoreCase));
-            if (n == null && !quiet) throw new ArgumentException($"No {kind} '{what}' on the screen:\n{string.Join("\n", s.Lines)}");
+            var n = new Func<Node, bool>[] { x => Eq(x.Name, what), x => Eq(x.Text, what) && x.Kind != "label" && x.Kind != "row", x => Eq(x.Text, what),
+                x => x.Kind != "row" && x.Text != null && x.Text.Contains(what, StringComparison.OrdinalIgnoreCase), x => x.Text != null && x.Text.Contains(what, StringComparison.OrdinalIgnoreCase) }
+                .Select(t => nodes.Where(t).ToList()).FirstOrDefault(l => l.Count >= nth)?[nth - 1];
+            if (n == null && !quiet) throw new ArgumentException($"No {kind} '{what}'{(nth > 1 ? " " + nth : "")} on the screen:\n{string.Join("\n", s.Lines)}");
             return n;
         }
 

@@ -32,8 +32,13 @@ namespace FenraRen.Host
             l.Start();
             var port = ((IPEndPoint)l.LocalEndpoint).Port;
             l.Stop();
-            process = Process.Start(new ProcessStartInfo(bin, $"--silent --inMemoryPersistence --skipApiVersionCheck --blobHost 127.0.0.1 --blobPort {port}")
-            { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true });
+            // through a shell that ends it when this process is gone, even if this process is killed
+            var psi = new ProcessStartInfo("/bin/sh") { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
+            psi.ArgumentList.Add("-c");
+            psi.ArgumentList.Add($"\"$0\" --silent --inMemoryPersistence --skipApiVersionCheck --blobHost 127.0.0.1 --blobPort {port} & c=$!; " +
+                $"while kill -0 {Environment.ProcessId} 2>/dev/null && kill -0 $c 2>/dev/null; do sleep 1; done; kill $c 2>/dev/null");
+            psi.ArgumentList.Add(bin);
+            process = Process.Start(psi);
             process.OutputDataReceived += (_, _) => { };
             process.ErrorDataReceived += (_, _) => { };
             process.BeginOutputReadLine();

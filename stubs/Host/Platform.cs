@@ -14,18 +14,29 @@ namespace FenraRen.Host
         /// <summary>The local data folder (the app's files; HOME is set to it, so SpecialFolder.Personal is its Documents).</summary>
         public static string DataDir;
         public static bool GpsOn = true;
+        /// <summary>The position the GPS reports while on (the --location setting).</summary>
+        public static Xamarin.Essentials.Location Location;
+        public static void Gps(bool on)
+        {
+            GpsOn = on;
+            Xamarin.Essentials.Geolocation.CurrentLocation = on ? Location : null;
+        }
         public static bool AutoTime = true;
         public static readonly List<string> Notices = new();
         public static void Notice(string text) { lock (Notices) Notices.Add(text); }
     }
 
-    /// <summary>Stands in for SavePdf.cs: downloads to the data folder's files/, opening shows the path.</summary>
+    /// <summary>Stands in for SavePdf.cs: downloads to the data folder's files/ (a document of a fixed *.example host from
+    /// DocsUrl/path), opening shows the path.</summary>
     public class SavePdfStandIn : ISavePdf
     {
+        public static string DocsUrl;
+
         public async Task<string> SavePdfToDisk(string Id, string url)
         {
             try
             {
+                if (Uri.TryCreate(url, UriKind.Absolute, out var u) && u.Host.EndsWith(".example")) url = DocsUrl + u.PathAndQuery;
                 using var client = new HttpClient();
                 var data = await client.GetByteArrayAsync(url);
                 var folder = Directory.CreateDirectory(Path.Combine(Phone.DataDir, "files")).FullName;

@@ -1,6 +1,8 @@
 // Stands in for the Android head's start: runs the app with a text screen on standard input/output.
 // Options (or environment variables): --server URL (FENRAREN_SERVER), --platform Android|iOS (FENRAREN_PLATFORM),
-// --data DIR (FENRAREN_DATA, default ./.fenraren-data), --azure CONNECTION|none (FENRAREN_AZURE). Commands: see AppDriver.cs.
+// --data DIR (FENRAREN_DATA, default ./.fenraren-data), --azure CONNECTION|none (FENRAREN_AZURE), --docs URL (FENRAREN_DOCS,
+// default <server>/files: where the app's fixed *.example documents come from), --location LAT,LON (FENRAREN_LOCATION,
+// default 18.5204,73.8567: the phone's GPS position; none: no fix). Commands: see AppDriver.cs.
 namespace FenraRen.Host
 {
     public static class Program
@@ -17,7 +19,9 @@ namespace FenraRen.Host
                 Server = Opt("server", "FENRAREN_SERVER", null),
                 Platform = Opt("platform", "FENRAREN_PLATFORM", "Android"),
                 DataDir = Path.GetFullPath(Opt("data", "FENRAREN_DATA", ".fenraren-data")),
-                Azure = Opt("azure", "FENRAREN_AZURE", null)
+                Azure = Opt("azure", "FENRAREN_AZURE", null),
+                Docs = Opt("docs", "FENRAREN_DOCS", null),
+                Location = Opt("location", "FENRAREN_LOCATION", "18.5204,73.8567")
             };
             // the screen goes to standard output; what the app logs (logcat on a phone) to standard error
             var screen = new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true };

@@ -259,7 +259,15 @@ namespace FenraRen.Host
                 case ItemsView iv2:
                     return Items(iv2, row);
                 case WebView wv:
-                    lines.Add("(web " + (wv.Source is UrlWebViewSource u ? u.Url : "page") + ")");
+                    lines.Add("(web " + ((wv as CustomWebView)?.Uri ?? (wv.Source is UrlWebViewSource u ? u.Url : "page")) + ")");
+                    return lines;
+                case ExtendedListView el:
+                    lines.Add("list " + NameOf(el) + ":");
+                    foreach (var it in el.Items ?? new())
+                    {
+                        lines.Add("  " + it.Title);
+                        lines.AddRange((it.ChildItems ?? new()).Select(c => "    " + c.Title));
+                    }
                     return lines;
             }
             var kids = ((IElementController)e).LogicalChildren.ToList();

@@ -13,23 +13,17 @@ namespace FenraRen.Tests
         static readonly string Year = DateTime.Now.Year.ToString();
 
         /// <summary>Signed in as 100001 at a shop in Pune, the popups of Home closed, on the menu page asked for.</summary>
-        static AppDriver Open(string menu, Action<StandInServer.Db> seed = null)
+        static AppDriver Open(string menu, Action<StandInServer.Db> seed = null, string location = "18.5308,73.8475")
         {
             File.WriteAllBytes(Photo, Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8/5+hHgAHggJ/PchI7wAAAABJRU5ErkJggg=="));
             File.WriteAllText(Pdf, "%PDF-1.4\n%%EOF\n");
-            var app = AppDriver.Start(seed: seed);
-            Locate(18.5308, 73.8475);
+            var app = AppDriver.Start(new Settings { Location = location }, seed);
             app.SignIn("100001", "pass123");
             app.Do("wait");
             while (app.Screen().Contains("-- popup")) app.Do("back");
             Do(app, "menu", "tap " + menu);
             return app;
         }
-
-        /// <summary>The phone's GPS fix (Xamarin.Essentials stand-in), null for none.</summary>
-        static void Locate(params object[] latLon) =>
-            Type.GetType("Xamarin.Essentials.Geolocation, Xamarin.Essentials").GetProperty("CurrentLocation")
-                .SetValue(null, latLon.Length == 0 ? null : Activator.CreateInstance(Type.GetType("Xamarin.Essentials.Location, Xamarin.Essentials"), latLon));
 
         static void Do(AppDriver app, params string[] commands) { foreach (var c in commands) app.Do(c); }
 
@@ -165,10 +159,9 @@ namespace FenraRen.Tests
         [Fact]
         public void ConfirmAddressRefusedWithoutLocation()
         {
-            using var app = Open("Change KYC");
+            using var app = Open("Change KYC", location: "none");
             app.Do("tap Confirmed Address");
             app.Do("answer Ok");
-            Locate();
             Do(app, "tap imgCamera", "answer " + Photo, "tap Proceed");
             Alert(app, "Cannot save data. Unable to fetch location details. Please try again.");
             Assert.Empty(app.Db.Table("kyc_confirmations"));
