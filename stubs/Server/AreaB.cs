@@ -3,12 +3,12 @@
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
 using Newtonsoft.Json.Linq;
+using static StandInServer.Api;
 
 namespace StandInServer
 {
     public static class AreaB
     {
-        static decimal Num(JToken t) => t == null ? 0 : t.Value<decimal>();
 
         /// <summary>The financial-year quarter (1 = Apr-Jun ... 4 = Jan-Mar) of the date.</summary>
         public static int FyQuarter(DateTime day) => (day.Month + 8) % 12 / 3 + 1;

@@ -3,12 +3,12 @@
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
 using Newtonsoft.Json.Linq;
+using static StandInServer.Api;
 
 namespace StandInServer
 {
     public static class AreaC
     {
-        static decimal Num(JToken t) => t == null || (string)t == "" ? 0 : t.Value<decimal>();
         static string Date(DateTime d) => d.ToString("dd-MMM-yyyy");
         /// <summary>Whether a purchase (DAYS_AGO) falls in the current financial-year quarter.</summary>
         public static bool InQuarter(JObject p) => (int)p["DAYS_AGO"] < 92 && AreaB.FyQuarter(DateTime.Today.AddDays(-(int)p["DAYS_AGO"])) == AreaB.FyQuarter(DateTime.Today);

@@ -3,6 +3,7 @@
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
 using Newtonsoft.Json.Linq;
+using static StandInServer.Api;
 
 namespace StandInServer
 {
@@ -14,8 +15,6 @@ namespace StandInServer
             var start = new DateTime(day.Year, (day.Month - 1) / 3 * 3 + 1, 1);
             return ($"Q{(day.Month - 1) / 3 + 1}-{day.Year}", start, start.AddMonths(3).AddDays(-1));
         }
-
-        static decimal Num(JToken t) => t == null ? 0 : t.Value<decimal>();
 
         public static void Map(Api api)
         {

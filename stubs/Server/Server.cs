@@ -53,6 +53,9 @@ namespace StandInServer
         /// <summary>A JSON reply as the WCF-JSON and Web API services send it.</summary>
         public static IResult Json(object value) => Results.Content(JsonConvert.SerializeObject(value), "application/json");
 
+        /// <summary>A number field of a row (0 when absent or blank).</summary>
+        public static decimal Num(JToken t) => t == null || (string)t == "" ? 0 : t.Value<decimal>();
+
         /// <summary>The address under which this server serves the document, video or image called name (a blank placeholder file).</summary>
         public static string FileUrl(HttpRequest request, string name) => $"{request.Scheme}://{request.Host}/files/{name}";
 
