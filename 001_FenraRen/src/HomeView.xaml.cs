@@ -239,6 +239,8 @@ namespace FenraRen
                 });
                 MessagingCenter.Subscribe<string>(this, "PopupClosed", async (value) =>
                 {
+                    if (App.temp_masterPage?.RootPage != this)
+                        return;
                     await PopupNavigation.Instance.PopAllAsync();
 
                     if (value == "RedirectKYC")

@@ -87,6 +87,9 @@ namespace FenraRen
 
 		async void txtEnterQRCode_Unfocused(object sender, FocusEventArgs e)
 		{
+			vm.PrInfo = null;
+			vm.Pr_Name = vm.SerialNo = string.Empty;
+			vm.IsShownPr_Name = false;
 			if (!string.IsNullOrWhiteSpace(vm.QRCodeNumber))
 				await vm.GetProductInfo(vm.QRCodeNumber, "/GET_QR_INFO/" + vm.QRCodeNumber);
 		}

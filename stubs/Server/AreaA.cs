@@ -111,16 +111,17 @@ namespace StandInServer
                 return new { Retailer_cd = ret, PAN = (string)p?["PAN"], PAN_HOLDER = (string)p?["PAN_HOLDER"], GSTIN = (string)p?["GSTIN"], STATUS = status };
             }
             api.Svc.MapGet("/GET_PANGSTN_DETAILS/{ret}", (string ret) => Api.Json(Pan(ret)));
-            api.Svc.MapGet("/UPDATE_PANGSTN_DETAILS/{ret}/{holder}/{pan}/{gstin}", (string ret, string holder, string pan, string gstin) =>
+            // The GSTIN segment is empty when neither Yes nor No was chosen: the PAN is stored without a GSTIN.
+            api.Svc.MapGet("/UPDATE_PANGSTN_DETAILS/{ret}/{holder}/{pan}/{gstin?}", (string ret, string holder, string pan, string gstin) =>
             {
                 if (db.Retailer(ret) == null || string.IsNullOrWhiteSpace(holder) || !Regex.IsMatch(pan, "^[A-Z]{5}[0-9]{4}[A-Z]$")
-                    || gstin != "null" && !(Regex.IsMatch(gstin, "^[0-9]{2}[A-Z]{5}[0-9]{4}[A-Z][1-9A-Z]Z[0-9A-Z]$") && gstin.Substring(2, 10) == pan))
+                    || gstin != null && gstin != "null" && !(Regex.IsMatch(gstin, "^[0-9]{2}[A-Z]{5}[0-9]{4}[A-Z][1-9A-Z]Z[0-9A-Z]$") && gstin.Substring(2, 10) == pan))
                     return Api.Json(new { STATUS = "\"F\"" });
                 lock (db.Lock)
                 {
                     var p = db.Where("pan_gstn", "RETAILER_CD", ret).FirstOrDefault();
                     if (p == null) db.Table("pan_gstn").Add(p = new JObject { ["RETAILER_CD"] = ret });
-                    p["PAN"] = pan; p["PAN_HOLDER"] = holder; p["GSTIN"] = gstin;
+                    p["PAN"] = pan; p["PAN_HOLDER"] = holder; p["GSTIN"] = gstin ?? "";
                 }
                 // The service sends STATUS as a JSON text inside the field, quotes included.
                 return Api.Json(new { STATUS = "\"S\"" });

@@ -201,6 +201,7 @@ namespace StandInServer
                     db.Table("survey_responses").Add(new JObject
                     {
                         ["RETAILER_CD"] = ret, ["Survey_Id"] = survey, ["Dissatisfaction_Remark"] = body["Dissatisfaction_Remark"], ["Dissatisfaction_Reason"] = body["Dissatisfaction_Reason"],
+                        ["Question_Id"] = body["Question_Id"], ["Answer_Id"] = body["Answer_Id"],
                         ["SAVED_ON"] = DateTime.Now.ToString("s")
                     });
                     return Api.Json("S-Survey saved");

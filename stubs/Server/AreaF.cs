@@ -28,8 +28,8 @@ namespace StandInServer
                 return p == null || field == null ? 0 : (double)p[field];
             }
 
-            string ItemName(string itm) => (string)db.Where("dso_items", "Itm_cd", itm).FirstOrDefault()?["Itm_nm"]
-                ?? (string)db.Where("dso_retailer_trend", "Itm_cd", itm).FirstOrDefault()?["Itm_nm"];
+            string Item(string itm, string field) => (string)db.Where("dso_items", "Itm_cd", itm).FirstOrDefault()?[field]
+                ?? (string)db.Where("dso_retailer_trend", "Itm_cd", itm).FirstOrDefault()?[field];
 
             // Orders with their lines, as the reports read them.
             object SalesOrders(IEnumerable<JObject> headers, DateTime from, DateTime to) => headers
@@ -38,9 +38,9 @@ namespace StandInServer
                 {
                     var lines = db.Table("so_dtl").Where(d => (double)d["So_Hdr_id"] == (double)h["So_Hdr_id"]).Select(d => new
                     {
-                        So_Hdr_id = (double)d["So_Hdr_id"], Itm_cd = (string)d["Itm_cd"], Itm_nm = ItemName((string)d["Itm_cd"]),
+                        So_Hdr_id = (double)d["So_Hdr_id"], Itm_cd = (string)d["Itm_cd"], Itm_nm = Item((string)d["Itm_cd"], "Itm_nm"),
                         Ord_Qty = (double)d["Ord_Qty"], rate = (double)d["rate"], sales_value = (double)d["Ord_Qty"] * (double)d["rate"],
-                        dvsn_cd = (string)db.Where("dso_items", "Itm_cd", (string)d["Itm_cd"]).FirstOrDefault()?["Dvsn_nm"] ?? "OTHER"
+                        dvsn_cd = Item((string)d["Itm_cd"], "Dvsn_nm") ?? "OTHER"
                     }).ToList();
                     var status = (string)h["Status"] switch { "C" => "Pending", "A" => "Approved", "D" => "Dispatched", "X" => "Cancelled", var s => s };
                     return new
@@ -145,7 +145,7 @@ namespace StandInServer
                 string cust = (string)beat["Cust_cd"], type = (string)beat["RETAILER_PRICELIST"];
                 return Api.Json(db.Where("dso_price_list", "Cust_cd", cust).Select(p => new
                 {
-                    PRICE_LST_NM = (string)p["Price_List_Name"] + " (" + type + ")", itm_nm = ItemName((string)p["SKU_Code"]),
+                    PRICE_LST_NM = (string)p["Price_List_Name"] + " (" + type + ")", itm_nm = Item((string)p["SKU_Code"], "Itm_nm"),
                     RLP = Rate(cust, type, (string)p["SKU_Code"]).ToString(Inv),
                     MRP = ((double?)db.Where("dso_items", "Itm_cd", (string)p["SKU_Code"]).FirstOrDefault()?["MRP"]
                         ?? (double?)db.Where("dso_retailer_trend", "Itm_cd", (string)p["SKU_Code"]).FirstOrDefault()?["MRP"] ?? 0).ToString(Inv),

@@ -366,5 +366,19 @@ namespace FenraRen.Tests
             var row = app.Db.Where("pan_gstn", "RETAILER_CD", "100001").Single();
             Assert.Equal(("ABCDE1234F", "Ravi Sharma", "27ABCDE1234F1Z5"), ((string)row["PAN"], (string)row["PAN_HOLDER"], (string)row["GSTIN"]));
         }
+
+        [Fact]
+        public void PanIsSavedWithoutAGstinAnswer()
+        {
+            using var app = AppDriver.Start(seed: db => db.Table("pan_gstn").RemoveAll(r => (string)r["RETAILER_CD"] == "100001"));
+            SignIn(app, "100001", "pass123");
+            app.Do("type txtPanHoderName Ravi Sharma");
+            app.Do("type txtPanCardNumber ABCDE1234F");
+            app.Do("check disclaimerCheckbox");
+            app.Do("tap btnSUBMIT");
+            Assert.Contains("Saved Successfully", app.Screen());
+            var row = app.Db.Where("pan_gstn", "RETAILER_CD", "100001").Single();
+            Assert.Equal(("ABCDE1234F", ""), ((string)row["PAN"], (string)row["GSTIN"]));
+        }
     }
 }

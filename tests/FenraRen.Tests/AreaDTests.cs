@@ -148,6 +148,22 @@ namespace FenraRen.Tests
         }
 
         [Fact]
+        public void KycReminderAfterSigningInAgainAnswersOnce()
+        {
+            using var app = AppDriver.Start(seed: db => Kyc(db)["KYC_CONFIRMED"] = "N");
+            app.SignIn("100003", "pass123");
+            app.Do("wait");
+            Do(app, "menu", "tap Sign Out", "answer Yes");
+            app.SignIn("100001", "pass123");
+            app.Do("wait");
+            while (!app.Screen().Contains("-- popup MandatoryKYCPopupPage") && app.Screen().Contains("-- popup")) app.Do("back");
+            app.Do("tap Maybe Later");
+            Assert.Null(app.Closed);
+            Assert.DoesNotContain("MandatoryKYCPopupPage", app.Screen());
+            Assert.Equal(DateTime.Today.ToString("dd-MMM-yyyy"), (string)Kyc(app.Db)["POPUP_LATER_DT"]);
+        }
+
+        [Fact]
         public void ConfirmAddressNeedsWhatsappNumber()
         {
             using var app = Open("Change KYC", db => Kyc(db)["WHATSAPP_NO"] = "");

@@ -77,6 +77,15 @@ namespace FenraRen.Tests
         }
 
         [Fact]
+        public void SurveyStoresTheChosenAnswer()
+        {
+            using var app = Start(db => db.Table("survey_responses").RemoveAll(r => (string)r["RETAILER_CD"] == "100001"), null);
+            Do(app, "tap Delighted", "tap Submit", "answer Ok");
+            var saved = Assert.Single(app.Db.Where("survey_responses", "RETAILER_CD", "100001"));
+            Assert.Equal("Q1/A1/", saved["Question_Id"] + "/" + saved["Answer_Id"] + "/" + saved["Dissatisfaction_Remark"]);
+        }
+
+        [Fact]
         public void SurveyIsSavedAndNotOfferedAgain()
         {
             using var app = Start(db => db.Table("survey_responses").RemoveAll(r => (string)r["RETAILER_CD"] == "100001"), null);
@@ -91,10 +100,22 @@ namespace FenraRen.Tests
             var saved = Assert.Single(app.Db.Where("survey_responses", "RETAILER_CD", "100001"));
             Assert.Equal("Service Issue", (string)saved["Dissatisfaction_Reason"]);
             Assert.Equal("Late visits", (string)saved["Dissatisfaction_Remark"]);
+            Assert.Equal("Q1/A3", saved["Question_Id"] + "/" + saved["Answer_Id"]);
 
             Do(app, "menu", "tap Sign Out", "answer Yes");
             app.SignIn("100001", "pass123");
             Assert.DoesNotContain("rate our customer service", app.Screen());
+        }
+
+        [Fact]
+        public void UnknownQRCodeAddsNoProduct()
+        {
+            using var app = Start();
+            AddByQR(app, "880001", "Fan makes noise");
+            Do(app, "type txtEnterQRCode 889999", "answer Ok");
+            Do(app, "type Enter Defect Description Noise", "tap Attach Product Image", "answer " + Photo, "tap ADD Product");
+            Assert.Contains("!! alert Please Try Again!", app.Screen());
+            Assert.DoesNotContain("2. Ceiling Fan", app.Screen());
         }
 
         [Fact]

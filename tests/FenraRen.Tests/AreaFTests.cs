@@ -68,6 +68,16 @@ namespace FenraRen.Tests
         }
 
         [Fact]
+        public void ReportGroupsATrendItemUnderItsDivision()
+        {
+            using var app = Start(menu: "Sales Order");
+            OrderQty(app, "Water", "1");
+            Do(app, "type searchBar ", "tap Next", "tap Confirm Order", "answer Ok", "menu", "tap Sales Order Report", "row OrderListView 1", "tap Item Details");
+            Assert.Contains("DAP (Total Value: 7000)", app.Screen());
+            Assert.DoesNotContain("OTHER", app.Screen());
+        }
+
+        [Fact]
         public void ConfirmingWithAllQuantitiesZeroedIsRefused()
         {
             using var app = Start(menu: "Sales Order");

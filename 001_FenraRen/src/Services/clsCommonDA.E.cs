@@ -1,5 +1,6 @@
 using FenraRen.Models;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 
 namespace FenraRen.Services
@@ -21,7 +22,8 @@ namespace FenraRen.Services
 
         public Task<string> SaveSurveyDetails(string retailerCd, string surveyId, string remark, string reason) =>
             Post<string>(GlobalClass.servicePath + "/SaveSurveyDetails",
-                new { Retailer_Cd = retailerCd, Survey_Id = surveyId, Dissatisfaction_Remark = remark, Dissatisfaction_Reason = reason });
+                new { Retailer_Cd = retailerCd, Survey_Id = surveyId, Dissatisfaction_Remark = remark, Dissatisfaction_Reason = reason,
+                    Question_Id = App.SurveyResult.FirstOrDefault()?.Question_Id, Answer_Id = App.SurveyResult.FirstOrDefault()?.Answer_Id });
 
         public Task<List<clsProduct_video>> Get_Product_Videos(string retailerCd) =>
             Get<List<clsProduct_video>>(Path("Get_Product_Videos", retailerCd));
