@@ -3,7 +3,8 @@
 //
 // Commands (one a line; names match x:Name or the visible text/placeholder, case-insensitive; exact before partial;
 // only the layer on top is reachable: a popup over the side menu over the page):
-//   type <entry> <text>     type into an Entry/Editor/SearchBar (focus, text, leave)
+//   type <entry> <text>     type into an Entry/Editor/SearchBar (focus, text, leave); `type <list> <n> <text>`: the
+//                           entry in row n of a list
 //   tap <text|name> [n]     tap a button, a view with a tap recognizer (or the label in it), a toolbar item, a tab, a
 //                           list row, an entry (it gets and loses the focus); n: the nth of several with that text
 //                           (`tap VIEW 2`)
@@ -12,7 +13,9 @@
 //   check <name>            tick/untick a CheckBox or Switch, choose a RadioButton
 //   answer <button|text>    answer the alert/confirm/action sheet on top by its button; a prompt: the text to enter,
 //                           or its cancel button
-//   back                    the phone's back button (closes a popup, the side menu, pops a page; at the root the app closes)
+//   back                    the phone's back button, handed to the page as Android does: it closes a popup, pops a
+//                           page; on Home the app asks whether to exit (the side menu, open or not, is not closed: tap
+//                           a menu entry instead); where no page answers it, the app closes
 //   menu                    open the side menu
 //   row <list> <n>          tap row n (from 1, as numbered on the screen) of a list; `row <n>` when one list shows
 //   scroll <list>           scroll a ListView through all its rows (each row's ItemAppearing)
@@ -304,7 +307,13 @@ namespace FenraRen.Host
             {
                 case "type":
                     {
-                        var (n, text) = Split(arg, "entry", k => k == "entry");
+                        // "type <list> <n> <text>": the entry in row n of a list
+                        var r = System.Text.RegularExpressions.Regex.Match(arg, @"^(\S+) (\d+) ?(.*)$");
+                        var s = Build();
+                        var (n, text) = r.Success && Lists(s).Any(l => Eq(l.Name, r.Groups[1].Value))
+                            ? (s.Nodes.FirstOrDefault(x => x.Kind == "entry" && x.Row == RowOf(s, r.Groups[1].Value, int.Parse(r.Groups[2].Value)))
+                                ?? throw new ArgumentException("Row " + r.Groups[2].Value + " of " + r.Groups[1].Value + " has no entry"), r.Groups[3].Value)
+                            : Split(arg, "entry", k => k == "entry");
                         var v = (VisualElement)n.El;
                         ((IElementController)v).SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, true);
                         ((InputView)v).Text = text;
@@ -359,15 +368,7 @@ namespace FenraRen.Host
                     {
                         var parts = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
                         if (parts.Length == 0 || !int.TryParse(parts[^1], out var k)) throw new ArgumentException("row <list> <n>");
-                        var s = Build();
-                        var top = s.Nodes.Count == 0 ? 0 : s.Nodes.Max(x => x.Layer);
-                        var lists = s.Nodes.Where(x => x.Kind == "list" && x.Layer == top).ToList();
-                        var name = string.Join(" ", parts[..^1]);
-                        var list = name.Length == 0 ? (lists.Count == 1 ? lists[0] : throw new ArgumentException("Name the list: " + string.Join(", ", lists.Select(l => l.Name))))
-                            : lists.FirstOrDefault(l => string.Equals(l.Name, name, StringComparison.OrdinalIgnoreCase)) ?? throw new ArgumentException($"No list '{name}' on the screen (lists: {string.Join(", ", lists.Select(l => l.Name))})");
-                        var row = s.Nodes.Where(x => x.Kind == "row" && (x.List ?? (Element)x.Items) == list.El).ElementAtOrDefault(k - 1)
-                            ?? throw new ArgumentException($"List '{list.Name}' has no row {k}");
-                        Tap(row);
+                        Tap(RowOf(Build(), string.Join(" ", parts[..^1]), k));
                         break;
                     }
                 case "answer": Answer(arg); break;
@@ -384,6 +385,23 @@ namespace FenraRen.Host
                 case "quit": Close("quit"); break;
                 default: throw new ArgumentException($"Unknown command '{verb}' (type, tap, enter, pick, check, answer, back, menu, row, scroll, network, gps, screen, wait, quit)");
             }
+        }
+
+        /// <summary>The lists on the top layer.</summary>
+        static List<Node> Lists(Scene s)
+        {
+            var top = s.Nodes.Count == 0 ? 0 : s.Nodes.Max(x => x.Layer);
+            return s.Nodes.Where(x => x.Kind == "list" && x.Layer == top).ToList();
+        }
+
+        /// <summary>Row k (from 1) of the list called name (empty: the only list on the top layer).</summary>
+        static Node RowOf(Scene s, string name, int k)
+        {
+            var lists = Lists(s);
+            var list = name.Length == 0 ? (lists.Count == 1 ? lists[0] : throw new ArgumentException("Name the list: " + string.Join(", ", lists.Select(l => l.Name))))
+                : lists.FirstOrDefault(l => string.Equals(l.Name, name, StringComparison.OrdinalIgnoreCase)) ?? throw new ArgumentException($"No list '{name}' on the screen (lists: {string.Join(", ", lists.Select(l => l.Name))})");
+            return s.Nodes.Where(x => x.Kind == "row" && (x.List ?? (Element)x.Items) == list.El).ElementAtOrDefault(k - 1)
+                ?? throw new ArgumentException($"List '{list.Name}' has no row {k}");
         }
 
         static bool OnOff(string a) => a.Equals("on", StringComparison.OrdinalIgnoreCase) ? true

@@ -266,7 +266,10 @@ namespace FenraRen.Host
                     foreach (var it in el.Items ?? new())
                     {
                         lines.Add("  " + it.Title);
-                        lines.AddRange((it.ChildItems ?? new()).Select(c => "    " + c.Title));
+                        // a child without a title is a points statement: its fields, as the native list shows them
+                        lines.AddRange((it.ChildItems ?? new()).Select(c => "    " + (c.Title ?? string.Join("  ", typeof(EntityClass).GetProperties()
+                            .Where(p => p.PropertyType == typeof(string) && !p.Name.EndsWith("Icon") && p.GetValue(c) is string v && v != "")
+                            .Select(p => p.Name + ": " + p.GetValue(c))))));
                     }
                     return lines;
             }

@@ -38,7 +38,12 @@ namespace StandInServer
             List<JObject> Bought(string ret, int k, string dvsn) => db.Where("cycle_purchases", "RETAILER_CD", ret)
                 .Where(p => (int)p["DAYS_AGO"] / 28 == k && (dvsn == "-1" || (string)p["DVSN_CD"] == dvsn)).ToList();
             int Cycles(string ret) => db.Where("cycle_purchases", "RETAILER_CD", ret).Select(p => (int)p["DAYS_AGO"] / 28 + 1).DefaultIfEmpty(1).Max();
-            // Points of a cycle: one per 100 of each purchase, plus the range (SKUs) and frequency (purchase days) bonus of the retailer's club.
+            // The other points credited in a cycle (cycle_points rows: RMA, CONSUMER, BONUS, LOYALTY, CONSISTENT, SCHEME, SPECIAL); not by division.
+            List<JObject> Credits(string ret, int k, string dvsn, string type) => dvsn != "-1" ? new List<JObject>() : db.Where("cycle_points", "RETAILER_CD", ret)
+                .Where(c => (int)c["DAYS_AGO"] / 28 == k && (type == null || (string)c["TYPE"] == type)).ToList();
+            decimal Credit(string ret, int k, string dvsn, string type) => Credits(ret, k, dvsn, type).Sum(c => Num(c["POINTS"]));
+            // Points of a cycle: one per 100 of each purchase, plus the range (SKUs) and frequency (purchase days) bonus of the retailer's club,
+            // plus the other points credited.
             (decimal value, decimal basic, int skus, int days, string rangePer, string frqPer, decimal extra, decimal frq, decimal total) Points(string ret, int k, string dvsn)
             {
                 var bought = Bought(ret, k, dvsn);
@@ -46,8 +51,10 @@ namespace StandInServer
                 int skus = bought.Select(p => (string)p["ITM_CD"]).Distinct().Count(), days = bought.Select(p => (int)p["DAYS_AGO"]).Distinct().Count();
                 string rangePer = AreaB.Bonus(ret, "RANGE", skus), frqPer = AreaB.Bonus(ret, "FREQUENCY", days);
                 decimal extra = Math.Floor(basic * Num(rangePer.TrimEnd('%')) / 100), frq = Math.Floor(basic * Num(frqPer.TrimEnd('%')) / 100);
-                return (bought.Sum(p => Num(p["VALUE"])), basic, skus, days, rangePer, frqPer, extra, frq, basic + extra + frq);
+                return (bought.Sum(p => Num(p["VALUE"])), basic, skus, days, rangePer, frqPer, extra, frq, basic + extra + frq + Credit(ret, k, dvsn, null));
             }
+            // Consecutive cycles with purchases, ending with cycle k.
+            int Consistent(string ret, int k) => Enumerable.Range(k, Math.Max(Cycles(ret) - k, 0)).TakeWhile(c => Bought(ret, c, "-1").Count > 0).Count();
             JObject Opening(string ret) => db.Where("points_opening", "RETAILER_CD", ret).FirstOrDefault();
             // Earned: the opening points plus the points of every cycle; the orders placed (not cancelled) spend them.
             decimal Earned(string ret, int fromCycle = 0) => Num(Opening(ret)?["POINTS"]) + Enumerable.Range(fromCycle, Math.Max(Cycles(ret) - fromCycle, 0)).Sum(k => Points(ret, k, "-1").total);
@@ -147,10 +154,9 @@ namespace StandInServer
             });
 
             // Address and checkout
-            api.Svc.MapGet("/Get_Address_Type/{ret}", (string ret) => Api.Json(new[]
-            {
-                new { AddressType = "Select Address Type", AddressTypeId = "-1" }, new { AddressType = "Registered Address", AddressTypeId = "1" }
-            }));
+            // The picker's "-1" entry, then one type for each address GET_RTLR_PERSONAL_INFO gives (the registered one).
+            api.Svc.MapGet("/Get_Address_Type/{ret}", (string ret) => Api.Json(db.Table("address_types")
+                .Where(t => (string)t["AddressTypeId"] == "-1" || db.Retailer(ret) != null && (string)t["AddressTypeId"] == "1").ToList()));
             api.Svc.MapGet("/GET_RTLR_PERSONAL_INFO/{ret}", (string ret) =>
             {
                 var r = db.Retailer(ret);
@@ -244,8 +250,10 @@ namespace StandInServer
                     TOTAL_PTS = S(p.total), POINTS_REDEEMED_IN_CYCLE = S(redeemedIn), CUMULATIVE_POINTS_EARNED = S(Earned(ret, k)), CUMULATIVE_POINTS_REDEEMED = S(redeemedTo),
                     CLOSING_POINT_CYCLE = S(Earned(ret, k) - redeemedTo),
                     CUMM_SLS_VALUE = S(Num(Opening(ret)?["SLS_VALUE"]) + db.Where("cycle_purchases", "RETAILER_CD", ret).Where(x => (int)x["DAYS_AGO"] / 28 >= k).Sum(x => Num(x["VALUE"]))),
-                    RMA_EARNED_PT = "0", QTY_CONSUMER = "0", BASIC_POINT_CONSUMER = "0", BONUS_PT = "0", LOYALITY_POINTS = "0", Consistent_Cycle = "0", Consistent_points = "0",
-                    SCHEME_POINTS = "0", special_points = "0", special_desc = ""
+                    RMA_EARNED_PT = S(Credit(ret, k, dvsn, "RMA")), QTY_CONSUMER = S(Credits(ret, k, dvsn, "CONSUMER").Sum(c => Num(c["QTY"]))),
+                    BASIC_POINT_CONSUMER = S(Credit(ret, k, dvsn, "CONSUMER")), BONUS_PT = S(Credit(ret, k, dvsn, "BONUS")), LOYALITY_POINTS = S(Credit(ret, k, dvsn, "LOYALTY")),
+                    Consistent_Cycle = Consistent(ret, k).ToString(), Consistent_points = S(Credit(ret, k, dvsn, "CONSISTENT")), SCHEME_POINTS = S(Credit(ret, k, dvsn, "SCHEME")),
+                    special_points = S(Credit(ret, k, dvsn, "SPECIAL")), special_desc = string.Join(", ", Credits(ret, k, dvsn, "SPECIAL").Select(c => (string)c["DESC"]))
                 } });
             });
 

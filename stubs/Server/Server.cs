@@ -70,7 +70,21 @@ namespace StandInServer
             return Results.Bytes(new byte[16], ext == ".mp4" ? "video/mp4" : "application/octet-stream");
         }
 
-        internal static void MapFiles(WebApplication app) => app.MapGet("/files/{**name}", (string name) => Placeholder(name));
+        /// <summary>The documents of the app's fixed document addresses (docs.example, catalogue-storage.example).</summary>
+        static readonly string[] FixedDocuments = { "rbpretaileraddressproof/BRILEREL2Doc.pdf", "product-catalouge/FoodPreparation.pdf" };
+
+        /// <summary>Serves a document that the app's fixed addresses or the data name (a file name in a row, under the folder
+        /// the server's addresses put it in); any other name is not found.</summary>
+        internal static void MapFiles(WebApplication app, Db db) => app.MapGet("/files/{**name}", (string name) =>
+        {
+            var slash = name.LastIndexOf('/');
+            string folder = slash < 0 ? "" : name[..slash], file = name[(slash + 1)..];
+            bool named;
+            lock (db.Lock)
+                named = FixedDocuments.Contains(name) || file.Length > 0 && new[] { "", "gifts", "catalogue", "videos" }.Contains(folder)
+                    && db.Tables.Values.Any(rows => rows.Any(r => r.Properties().Any(p => p.Value.Type == JTokenType.String && (string)p.Value == file)));
+            return named ? Placeholder(name) : Results.NotFound();
+        });
 
         public static async Task<JObject> Body(HttpRequest request)
         {
@@ -95,7 +109,7 @@ namespace StandInServer
                 Svc = app.MapGroup("/svc"), Mvc = app.MapGroup("/mvc"), Dms = app.MapGroup("/dms"), Dso = app.MapGroup("/dso")
             };
             Current = api.Db;
-            Api.MapFiles(app);
+            Api.MapFiles(app, api.Db);
             AreaA.Map(api); AreaB.Map(api); AreaC.Map(api); AreaD.Map(api); AreaE.Map(api); AreaF.Map(api); AreaG.Map(api);
             app.StartAsync().GetAwaiter().GetResult();
             return app;

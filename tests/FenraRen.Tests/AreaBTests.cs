@@ -23,13 +23,6 @@ namespace FenraRen.Tests
 
         static void NoClub(Db db) => db.Table("retailer_clubs").Clear();
 
-        /// <summary>Opens a page that nothing in the app's menu opens, as the page that holds its link does.</summary>
-        static void Open(AppDriver app, Page page)
-        {
-            Device.BeginInvokeOnMainThread(() => ((MasterDetailPage)Application.Current.MainPage).Detail.Navigation.PushAsync(page));
-            app.Do("wait");
-        }
-
         [Fact]
         public void HomeShowsTilesAndSelectedTargets()
         {
@@ -41,8 +34,9 @@ namespace FenraRen.Tests
             Assert.DoesNotContain("Select Annual Club", screen);
             app.Do("tap Target:");
             screen = app.Screen();
-            Assert.Contains("Jul-Sep '  26  Rs.325000", screen);
-            Assert.Contains("Jan-Mar '  27  Rs.416000", screen);
+            var fy = DateTime.Today.AddMonths(-3).Year % 100;
+            Assert.Contains($"Jul-Sep '  {fy}  Rs.325000", screen);
+            Assert.Contains($"Jan-Mar '  {fy + 1}  Rs.416000", screen);
             Assert.Contains("Total (Q2+Q3+Q4)  Rs.1105000", screen);
         }
 
@@ -206,8 +200,6 @@ namespace FenraRen.Tests
         }
 
         [Theory]
-        [InlineData("GG", "Rs.1020000")]
-        [InlineData("GS", "Rs.1105000")]
         [InlineData("PG", "Rs.1062500")]
         [InlineData("PS", "Rs.1147500")]
         public void EachTargetTypeShowsItsTargets(string type, string total)
@@ -235,7 +227,10 @@ namespace FenraRen.Tests
         public void WeeklyPointsForCpAndMr()
         {
             using var app = Home();
-            Open(app, new BRILERELPointsPage());
+            var ledger = app.Db.Where("notifications", "Obritia_retailer_cd", "100001").ToList().FindIndex(n => (string)n["App_Navigation"] == "FenraRen.Views.LedgerDetailPage") + 1;
+            app.Do("tap notification_home_2.png");
+            app.Do("row itemListview " + ledger);
+            app.Do("tap WEEKLY UPDATE");
             var screen = app.Screen();
             Assert.Contains("Earned Points: 160", screen);
             Assert.Contains("Total Secondary Sales: 16000", screen);

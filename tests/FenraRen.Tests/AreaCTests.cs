@@ -169,31 +169,20 @@ namespace FenraRen.Tests
         }
 
         [Fact]
-        public void ServerKeepsCartTotalsAndRefusesQuantitiesBelowOne()
+        public void OnlyTheLatestCheckoutOtpCounts()
         {
             using var app = InCart();
-            var line = Lines(app, "C").Single();
-            string Update(string qty, string total) => new clsCommonDA().Update_Cart_item((string)line["REDEMPTION_HDR_ID"], (string)line["REDEMPTION_DTL_ID"], "G101", qty, total, "100001", "B01").Result;
-            Assert.Equal("Success", Update("2", "1"));
-            Assert.Equal("1000", (string)line["TOTAL_PT"]);
-            Assert.Equal("Quantity must be at least 1", Update("0", "0"));
-            Assert.Equal("Insufficient points", Update("100", "1"));
-            Assert.Equal("2", (string)line["QTY"]);
-        }
-
-        [Fact]
-        public void CheckoutOtpCountsOnceAndOnlyTheLatest()
-        {
-            using var app = InCart();
-            var da = new clsCommonDA();
-            var hdr = GlobalClass.REDEMPTION_HDR_ID;
-            var first = da.Insert_Checkout_OTP("100001", hdr, "d").Result[0].OTP;
-            var second = da.Insert_Checkout_OTP("100001", hdr, "d").Result[0].OTP;
-            if (first != second) Assert.Equal("F", da.Proc_Checkout(hdr, "100001", first).Result[0]);
-            Assert.Equal("F", da.Proc_Checkout(hdr, "100002", second).Result[0]);
-            Assert.Equal(new[] { "S", hdr }, da.Proc_Checkout(hdr, "100001", second).Result);
-            Assert.Equal("F", da.Proc_Checkout(hdr, "100001", second).Result[0]);
-            Assert.Empty(da.Insert_Checkout_OTP("100001", hdr, "d").Result);
+            Do(app, "tap Proceed To Checkout", "tap Confirmed Address", "tap Deliver to this address", "answer OK");
+            var first = (string)app.Db.Table("checkout_otps").Last()["OTP"];
+            Do(app, "tap Deliver to this address", "answer OK");
+            var second = (string)app.Db.Table("checkout_otps").Last()["OTP"];
+            if (first != second)
+            {
+                Do(app, "type txtOTP " + first, "tap SUBMIT");
+                Alert(app, "Invalid OTP, please try again", "OK");
+            }
+            Do(app, "type txtOTP " + second, "tap SUBMIT");
+            Assert.Contains("== Order Confirmation", app.Screen());
         }
 
         [Fact]
@@ -220,20 +209,17 @@ namespace FenraRen.Tests
         }
 
         [Fact]
-        public void EarnedPointsOfACycleComeFromThePurchases()
+        public void EarnedPointsOfACycleComeFromThePurchasesAndCredits()
         {
-            using var app = Open();
-            var da = new clsCommonDA();
-            var cycle = da.Get_Cycle_data().Result[0].VALUE;
-            var all = da.GET_EARNED_POINTSV5("-1", cycle).Result[0];
-            var mr = da.GET_EARNED_POINTSV5("007", cycle).Result[0];
-            Assert.Equal("16000", all.SLS_VALUE);
-            Assert.Equal("160", all.SLS_PT);
-            Assert.Equal("8", all.SKU_COUNT);
-            Assert.Equal((160 + 16 + 32).ToString(), all.TOTAL_PTS);
-            Assert.Equal("5000", mr.SLS_VALUE);
-            Assert.Equal("2", mr.SKU_COUNT);
-            Assert.Equal("0%", mr.MULTIPLIER_PER);
+            using var app = Open("menu", "tap My Earned Points");
+            Do(app, "pick cyclePicker " + new clsCommonDA().Get_Cycle_data().Result[0].TEXT);
+            var screen = app.Screen();
+            Assert.Contains("Total secondary sales: 16000\nTotal points of the cycle: " + (160 + 16 + 32 + 152), screen);
+            foreach (var field in new[] { "BASIC_EARNED_PT: 160", "RMA_EARNED_PT: 20", "QTY_CONSUMER: 2", "BASIC_POINT_CONSUMER: 10", "BONUS_PT: 40", "LOYALITY_POINTS: 25",
+                "Consistent_Cycle: 2", "Consistent_points: 12", "SCHEME_POINTS: 30", "SPECIAL_POINTS: 15", "SPECIAL_POINTS_DESC: Counter display" })
+                Assert.Contains(field, screen);
+            Do(app, "pick cyclePicker " + new clsCommonDA().Get_Cycle_data().Result[1].TEXT);
+            Assert.Contains("RMA_EARNED_PT: 0  ", app.Screen());
         }
 
         [Fact]

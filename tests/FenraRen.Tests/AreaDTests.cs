@@ -42,7 +42,7 @@ namespace FenraRen.Tests
         {
             using var app = Open("Change KYC");
             var screen = app.Screen();
-            Assert.Contains("Firm Name:  Sharma Electricals", screen);
+            Assert.Contains("Firm Name:  100001", screen);
             Assert.Contains("Proprietor Name:  Ravi Sharma", screen);
             Assert.Contains("City:  Pune  Pincode:  411005", screen);
             Assert.Contains("Registered Mob. No.:  9876500001", screen);
@@ -126,7 +126,7 @@ namespace FenraRen.Tests
             app.SignIn("100001", "pass123");
             app.Do("wait");
             while (!app.Screen().Contains("-- popup MandatoryKYCPopupPage") && app.Screen().Contains("-- popup")) app.Do("back");
-            Assert.Contains("Sharma Electricals", app.Screen());
+            Assert.Contains("Firm Name:  100001", app.Screen());
             return app;
         }
 

@@ -172,7 +172,7 @@ namespace FenraRen.Tests
         {
             using var app = Start("100003", "Update Stocks");
             Assert.Contains("Mixer Grinder 750W | Existing Stock:  6", app.Screen());
-            Do(app, "type searchBar Iron", "type stockTxt 12", "tap btnOther", "type otherStockTxt 4", "tap Update Stocks");
+            Do(app, "type searchBar Iron", "type listviewStock 1 12", "tap btnOther", "type otherlistviewStock 1 4", "tap Update Stocks");
             Assert.Contains("Stocks updated successfully", app.Screen());
             app.Do("answer Ok");
             Assert.Contains("Iron 1000W | Existing Stock:  12", app.Screen());
@@ -183,7 +183,7 @@ namespace FenraRen.Tests
         public void NegativeStockIsRefusedAndNothingSaved()
         {
             using var app = Start("100003", "Update Stocks");
-            Do(app, "tap btnFAN", "type stockTxt -1");
+            Do(app, "tap btnFAN", "type listviewStock 1 -1");
             Assert.Contains("Stocks cannot be negative", app.Screen());
             Do(app, "answer Ok", "tap Update Stocks");
             Assert.Contains("Invalid stock -1 for Ceiling Fan 1200mm", app.Screen());

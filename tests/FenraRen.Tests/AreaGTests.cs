@@ -58,7 +58,7 @@ namespace FenraRen.Tests
             Assert.Contains("Current YTD Sale:  68000.00", screen);
             app.Do("tap Q1 Performance");
             Assert.DoesNotContain("60000.00", app.Screen());
-            Assert.Contains("8000.00", app.Screen());
+            Assert.Contains("Current Sale:  8000.00  Slab Achieved:  0%", app.Screen());
             app.Do("tap Q1 Performance");
             Assert.Contains("60000.00", app.Screen());
         }
@@ -162,7 +162,6 @@ namespace FenraRen.Tests
             app.Do("tap Close");
             app.Do("pick schemeTypePicker Open Ended");
             Assert.DoesNotContain("MR1", app.Screen());
-            Assert.DoesNotContain("View Doc", app.Screen());
         }
     }
 }

@@ -68,6 +68,11 @@ namespace FenraRen.ViewModels
                     return status;
                 }
 
+                foreach (var scheme in result)
+                {
+                    scheme.scheme_docket = "https://catalogue-storage.example/product-catalouge/FoodPreparation.pdf";
+                }
+
                 SchemeList = new ObservableCollection<ClsBRILERELSchemeHeader>(result);
                 status = "S";
             }

@@ -87,6 +87,7 @@ namespace FenraRen.Views
             finally
             {
                 UserDialogs.Instance.HideLoading();
+                await Navigation.PopAsync();
 
             }
            

@@ -103,7 +103,7 @@ namespace FenraRen.Views
             Label lblFrmNmK1 = new Label() { Text = "Firm Name: ", HorizontalTextAlignment = TextAlignment.Start, HorizontalOptions = LayoutOptions.Start, Style = (Style)Application.Current.Resources["ListKeyLabel_Style"] };
             grdAddresList.Children.Add(lblFrmNmK1, 0, 2);
             Label lblFrmNmV1 = new Label() { HorizontalTextAlignment = TextAlignment.Start, HorizontalOptions = LayoutOptions.StartAndExpand, Style = (Style)Application.Current.Resources["ListValueLabel_Style"], LineBreakMode = LineBreakMode.WordWrap };
-            lblFrmNmV1.SetBinding(Label.TextProperty, "AddressData.SHOP_NAME");
+            lblFrmNmV1.SetBinding(Label.TextProperty, "AddressData.OBRITIA_RETAILER_CD");
             grdAddresList.Children.Add(lblFrmNmV1, 1, 2);
             Grid.SetColumnSpan(lblFrmNmV1, 3);
 

@@ -20,7 +20,7 @@ namespace FenraRen.Views
             HeightRequest = Plugin.XamJam.Screen.CrossScreen.Current.Size.Height * 0.4;
             WidthRequest = Plugin.XamJam.Screen.CrossScreen.Current.Size.Width * 0.7;
 
-            retailerLbl.Text = clsKYC.SHOP_NAME;
+            retailerLbl.Text = clsKYC.OBRITIA_RETAILER_CD;
             contactPersonLbl.Text= clsKYC.CONTACT_PERSON;
             address1Lbl.Text= clsKYC.ADDRESS1;
             stateLbl.Text= clsKYC.STATE;
