@@ -10,18 +10,17 @@ namespace FenraRen.Tests
     /// <summary>Area B: home dashboard, start-up prompts, annual club and targets, bonus tables, weekly points, Diwali offer.</summary>
     public class AreaBTests
     {
-        /// <summary>Starts with the seed changed by <paramref name="seed"/> and signs in as 100001 (Home, Gold club, target GS).</summary>
-        static AppDriver Home(Action<Db> seed = null)
+        /// <summary>Starts with the seed changed by <paramref name="seed"/> and signs in as <paramref name="retailer"/>: 100001 (Home, Gold club,
+        /// target GS), or one with no club chosen yet: 100004 (Platinum), 100005 (Gold), 100006 (Silver, invited to the appliances offer).</summary>
+        static AppDriver Home(Action<Db> seed = null, string retailer = "100001")
         {
             var app = AppDriver.Start(seed: seed);
-            app.SignIn("100001", "pass123");
+            app.SignIn(retailer, "pass123");
             app.Do("wait");
             return app;
         }
 
-        static JObject Club(Db db) => db.Where("retailer_clubs", "RETAILER_CD", "100001").FirstOrDefault();
-
-        static void NoClub(Db db) => db.Table("retailer_clubs").Clear();
+        static JObject Club(Db db, string retailer) => db.Where("retailer_clubs", "RETAILER_CD", retailer).FirstOrDefault();
 
         /// <summary>Opens a page that nothing in the app's menu opens, as the page that holds its link does.</summary>
         static void Open(AppDriver app, Page page)
@@ -101,21 +100,21 @@ namespace FenraRen.Tests
         [Fact]
         public void AppliancesOfferAnswerIsSavedOnce()
         {
-            Action<Db> invited = db => db.Table("appliance_offer").Add(new JObject { ["RETAILER_CD"] = "100001", ["ENROLLED"] = "" });
-            using (var app = Home(invited))
-            {
-                Assert.Contains("-- popup BRILERELSchemePopup --", app.Screen());
-                app.Do("tap No");
-                app.Do("answer Cancel");
-                Assert.Equal("", (string)app.Db.Where("appliance_offer", "RETAILER_CD", "100001").Single()["ENROLLED"]);
-                app.Do("tap Yes");
-                Assert.Contains("Thanks for your input.", app.Screen());
-                app.Do("answer OK");
-                Assert.DoesNotContain("BRILERELSchemePopup", app.Screen());
-                Assert.Equal("Yes", (string)app.Db.Where("appliance_offer", "RETAILER_CD", "100001").Single()["ENROLLED"]);
-            }
-            using (var again = Home(db => { invited(db); db.Table("appliance_offer")[0]["ENROLLED"] = "No"; }))
-                Assert.DoesNotContain("BRILERELSchemePopup", again.Screen());
+            using var app = Home(retailer: "100006");
+            Assert.Contains("-- popup BRILERELSchemePopup --", app.Screen());
+            app.Do("tap No");
+            app.Do("answer Cancel");
+            Assert.Equal("", (string)app.Db.Where("appliance_offer", "RETAILER_CD", "100006").Single()["ENROLLED"]);
+            app.Do("tap Yes");
+            Assert.Contains("Thanks for your input.", app.Screen());
+            app.Do("answer OK");
+            Assert.DoesNotContain("BRILERELSchemePopup", app.Screen());
+            Assert.Equal("Yes", (string)app.Db.Where("appliance_offer", "RETAILER_CD", "100006").Single()["ENROLLED"]);
+            foreach (var c in new[] { "tap Upgrade to Gold Club", "tap Remind Later", "menu", "tap Sign Out", "answer Yes" }) app.Do(c);
+            app.SignIn("100006", "pass123");
+            app.Do("wait");
+            Assert.Contains("-- popup SilverScreen1Popup --", app.Screen());
+            Assert.DoesNotContain("BRILERELSchemePopup", app.Screen());
         }
 
         [Fact]
@@ -138,11 +137,7 @@ namespace FenraRen.Tests
         [Fact]
         public void AnnouncementAndInactiveLetterShowAtStart()
         {
-            using var app = Home(db =>
-            {
-                db.Table("announcements")[0]["ACTIVE"] = "Y";
-                db.Table("inactive_letters").Add(new JObject { ["RETAILER_CD"] = "100001", ["Gen_Id"] = "2", ["Generation_Dt"] = "01-Dec-2026", ["Draft_File"] = "letter_100001.pdf", ["Draft_Read_Flag"] = "N" });
-            });
+            using var app = Home(db => db.Table("announcements")[0]["ACTIVE"] = "Y", "100003");
             var screen = app.Screen();
             Assert.Contains("(InactiveRetDraftPage)", screen);
             Assert.Contains("/files/announcement_1.png", screen);
@@ -153,19 +148,19 @@ namespace FenraRen.Tests
         [Fact]
         public void GoldClubChoiceIsSavedAndShownOnHome()
         {
-            using var app = Home(NoClub);
+            using var app = Home(retailer: "100005");
             Assert.Contains("-- popup GoldSchemeScreen1Popup --", app.Screen());
             app.Do("tap Continue with Gold");
             app.Do("tap Submit");
             Assert.Contains("Please select one target", app.Screen());
             app.Do("answer Ok");
-            Assert.Null(Club(app.Db));
+            Assert.Null(Club(app.Db, "100005"));
             app.Do("check radioButton25");
             app.Do("tap Submit");
             app.Do("tap Yes");
             Assert.Contains("Welcome to the Obritia BRILEREL family", app.Screen());
             app.Do("tap Thanks");
-            Assert.Equal("GG", (string)Club(app.Db)["TARGET_TYP"]);
+            Assert.Equal("GG", (string)Club(app.Db, "100005")["TARGET_TYP"]);
             app.Do("tap Target:");
             Assert.Contains("Total (Q2+Q3+Q4)  Rs.1020000", app.Screen());
         }
@@ -173,7 +168,7 @@ namespace FenraRen.Tests
         [Fact]
         public void PlatinumAndSilverPathsSaveTheirTargets()
         {
-            using (var app = Home(db => { NoClub(db); foreach (var q in db.Table("quarter_sales")) q["LY_SALE"] = 600000; }))
+            using (var app = Home(retailer: "100004"))
             {
                 app.Do("tap Okay");
                 app.Do("check radioButton25");
@@ -181,23 +176,25 @@ namespace FenraRen.Tests
                 Assert.Contains("You will lose out on Annual Bonus points", app.Screen());
                 app.Do("tap Yes");
                 app.Do("tap Thanks");
-                Assert.Equal("P/PG", Club(app.Db)["Ret_Club"] + "/" + Club(app.Db)["TARGET_TYP"]);
+                Assert.Equal("P/PG", Club(app.Db, "100004")["Ret_Club"] + "/" + Club(app.Db, "100004")["TARGET_TYP"]);
             }
-            using (var app = Home(db => { NoClub(db); foreach (var q in db.Table("quarter_sales")) q["LY_SALE"] = 1000; }))
+            using (var app = Home(retailer: "100006"))
             {
+                app.Do("tap Yes");
+                app.Do("answer OK");
                 app.Do("tap Continue with Silver");
                 app.Do("tap Back");
                 app.Do("tap Upgrade to Gold Club");
                 app.Do("tap Submit");
                 app.Do("tap Thanks");
-                Assert.Equal("G/GS", Club(app.Db)["Ret_Club"] + "/" + Club(app.Db)["TARGET_TYP"]);
+                Assert.Equal("G/GS", Club(app.Db, "100006")["Ret_Club"] + "/" + Club(app.Db, "100006")["TARGET_TYP"]);
             }
         }
 
         [Fact]
         public void RemindLaterOffersTheChoiceAgainFromHome()
         {
-            using var app = Home(NoClub);
+            using var app = Home(retailer: "100005");
             app.Do("tap Continue with Gold");
             app.Do("tap Remind Later");
             Assert.Contains("[Select Annual Club]", app.Screen());
@@ -220,12 +217,14 @@ namespace FenraRen.Tests
         [Fact]
         public void BonusTablesAndSymbolsComeFromTheServer()
         {
-            using var app = Home(db => { NoClub(db); db.Table("multipliers").First(m => (string)m["TYPE"] == "QUARTER" && (string)m["CLUB"] == "G")["Column2"] = "33%"; });
+            using var app = Home(retailer: "100005");
             app.Do("tap i_icon");
             var screen = app.Screen();
             Assert.Contains("QuarterBonusMultiplierTablePopup", screen);
-            Assert.Contains("33%", screen);
             Assert.Contains("Minimum growth of 20% for bonus", screen);
+            app.Do("back");
+            app.Do("tap i_icon 2");
+            Assert.Contains(">=16  20%", app.Screen());
             app.Do("back");
             app.Do("tap asterisk");
             Assert.Contains("On achievement of Annual target", app.Screen());

@@ -28,6 +28,33 @@ namespace FenraRen.Tests
             Do(app, "menu", "tap My Notifications", "row itemListview " + (rows.FindIndex(n => (string)n["App_Navigation"] == "FenraRen.Views." + page) + 1));
         }
 
+        /// <summary>Signs 100002 in for the first time (password changed to pass123) and answers its start-up popups above
+        /// <paramref name="upTo"/> (all when null).</summary>
+        static AppDriver FirstSignIn(string upTo = null)
+        {
+            var app = AppDriver.Start();
+            app.SignIn("100002", "first1");
+            Do(app, "type txtPasswd first1", "type txtNewPasswd pass123", "type txtConfirmPasswd pass123", "tap btnChangePw", "answer OK");
+            app.SignIn("100002", "pass123");
+            app.Do("wait");
+            ClosePopups(app, upTo);
+            return app;
+        }
+
+        /// <summary>Answers 100002's start-up popups above <paramref name="upTo"/> (all when null); they come in any order.</summary>
+        static void ClosePopups(AppDriver app, string upTo = null)
+        {
+            var close = new Dictionary<string, string[]>
+            {
+                ["OmniDeclarationPopup"] = new[] { "tap Cancel" }, ["DiwaliDhamakaPopup"] = new[] { "tap btnClose" }, ["MandatoryKYCPopupPage"] = new[] { "tap Maybe Later" },
+                ["SurveyQAPage"] = new[] { "tap Satisfied", "tap Submit", "answer Ok" },
+                ["PANDetailsPage"] = new[] { "type txtPanHoderName Anil Gupta", "type txtPanCardNumber GUPTA1234A", "check disclaimerCheckbox", "tap btnSUBMIT", "answer OK" }
+            };
+            for (string top; (top = app.Screen().Split('\n').LastOrDefault(l => l.StartsWith("-- popup "))?[9..^3]) != null && top != upTo;) Do(app, close[top]);
+        }
+
+        static string Declaration(AppDriver app) => (string)app.Db.Where("omni_declarations", "RETAILER_CD", "100002").Single()["STATUS"];
+
         static void Range(AppDriver app) => Do(app, "pick toDate 2026-12-31", "pick fromDate 2026-12-01");
 
         static void OrderQty(AppDriver app, string item, string qty) => Do(app, "type searchBar " + item, "type lastPayAmtTxt " + qty);
@@ -207,7 +234,7 @@ namespace FenraRen.Tests
         [Fact]
         public void OmniDeclarationWithOtpFromHomePopup()
         {
-            using var app = Start(seed: db => db.Where("omni_declarations", "RETAILER_CD", "100001").Single()["STATUS"] = "Y");
+            using var app = FirstSignIn("OmniDeclarationPopup");
             Assert.Contains("I Accept", app.Screen());
             Do(app, "check acceptBtn", "tap Submit");
             Assert.Contains("An OTP has been sent", app.Screen());
@@ -217,8 +244,21 @@ namespace FenraRen.Tests
             Do(app, "answer Ok", "type otpEntry " + otp, "tap Confirm OTP");
             Assert.Contains("You have successfully accepted the E-declaration", app.Screen());
             app.Do("answer Ok");
-            Assert.Equal("A", (string)app.Db.Where("omni_declarations", "RETAILER_CD", "100001").Single()["STATUS"]);
-            OpenFromNotification(app, "OmniDeclarationPage");
+            Assert.DoesNotContain("OmniDeclarationPopup", app.Screen());
+            Assert.Equal("A", Declaration(app));
+        }
+
+        [Fact]
+        public void OmniDeclarationOnItsPageFromTheNotification()
+        {
+            using var app = FirstSignIn();
+            Do(app, "menu", "tap My Notifications", "tap Omni channel enrolment", "check acceptBtn", "tap Submit", "answer Ok");
+            Do(app, "type otpEntry " + app.Db.Outbox.Last().Split(' ').Last(), "tap Confirm OTP");
+            Assert.Contains("You have successfully accepted the E-declaration", app.Screen());
+            app.Do("answer Ok");
+            Assert.Equal("A", Declaration(app));
+            ClosePopups(app);
+            Do(app, "menu", "tap My Notifications", "tap Omni channel enrolment");
             Assert.Contains("You have already accepted the E-Declaration", app.Screen());
         }
 

@@ -7,11 +7,12 @@ namespace FenraRen.Tests
     /// <summary>Area G: NPG scheme documents, progress card, new launches, current-cycle schemes, scheme acceptance, MR scheme report.</summary>
     public class AreaGTests
     {
-        /// <summary>Signs in as 100001 and opens the side-menu entry (the NPG entries show on iOS) or the notification with that text.</summary>
-        static AppDriver Start(string open, string platform = "iOS", Action<StandInServer.Db> seed = null)
+        /// <summary>Signs in as 100001 (100007 with a scheme policy pending acceptance) and opens the side-menu entry (the NPG entries
+        /// show on iOS) or the notification with that text.</summary>
+        static AppDriver Start(string open, string platform = "iOS", Action<StandInServer.Db> seed = null, string retailer = "100001")
         {
             var app = AppDriver.Start(platform, seed: seed);
-            app.SignIn("100001", "pass123");
+            app.SignIn(retailer, "pass123");
             if (open == null) return app;
             if (platform == "iOS") app.Do("menu");
             else app.Do("tap notification_home_2.png");
@@ -19,13 +20,7 @@ namespace FenraRen.Tests
             return app;
         }
 
-        static void Pending(StandInServer.Db db, string forceful) => db.Table("scheme_acceptance").Add(new JObject
-        {
-            ["Header_Id"] = "H2", ["RETAILER_CD"] = "100001", ["STATUS"] = "P", ["SCHEME_DESC"] = "Winter Heater Scheme",
-            ["DOCKET"] = "h2-docket.pdf", ["SLAB"] = "h2-slab.pdf", ["FORCEFUL"] = forceful, ["CONTENT"] = "<p>2% on heaters</p>"
-        });
-
-        static JObject Header(AppDriver app, string id) => app.Db.Where("scheme_acceptance", "Header_Id", id).Single();
+        static JObject Header(StandInServer.Db db, string id) => db.Where("scheme_acceptance", "Header_Id", id).Single();
 
         [Fact]
         public void NpgSchemeDocumentDownloadsOnceAndIsCached()
@@ -110,7 +105,7 @@ namespace FenraRen.Tests
         [Fact]
         public void ForcefulSchemeIsAcceptedAtStart()
         {
-            using var app = Start(null, "Android", db => Pending(db, "Yes"));
+            using var app = Start(null, "Android", retailer: "100007");
             Assert.Contains("Winter Heater Scheme", app.Screen());
             app.Do("tap Cancel");
             Assert.Contains("!! alert \"Alert\": You have to accept the Scheme Policy before proceeding", app.Screen());
@@ -120,16 +115,16 @@ namespace FenraRen.Tests
             Assert.Contains("!! alert \"Alert\": Scheme Accepted Successfully", app.Screen());
             app.Do("answer Ok");
             Assert.Contains("(HomeView) ==", app.Screen());
-            Assert.Equal("A", (string)Header(app, "H2")["STATUS"]);
-            Assert.Contains(app.Db.Outbox, m => m.Contains("sharma.electricals@example.com") && m.Contains("H2"));
+            Assert.Equal("A", (string)Header(app.Db, "H2")["STATUS"]);
+            Assert.Contains(app.Db.Outbox, m => m.Contains("nair.electricals@example.com") && m.Contains("H2"));
         }
 
         [Fact]
         public void AcceptanceStandsOnlyOnTheServersSuccess()
         {
-            using (var app = Start(null, "Android", db => Pending(db, "Yes")))
+            using (var app = Start(null, "Android", retailer: "100007"))
             {
-                Header(app, "H2")["STATUS"] = "A";
+                Header(app.Db, "H2")["STATUS"] = "A";
                 app.Do("check acceptBtn");
                 app.Do("tap Submit");
                 Assert.Contains("!! alert \"Alert\": Scheme already accepted", app.Screen());
@@ -137,11 +132,11 @@ namespace FenraRen.Tests
                 Assert.Contains("(SchemeAcceptancePage) ==", app.Screen());
                 Assert.DoesNotContain(app.Db.Outbox, m => m.Contains("H2"));
             }
-            using (var app = Start(null, "Android", db => Pending(db, "No")))
+            using (var app = Start(null, "Android", db => Header(db, "H2")["FORCEFUL"] = "No", "100007"))
             {
                 app.Do("tap Cancel");
                 Assert.Contains("(HomeView) ==", app.Screen());
-                Assert.Equal("P", (string)Header(app, "H2")["STATUS"]);
+                Assert.Equal("P", (string)Header(app.Db, "H2")["STATUS"]);
             }
         }
 
