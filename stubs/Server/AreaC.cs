@@ -39,9 +39,8 @@ namespace StandInServer
                 .Where(p => (int)p["DAYS_AGO"] / 28 == k && (dvsn == "-1" || (string)p["DVSN_CD"] == dvsn)).ToList();
             int Cycles(string ret) => db.Where("cycle_purchases", "RETAILER_CD", ret).Select(p => (int)p["DAYS_AGO"] / 28 + 1).DefaultIfEmpty(1).Max();
             // The other points credited in a cycle (cycle_points rows: RMA, CONSUMER, BONUS, LOYALTY, CONSISTENT, SCHEME, SPECIAL); not by division.
-            List<JObject> Credits(string ret, int k, string dvsn, string type) => dvsn != "-1" ? new List<JObject>() : db.Where("cycle_points", "RETAILER_CD", ret)
-                .Where(c => (int)c["DAYS_AGO"] / 28 == k && (type == null || (string)c["TYPE"] == type)).ToList();
-            decimal Credit(string ret, int k, string dvsn, string type) => Credits(ret, k, dvsn, type).Sum(c => Num(c["POINTS"]));
+            List<JObject> Credits(string ret, int k, string dvsn) => dvsn != "-1" ? new List<JObject>() : db.Where("cycle_points", "RETAILER_CD", ret)
+                .Where(c => (int)c["DAYS_AGO"] / 28 == k).ToList();
             // Points of a cycle: one per 100 of each purchase, plus the range (SKUs) and frequency (purchase days) bonus of the retailer's club,
             // plus the other points credited.
             (decimal value, decimal basic, int skus, int days, string rangePer, string frqPer, decimal extra, decimal frq, decimal total) Points(string ret, int k, string dvsn)
@@ -51,7 +50,7 @@ namespace StandInServer
                 int skus = bought.Select(p => (string)p["ITM_CD"]).Distinct().Count(), days = bought.Select(p => (int)p["DAYS_AGO"]).Distinct().Count();
                 string rangePer = AreaB.Bonus(ret, "RANGE", skus), frqPer = AreaB.Bonus(ret, "FREQUENCY", days);
                 decimal extra = Math.Floor(basic * Num(rangePer.TrimEnd('%')) / 100), frq = Math.Floor(basic * Num(frqPer.TrimEnd('%')) / 100);
-                return (bought.Sum(p => Num(p["VALUE"])), basic, skus, days, rangePer, frqPer, extra, frq, basic + extra + frq + Credit(ret, k, dvsn, null));
+                return (bought.Sum(p => Num(p["VALUE"])), basic, skus, days, rangePer, frqPer, extra, frq, basic + extra + frq + Credits(ret, k, dvsn).Sum(c => Num(c["POINTS"])));
             }
             // Consecutive cycles with purchases, ending with cycle k.
             int Consistent(string ret, int k) => Enumerable.Range(k, Math.Max(Cycles(ret) - k, 0)).TakeWhile(c => Bought(ret, c, "-1").Count > 0).Count();
@@ -242,6 +241,9 @@ namespace StandInServer
                 DateTime end = Start(k).AddDays(27);
                 decimal redeemedIn = Redeemed(ret, h => DaysAgo(h) / 28 == k), redeemedTo = Redeemed(ret, h => DaysAgo(h) / 28 >= k);
                 string S(decimal v) => v.ToString();
+                var credits = Credits(ret, k, dvsn);
+                IEnumerable<JObject> Of(string type) => credits.Where(c => (string)c["TYPE"] == type);
+                string Credit(string type, string field = "POINTS") => S(Of(type).Sum(c => Num(c[field])));
                 return Api.Json(new[] { new
                 {
                     OBRITIA_RETAILER_CD = ret, CYCLE_ID = cycle, CYCLE_START_DT = Date(Start(k)), CYCLE_END_DT = Date(end),
@@ -250,10 +252,9 @@ namespace StandInServer
                     TOTAL_PTS = S(p.total), POINTS_REDEEMED_IN_CYCLE = S(redeemedIn), CUMULATIVE_POINTS_EARNED = S(Earned(ret, k)), CUMULATIVE_POINTS_REDEEMED = S(redeemedTo),
                     CLOSING_POINT_CYCLE = S(Earned(ret, k) - redeemedTo),
                     CUMM_SLS_VALUE = S(Num(Opening(ret)?["SLS_VALUE"]) + db.Where("cycle_purchases", "RETAILER_CD", ret).Where(x => (int)x["DAYS_AGO"] / 28 >= k).Sum(x => Num(x["VALUE"]))),
-                    RMA_EARNED_PT = S(Credit(ret, k, dvsn, "RMA")), QTY_CONSUMER = S(Credits(ret, k, dvsn, "CONSUMER").Sum(c => Num(c["QTY"]))),
-                    BASIC_POINT_CONSUMER = S(Credit(ret, k, dvsn, "CONSUMER")), BONUS_PT = S(Credit(ret, k, dvsn, "BONUS")), LOYALITY_POINTS = S(Credit(ret, k, dvsn, "LOYALTY")),
-                    Consistent_Cycle = Consistent(ret, k).ToString(), Consistent_points = S(Credit(ret, k, dvsn, "CONSISTENT")), SCHEME_POINTS = S(Credit(ret, k, dvsn, "SCHEME")),
-                    special_points = S(Credit(ret, k, dvsn, "SPECIAL")), special_desc = string.Join(", ", Credits(ret, k, dvsn, "SPECIAL").Select(c => (string)c["DESC"]))
+                    RMA_EARNED_PT = Credit("RMA"), QTY_CONSUMER = Credit("CONSUMER", "QTY"), BASIC_POINT_CONSUMER = Credit("CONSUMER"), BONUS_PT = Credit("BONUS"),
+                    LOYALITY_POINTS = Credit("LOYALTY"), Consistent_Cycle = Consistent(ret, k).ToString(), Consistent_points = Credit("CONSISTENT"),
+                    SCHEME_POINTS = Credit("SCHEME"), special_points = Credit("SPECIAL"), special_desc = string.Join(", ", Of("SPECIAL").Select(c => (string)c["DESC"]))
                 } });
             });
 

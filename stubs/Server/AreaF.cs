@@ -147,8 +147,7 @@ namespace StandInServer
                 {
                     PRICE_LST_NM = (string)p["Price_List_Name"] + " (" + type + ")", itm_nm = Item((string)p["SKU_Code"], "Itm_nm"),
                     RLP = Rate(cust, type, (string)p["SKU_Code"]).ToString(Inv),
-                    MRP = ((double?)db.Where("dso_items", "Itm_cd", (string)p["SKU_Code"]).FirstOrDefault()?["MRP"]
-                        ?? (double?)db.Where("dso_retailer_trend", "Itm_cd", (string)p["SKU_Code"]).FirstOrDefault()?["MRP"] ?? 0).ToString(Inv),
+                    MRP = Item((string)p["SKU_Code"], "MRP") ?? "0",
                     cust_Cd = cust
                 }).ToList());
             });

@@ -226,9 +226,7 @@ namespace FenraRen.Tests
         public void WeeklyPointsForCpAndMr()
         {
             using var app = Home();
-            var ledger = app.Db.Where("notifications", "Obritia_retailer_cd", "100001").ToList().FindIndex(n => (string)n["App_Navigation"] == "FenraRen.Views.LedgerDetailPage") + 1;
-            app.Do("tap notification_home_2.png");
-            app.Do("row itemListview " + ledger);
+            AreaFTests.OpenFromNotification(app, "LedgerDetailPage");
             app.Do("tap WEEKLY UPDATE");
             var screen = app.Screen();
             Assert.Contains("Earned Points: 160", screen);

@@ -22,7 +22,7 @@ namespace FenraRen.Tests
         static void Do(AppDriver app, params string[] commands) { foreach (var c in commands) app.Do(c); }
 
         /// <summary>Opens the page that the retailer's notification names (LedgerDetailPage has no other opener; the omni pages no menu entry).</summary>
-        static void OpenFromNotification(AppDriver app, string page)
+        internal static void OpenFromNotification(AppDriver app, string page)
         {
             var rows = app.Db.Where("notifications", "Obritia_retailer_cd", "100001").ToList();
             Do(app, "menu", "tap My Notifications", "row itemListview " + (rows.FindIndex(n => (string)n["App_Navigation"] == "FenraRen.Views." + page) + 1));
