@@ -563,6 +563,10 @@ namespace FenraRen
                     // wrapper.
                     MainPage = new MasterPage();
                 }
+                else
+                {
+                    MainPage = new NavigationPage(new Login());
+                }
             }
             else
             {
