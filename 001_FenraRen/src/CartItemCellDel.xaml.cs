@@ -94,6 +94,11 @@ namespace FenraRen
                     await objclsCommonDA.Delete_Cart_item(GlobalClass.REDEMPTION_HDR_ID, itemid.ToString());
                     lstcart = await objclsCommonDA.Get_retailer_cart_dtls(GlobalClass.Retailer_code.ToString());
                 }
+                else
+                {
+                    UserDialogs.Instance.Alert("No internet connection. Please try again.");
+                    return;
+                }
                 lst1.ItemsSource = lstcart;
 
                 if (lstcart != null)
@@ -112,6 +117,7 @@ namespace FenraRen
             }
             catch (System.Net.Http.HttpRequestException)
             {
+                UserDialogs.Instance.Alert("Unable to update the cart. Please check your connection and try again.");
                 return;
             }
             catch (Exception ex)
