@@ -30,6 +30,7 @@ namespace FenraRen
         protected async override void OnAppearing()
         {
             base.OnAppearing();
+            await RequestStoragePermission();
         }
 
         private async Task RequestStoragePermission() {
@@ -80,9 +81,11 @@ namespace FenraRen
                         }
                     }
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
                     UserDialogs.Instance.HideLoading();
+                    System.Diagnostics.Debug.WriteLine(ex);
+                    await DisplayAlert("Error", "Unable to open the catalogue.", "OK");
                 }
                 // Deselect the Catalogue Category
                 CatalogueList.SelectedItem = null;

@@ -190,7 +190,7 @@ namespace FenraRen.Tests
         {
             using var app = Open(seed: null, "iOS", "menu", "tap Product Catalogue");
             Assert.Contains("Fans", app.Screen());
-            Do(app, "tap Fans", "tap Fans");
+            Do(app, "tap Fans");
             Assert.Contains("== CatalogueDisplay", app.Screen());
             var saved = App.settingModel.CatalougeList.Single(c => c.Cat_Name == "Fans");
             Assert.StartsWith("%PDF", File.ReadAllText(saved.FilePath));
