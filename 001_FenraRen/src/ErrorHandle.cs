@@ -14,7 +14,7 @@ namespace FenraRen
                 item_brilerel.Error_type = pError_type;
                 item_brilerel.Error_msg = pError_msg;
                 item_brilerel.Error_page = pError_page;
-                item_brilerel.Error_line = "";
+                item_brilerel.Error_line = pError_line.ToString();
                 item_brilerel.Error_date = "";
                 item_brilerel.Error_description = pError_description;
                 item_brilerel.DSO_Cd = pDSO_Cd;
