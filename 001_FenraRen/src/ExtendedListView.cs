@@ -15,10 +15,10 @@ namespace FenraRen
         }
 
         /// <summary>
-        /// The default collection is created once at registration, so every instance without its
-        /// own Items shares it.
+        /// The default collection is created per instance, so every instance without its
+        /// own Items gets its own.
         /// </summary>
-        public static readonly BindableProperty ItemsProperty = BindableProperty.Create("Items", typeof(ObservableCollection<EntityClass>), typeof(ExtendedListView), new ObservableCollection<EntityClass>());
+        public static readonly BindableProperty ItemsProperty = BindableProperty.Create("Items", typeof(ObservableCollection<EntityClass>), typeof(ExtendedListView), null, defaultValueCreator: bindable => new ObservableCollection<EntityClass>());
 
         public ObservableCollection<EntityClass> Items
         {
