@@ -109,7 +109,7 @@ namespace FenraRen
         {
             try
             {
-                await Task.Run(async () =>
+                await Device.InvokeOnMainThreadAsync(async () =>
                 {
                     var Retailer_Club = await new clsCommonDA().GET_RETAILER_CLUB(GlobalClass.Retailer_code);
 
@@ -438,6 +438,8 @@ namespace FenraRen
             catch (Exception ex)
             {
                 UserDialogs.Instance.HideLoading();
+                temp_model = null;
+                await UserDialogs.Instance.AlertAsync("Server Issue, Please Try After Some Time!", "Warning", "OK");
             }
 
             UserDialogs.Instance.HideLoading();
