@@ -33,6 +33,8 @@ namespace FenraRen
             {
                 Device.BeginInvokeOnMainThread(async () =>
                 {
+                  try
+                  {
              
                     if (!string.IsNullOrEmpty(App.SelectedTarget) && App.SelectedTarget != " ")
                     {
@@ -106,6 +108,11 @@ namespace FenraRen
                             }
                         }
                     }
+                  }
+                  catch (Exception)
+                  {
+
+                  }
                 });
             }
             catch (Exception)
