@@ -180,7 +180,10 @@ namespace FenraRen
 
                             }
                             catch (Exception ex)
-                            { }
+                            {
+                                ErrorHandle objErr = new ErrorHandle();
+                                objErr.addError(ex.Source, ex.Message, "Error in Home Constructor", ex.HResult, null, null, "I");
+                            }
                         }
                     });
 
@@ -194,6 +197,8 @@ namespace FenraRen
                 Device.BeginInvokeOnMainThread(async () =>
                 {
                     UserDialogs.Instance.ShowLoading();
+                    try
+                    {
                     var surveyList = await new clsCommonDA().GetSurveyList();
 
                     SurveyModel surveyData = surveyList != null && surveyList.Count > 0 ? surveyList.FirstOrDefault() : null;
@@ -235,7 +240,16 @@ namespace FenraRen
                     }
 
                     
-                    UserDialogs.Instance.HideLoading();
+                    }
+                    catch (Exception ex)
+                    {
+                        ErrorHandle objErr = new ErrorHandle();
+                        objErr.addError(ex.Source, ex.Message, "Error in Home Constructor", ex.HResult, null, null, "I");
+                    }
+                    finally
+                    {
+                        UserDialogs.Instance.HideLoading();
+                    }
                 });
                 MessagingCenter.Subscribe<string>(this, "PopupClosed", async (value) =>
                 {
