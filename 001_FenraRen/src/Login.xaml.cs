@@ -67,8 +67,8 @@ namespace FenraRen
                     Setters = {
                     new Setter {Property = Entry.FontSizeProperty, Value=14  },
                      new Setter {Property = Entry.TextColorProperty, Value=Color.Gray},
-                      new Setter {Property = Entry.HorizontalTextAlignmentProperty, Value="Start" },
-                       new Setter {Property = Entry.VerticalOptionsProperty, Value="Start"},
+                      new Setter {Property = Entry.HorizontalTextAlignmentProperty, Value=TextAlignment.Start },
+                       new Setter {Property = Entry.VerticalOptionsProperty, Value=LayoutOptions.Start},
                        new Setter {Property = Entry.HorizontalOptionsProperty, Value=LayoutOptions.FillAndExpand }
 
                 }
@@ -265,6 +265,11 @@ namespace FenraRen
                                         {"Status",ex.Message.ToString() },
                                         {"End Time",DateTime.Now.ToString("MM/dd/yyyy HH:mm:ss") }
                                     });
+
+                        ErrorHandle log = new ErrorHandle();
+                        log.addError(ex.Source, ex.Message.ToString(), "Error in Login Button Event", ex.HResult, null, txtUserName.Text.ToString());
+                        UserDialogs.Instance.HideLoading();
+                        await DisplayAlert("Warning", "Unable to Login. Please try again", "OK");
                     }
                     finally
                     {
