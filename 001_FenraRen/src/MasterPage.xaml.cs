@@ -207,6 +207,8 @@ namespace FenraRen
         protected override bool OnBackButtonPressed()
         {
             var mc = Detail as MasterNavigationPage;
+            if (mc == null)
+                return base.OnBackButtonPressed();
             App.temp_masterPage = mc;
 
             if (mc.Navigation.NavigationStack.Count > 1)
