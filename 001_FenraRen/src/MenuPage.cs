@@ -208,8 +208,9 @@ namespace FenraRen
                         }
                     };
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    await DisplayAlert("Error", "Unable to load menu. " + ex.Message, "OK");
                 }
 
             });
