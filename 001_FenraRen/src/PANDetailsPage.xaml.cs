@@ -104,7 +104,7 @@ namespace FenraRen
                     try
                     {
 
-                    Regex isValidpan = new Regex(@"([A-Z]){5}([0-9]){4}([A-Z]){1}$");
+                    Regex isValidpan = new Regex(@"^([A-Z]){5}([0-9]){4}([A-Z]){1}$");
                     Regex isValidGSTN = new Regex(@"^[0-9]{2}[A-Z]{5}[0-9]{4}[A-Z]{1}[1-9A-Z]{1}Z[0-9A-Z]{1}$");
                     if (radioButtonYes.IsChecked==true)
                     {
@@ -119,7 +119,7 @@ namespace FenraRen
                             return;
                         }
                         string pan = txtGSTN.Text.Trim().Substring(2, 10);
-                        if (pan != txtPanCardNumber.Text)
+                        if (pan != txtPanCardNumber.Text.Trim())
                         {
                             await DisplayAlert("Warning", "Your PAN and GSTN does not match", "OK");
                             return;
@@ -145,6 +145,10 @@ namespace FenraRen
 
 
                     }
+                    else
+                    {
+                        await DisplayAlert("Warning", "Unable to save details. Please try again", "OK");
+                    }
                                      
                     }
                     catch (HttpRequestException )
@@ -154,8 +158,12 @@ namespace FenraRen
 
 
                     }
-                    catch (Exception )
-                    { }
+                    catch (Exception ex)
+                    {
+                        ErrorHandle objError = new ErrorHandle();
+                        objError.addError(ex.Source, ex.Message, "Error in Submit Button Event", ex.HResult, null, txtPanHoderName.Text, "I");
+                        await DisplayAlert("Warning", "Unable to save details. Please try again", "OK");
+                    }
 
             }
             catch (Exception ex)
