@@ -22,6 +22,9 @@ namespace FenraRen
         clsCommonDA objclsCommonDA = new clsCommonDA();
         bool isAccepted = true;
         bool _loadComplete;
+        bool _isShown = true;
+        bool _timerRunning = true;
+        Func<bool> _slideTimer;
 
         public ProductDetailsView(bool isIntlGift = false)
         {
@@ -42,6 +45,8 @@ namespace FenraRen
                 {
                     Device.BeginInvokeOnMainThread(async () =>
                     {
+                        try
+                        {
                         System.Collections.Generic.List<clsBRILEREL_gift_master> DtlsData = new System.Collections.Generic.List<clsBRILEREL_gift_master>();
                         if (Xamarin.Essentials.Connectivity.NetworkAccess.Equals(Xamarin.Essentials.NetworkAccess.Internet))
                         {
@@ -105,21 +110,27 @@ namespace FenraRen
                         }
 
                         _loadComplete = true;
+                        }
+                        catch (Exception ex)
+                        {
+                            ErrorHandle errobj = new ErrorHandle();
+                            errobj.addError(ex.Source, ex.Message, "Error in clsProductDtls Class in Constructor", ex.HResult, null, GlobalClass.Retailer_code, "I");
+                        }
                     });
                 });
 
-                Device.StartTimer(TimeSpan.FromSeconds(2.0),  () =>
+                Device.StartTimer(TimeSpan.FromSeconds(2.0), _slideTimer = () =>
                 {                  
                     if(_loadComplete)
                     {
                         SlidePosition++;
-                        if (SlidePosition == myList.Count)
+                        if (SlidePosition >= myList.Count)
                         {
                             SlidePosition = 0;
                         }
                         CarouselZoos.Position = SlidePosition;
                     }
-                    return true;
+                    return _timerRunning = _isShown;
                 });                 
             }
             catch (HttpRequestException)
@@ -132,6 +143,23 @@ namespace FenraRen
                 ErrorHandle errobj = new ErrorHandle();
                 errobj.addError(ex.Source, ex.Message, "Error in clsProductDtls Class in Constructor", ex.HResult, null, GlobalClass.Retailer_code, "I");
             }
+        }
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            _isShown = true;
+            if (!_timerRunning && _slideTimer != null)
+            {
+                _timerRunning = true;
+                Device.StartTimer(TimeSpan.FromSeconds(2.0), _slideTimer);
+            }
+        }
+
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            _isShown = false;
         }
 
         private async void TapGestureRecognizer_Tapped(object sender, EventArgs e)
@@ -178,7 +206,7 @@ namespace FenraRen
                         return;
                     }
 
-                    if (Convert.ToDouble(EarnedPoints) > Convert.ToDouble(string.IsNullOrWhiteSpace(txtPoints.Text) ? "0" : txtPoints.Text.ToString()))
+                    if (Convert.ToDouble(EarnedPoints) >= Convert.ToDouble(string.IsNullOrWhiteSpace(txtPoints.Text) ? "0" : txtPoints.Text.ToString()))
                     {
                         System.Collections.Generic.List<clsProc_Add_to_Cart> DtlsData = await objclsCommonDA.Check_Cart_Itm_Available(GlobalClass.Retailer_code, GlobalClass.Itm_cd, GlobalClass.Br_cd);
                         if (DtlsData != null)
