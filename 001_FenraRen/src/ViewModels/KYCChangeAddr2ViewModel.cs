@@ -68,7 +68,7 @@ namespace FenraRen.ViewModels
                 }
             }
 
-            CategoryList = new CustomObservableCollection<DSO_Category>(temp.OrderByDescending(x => x.IsChecked));
+            CategoryList = new CustomObservableCollection<DSO_Category>((temp ?? new List<DSO_Category>()).OrderByDescending(x => x.IsChecked));
         }
 
         public void UpdateCheckBox(object id)
