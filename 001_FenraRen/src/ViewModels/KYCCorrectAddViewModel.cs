@@ -57,7 +57,7 @@ namespace FenraRen.ViewModels
                     }
                 }
             }
-            CategoryList = new CustomObservableCollection<DSO_Category>(Category_List.OrderByDescending(x => x.IsChecked));
+            CategoryList = new CustomObservableCollection<DSO_Category>(Category_List?.OrderByDescending(x => x.IsChecked) ?? Enumerable.Empty<DSO_Category>());
         }
 
         public async Task<clsOutput> Save_Market_Mapping_Data(
@@ -83,8 +83,9 @@ namespace FenraRen.ViewModels
                 var Res = await new clsCommonDA().Save_Market_Mapping_Data(iBoreq);
                 return Res;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                System.Diagnostics.Debug.WriteLine(ex);
                 return null;
             }
         }
