@@ -49,6 +49,7 @@ namespace FenraRen.ViewModels
             }
             catch (Exception)
             {
+                throw;
             }
         }
 
@@ -60,6 +61,7 @@ namespace FenraRen.ViewModels
             }
             catch (Exception)
             {
+                throw;
             }
         }
 
