@@ -88,6 +88,7 @@ namespace FenraRen.ViewModels
 			}
 			catch (Exception ex)
 			{
+				UserDialogs.Instance.Alert("Unable to load customer details");
 			}
         }
 
@@ -163,6 +164,11 @@ namespace FenraRen.ViewModels
                                                                                 RetailerCustDetails != null && RetailerCustDetails.Count > 0 ? RetailerCustDetails[0].Retailer_Cd : string.Empty,
                                                                                 RetailerCustDetails != null && RetailerCustDetails.Count > 0 ? RetailerCustDetails[0].Br_Cd : string.Empty);
 
+                    if (os_data == null)
+                    {
+                        UserDialogs.Instance.Alert("Unable to load outstanding summary");
+                        return;
+                    }
                     this.Dso_Ledger_Details = os_data;
                     this.Retailer_OS_Summary = Dso_Ledger_Details.OS_Data;
                     this.DSO_Pending_SO = Dso_Ledger_Details.Order_data;
@@ -172,6 +178,7 @@ namespace FenraRen.ViewModels
             }
             catch (Exception ex)
             {
+                UserDialogs.Instance.Alert("Unable to load outstanding summary");
             }
         }
 
