@@ -70,7 +70,8 @@ namespace FenraRen.ViewModels
 
                 foreach (var scheme in result)
                 {
-                    scheme.scheme_docket = "https://catalogue-storage.example/product-catalouge/FoodPreparation.pdf";
+                    if (string.IsNullOrEmpty(scheme.scheme_docket))
+                        scheme.scheme_docket = "https://catalogue-storage.example/product-catalouge/FoodPreparation.pdf";
                 }
 
                 SchemeList = new ObservableCollection<ClsBRILERELSchemeHeader>(result);
