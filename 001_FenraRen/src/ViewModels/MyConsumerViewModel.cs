@@ -281,6 +281,8 @@ namespace FenraRen.ViewModels
                        });
 
                 UserDialogs.Instance.HideLoading();
+
+                UserDialogs.Instance.Alert(ex.Message, "Error");
             }
         }
 
@@ -321,10 +323,11 @@ namespace FenraRen.ViewModels
 
 
                 Result result = null;
+                bool scanFinished = false;
 
                 Device.StartTimer(new TimeSpan(0, 0, 0, 1), () =>
                 {
-                    if (result == null)
+                    if (result == null && !scanFinished)
                     {
                         scanner.AutoFocus();
                         return true;
@@ -336,6 +339,7 @@ namespace FenraRen.ViewModels
                 });
 
                 result = await scanner.Scan(options);
+                scanFinished = true;
 
                 if (result != null)
                 {
@@ -615,6 +619,8 @@ namespace FenraRen.ViewModels
                                                                  });
 
                 UserDialogs.Instance.HideLoading();
+
+                UserDialogs.Instance.Alert(ex.Message, "Error");
             }
         }
 
@@ -671,8 +677,8 @@ namespace FenraRen.ViewModels
                                                                 GlobalClass.Retailer_code.ToString(),
                                                                 GlobalClass.ConsumerID.ToString(),
                                                                 ConsumerName,
-                                                                arrPincode[0].ToString(),
-                                                                arrPincode[1].ToString(),
+                                                                Pincode.Substring(0, Pincode.LastIndexOf('-')),
+                                                                Pincode.Substring(Pincode.LastIndexOf('-') + 1),
                                                                 MobileNo,
                                                                 PhoneNo == "" ? "0" : PhoneNo,
                                                                 EmailId == "" ? "0" : EmailId,
@@ -685,8 +691,9 @@ namespace FenraRen.ViewModels
                                 if (restResponse.status_code == 200)
                                 {
                                     var strmsg = JsonConvert.DeserializeObject<string>(restResponse.response_body.Substring(1, restResponse.response_body.Length - 2));
+                                    bool qrFailed = false;
 
-                                    for (int i = 0; i < AddedProductList.Count; i++)
+                                    for (int i = 0; strmsg != "0" && i < AddedProductList.Count; i++)
                                     {
                                         Rest_Response response = await clsCommonDA.Add_Update_QRCode(
                                                                             GlobalClass.Retailer_code.ToString(),
@@ -717,15 +724,17 @@ namespace FenraRen.ViewModels
                                                 UserDialogs.Instance.HideLoading();
 
                                                 UserDialogs.Instance.Alert("Error - " + response.status_code.ToString());
+                                                qrFailed = true;
                                             }
                                         }
                                         else
                                         {
                                             await Xamarin.Forms.Application.Current.MainPage.DisplayAlert(AppResources.ResourceManager.GetString("Error", new CultureInfo(App.LanguagePreference)), AppResources.ResourceManager.GetString("UnabletoSavedDetails", new CultureInfo(App.LanguagePreference)), AppResources.ResourceManager.GetString("OK", new CultureInfo(App.LanguagePreference)));
+                                            qrFailed = true;
                                         }
                                     }
 
-                                    if (strmsg != "0")
+                                    if (strmsg != "0" && !qrFailed)
                                     {
                                         Analytics.TrackEvent("My Consumer - Submit Data",
                                                             new Dictionary<string, string> {
