@@ -64,7 +64,7 @@ namespace FenraRen.ViewModels
 
                 if (_jsonData != null)
                 {
-                    if (_jsonData != null && _jsonData.QtrScheme.Count > 0)
+                    if (_jsonData != null && _jsonData.QtrScheme != null && _jsonData.QtrScheme.Count > 0)
                     {
                         if (!string.IsNullOrWhiteSpace(_jsonData.QtrScheme.FirstOrDefault().Qtr))
                         {
@@ -92,7 +92,7 @@ namespace FenraRen.ViewModels
             }
             catch (Exception e)
             {
-
+                System.Diagnostics.Debug.WriteLine(e);
             }
 
         }
