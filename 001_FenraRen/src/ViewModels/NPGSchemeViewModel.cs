@@ -34,7 +34,7 @@ namespace FenraRen.ViewModels
             }
             catch (Exception e)
             {
-
+                System.Diagnostics.Debug.WriteLine(e);
             }
 
         }
