@@ -82,7 +82,9 @@ namespace FenraRen.ViewModels
                 }
             }
             catch (Exception e)
-            { }
+            {
+                await Device.InvokeOnMainThreadAsync(() => Application.Current.MainPage.DisplayAlert("Error", e.Message, "OK"));
+            }
 
 
 
