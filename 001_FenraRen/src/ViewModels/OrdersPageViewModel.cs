@@ -72,6 +72,7 @@ namespace FenraRen.ViewModels
             }
             catch (Exception)
             {
+                UserDialogs.Instance.Alert("Unable to load customer data");
             }
         }
 
@@ -103,6 +104,7 @@ namespace FenraRen.ViewModels
             }
             catch (Exception)
             {
+                UserDialogs.Instance.Alert("Unable to load order details");
             }
         }
 
@@ -134,6 +136,7 @@ namespace FenraRen.ViewModels
             }
             catch (Exception)
             {
+                UserDialogs.Instance.Alert("Unable to load retailer beat mapping");
             }
         }
 
@@ -308,7 +311,7 @@ namespace FenraRen.ViewModels
                 }
                 else
                 {
-                    var objFocusedJoin = App.Dso_Item_Master.DSO_Retailer_trend.Select(c => new focusedjoinlist
+                    var objFocusedJoin = retailerTrend.Select(c => new focusedjoinlist
                     {
                         Itm_cd = c.Itm_cd,
                         Itm_nm = c.Itm_nm + " ( " + c.Itm_cd + " ) ",
@@ -452,7 +455,7 @@ namespace FenraRen.ViewModels
             }
             catch (Exception)
             {
-
+                UserDialogs.Instance.Alert("Unable to load order list");
             }
         }
 
