@@ -43,9 +43,9 @@ namespace FenraRen.ViewModels
                         var tmpList = await objclsCommonDA.Get_Product_Videos(GlobalClass.Retailer_code.ToString());
                         ProductVideoList = new ObservableCollection<clsProduct_video>(tmpList);
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
-
+                        await Application.Current.MainPage.DisplayAlert("Error", "Unable to load product videos. " + ex.Message, "OK");
                     }
                 }
             }
