@@ -234,7 +234,7 @@ namespace FenraRen.ViewModels
                                 { "Create Service Request", "Init Service Request" }
                             };
 
-                            Crashes.TrackError(ex.InnerException, properties);
+                            Crashes.TrackError(ex, properties);
                         }
                         finally
                         {
@@ -285,9 +285,10 @@ namespace FenraRen.ViewModels
                     };
 
                     ZXing.Result result = null;
+                    bool scanFinished = false;
                     Device.StartTimer(TimeSpan.FromSeconds(1), () =>
                     {
-                        if (result == null)
+                        if (!scanFinished && result == null)
                         {
                             scanner.AutoFocus();
                             return true;
@@ -296,7 +297,14 @@ namespace FenraRen.ViewModels
 
                         return false;
                     });
-                    result = await scanner.Scan(options);
+                    try
+                    {
+                        result = await scanner.Scan(options);
+                    }
+                    finally
+                    {
+                        scanFinished = true;
+                    }
 
                     if (result != null)
                     {
@@ -581,6 +589,8 @@ namespace FenraRen.ViewModels
             if (IsManual)
                 PrSrImage = new byte[] { };
 
+            PrInfo = null;
+
             IsClear = true;
         }
 
@@ -850,6 +860,10 @@ namespace FenraRen.ViewModels
                 };
 
                 Crashes.TrackError(ex, properties);
+
+                UserDialogs.Instance.HideLoading();
+                UserDialogs.Instance.Alert("Please Try Again!", null, null);
+                enableButton = true;
             }
             finally
             {
