@@ -170,6 +170,9 @@ namespace FenraRen.ViewModels
                     { "Service Request View", "GetData" }
                 };
                 Crashes.TrackError(ex, dic);
+                IsData = false;
+                IsNoData = true;
+                UserDialogs.Instance.Alert("Error - " + ex.Message);
             }
             finally
             {
