@@ -108,8 +108,9 @@ namespace FenraRen.ViewModels
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                UserDialogs.Instance.Alert("Unable to load stocks. " + ex.Message);
             }
         } 
         #endregion
