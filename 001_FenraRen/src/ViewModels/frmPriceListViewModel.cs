@@ -111,8 +111,10 @@ namespace FenraRen.ViewModels
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                UserDialogs.Instance.HideLoading();
+                UserDialogs.Instance.Alert("Error - " + ex.Message);
 
             }
             finally
