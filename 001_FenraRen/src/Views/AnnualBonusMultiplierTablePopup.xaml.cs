@@ -35,7 +35,8 @@ namespace FenraRen.Views
             }
             catch (Exception)
             {
-              
+                UserDialogs.Instance.HideLoading();
+                UserDialogs.Instance.Alert("Unable to load the multiplier table. Please try again later.");
             }
             UserDialogs.Instance.HideLoading();
         }
