@@ -131,7 +131,8 @@ namespace FenraRen.Views
             }
             catch (Exception)
             {
-
+                UserDialogs.Instance.HideLoading();
+                await UserDialogs.Instance.AlertAsync("Unable to load cycle details. Please try again.");
             }
             finally
             {
@@ -237,6 +238,7 @@ namespace FenraRen.Views
                 btnCP.TextColor = Color.Red;
                 btnMR.TextColor = Color.Black;
                 btnCP.FontAttributes = FontAttributes.Bold;
+                btnMR.FontAttributes = FontAttributes.None;
 
             }
             catch (Exception)
@@ -345,6 +347,7 @@ namespace FenraRen.Views
                 btnCP.TextColor = Color.Black;
                 btnMR.TextColor = Color.Red;
                 btnMR.FontAttributes = FontAttributes.Bold;
+                btnCP.FontAttributes = FontAttributes.None;
 
             }
             catch (Exception)
