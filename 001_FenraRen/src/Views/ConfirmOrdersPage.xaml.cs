@@ -143,7 +143,8 @@ namespace FenraRen.Views
             }
             catch (Exception ex)
             {
-
+                UserDialogs.Instance.HideLoading();
+                await DisplayAlert("Alert", ex.Message, "Ok");
             }
             UserDialogs.Instance.HideLoading();
         }
