@@ -63,15 +63,15 @@ namespace FenraRen.Views
             }
             catch (ArgumentNullException anEx)
             {
-                
+                UserDialogs.Instance.Alert("No phone number is available.");
             }
             catch (FeatureNotSupportedException ex)
             {
-                
+                UserDialogs.Instance.Alert("Phone calls are not supported on this device.");
             }
             catch (Exception ex)
             {
-                
+                UserDialogs.Instance.Alert("Unable to place the call.");
             }
         }
 
@@ -100,10 +100,12 @@ namespace FenraRen.Views
             catch (FeatureNotSupportedException fbsEx)
             {
                 // Email is not supported on this device
+                UserDialogs.Instance.Alert("Email is not supported on this device.");
             }
             catch (Exception ex)
             {
                 // Some other exception occurred
+                UserDialogs.Instance.Alert("Unable to send the email.");
             }
         }
 
