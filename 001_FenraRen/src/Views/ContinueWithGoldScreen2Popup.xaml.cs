@@ -37,6 +37,7 @@ namespace FenraRen.Views
             }
             catch (Exception ex)
             {
+                UserDialogs.Instance.Alert("Unable to load targets. Please try again.", "Alert", "Ok");
             }
             UserDialogs.Instance.HideLoading();
         }
@@ -48,19 +49,19 @@ namespace FenraRen.Views
                 if (m_viewModel.RetailersQuarterWiseTargets != null)
                 {
                     var q2 = this.m_viewModel.RetailersQuarterWiseTargets.FirstOrDefault(q => q.QTR == "2");
-                    txtYear2.Text = q2.Yr;
-                    txtQuarter2BaseTarget.Text = "Rs." + q2.gold_growth;
-                    txtQuarter2StretchTarget.Text = "Rs." + q2.gold_strech;
+                    txtYear2.Text = q2?.Yr;
+                    txtQuarter2BaseTarget.Text = "Rs." + q2?.gold_growth;
+                    txtQuarter2StretchTarget.Text = "Rs." + q2?.gold_strech;
 
                     var q3 = this.m_viewModel.RetailersQuarterWiseTargets.FirstOrDefault(q => q.QTR == "3");
-                    txtYear3.Text = q3.Yr;
-                    txtQuarter3BaseTarget.Text = "Rs." + q3.gold_growth;
-                    txtQuarter3StretchTarget.Text = "Rs." + q3.gold_strech;
+                    txtYear3.Text = q3?.Yr;
+                    txtQuarter3BaseTarget.Text = "Rs." + q3?.gold_growth;
+                    txtQuarter3StretchTarget.Text = "Rs." + q3?.gold_strech;
 
                     var q4 = this.m_viewModel.RetailersQuarterWiseTargets.FirstOrDefault(q => q.QTR == "4");
-                    txtYear4.Text = q4.Yr;
-                    txtQuarter4BaseTarget.Text = "Rs." + q4.gold_growth;
-                    txtQuarter4StretchTarget.Text = "Rs." + q4.gold_strech;
+                    txtYear4.Text = q4?.Yr;
+                    txtQuarter4BaseTarget.Text = "Rs." + q4?.gold_growth;
+                    txtQuarter4StretchTarget.Text = "Rs." + q4?.gold_strech;
                 }
 
                 if (this.m_viewModel.QuartersTotalRow != null)
