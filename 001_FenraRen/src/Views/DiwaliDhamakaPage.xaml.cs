@@ -40,13 +40,20 @@ namespace FenraRen.Views
 
         }
 
-        protected override void OnAppearing()
+        protected override async void OnAppearing()
         {
             base.OnAppearing();
 
             // This runs on every appearance, so the offer is fetched again each time the page is
             // shown.
-            GetDataAsync();
+            try
+            {
+                await GetDataAsync();
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Error", ex.Message, "OK");
+            }
         }
 
         [System.Obsolete]
