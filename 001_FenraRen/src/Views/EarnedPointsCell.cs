@@ -39,6 +39,14 @@ namespace FenraRen.Views
             Label _CYCLE_DT_LAbel = new Label { Text = label3.Text + " " + _CYCLE_START_DT.Text + " " + label5.Text + " " + _CYCLE_END_DT.Text };
             _stackFirstRow.Children.Add(_CYCLE_ID_LAbel);
             _stackFirstRow.Children.Add(_CYCLE_DT_LAbel);
+            Action updateFirstRow = () =>
+            {
+                _CYCLE_ID_LAbel.Text = label1.Text + _CYCLE_ID.Text;
+                _CYCLE_DT_LAbel.Text = label3.Text + " " + _CYCLE_START_DT.Text + " " + label5.Text + " " + _CYCLE_END_DT.Text;
+            };
+            _CYCLE_ID.PropertyChanged += (s, e) => { if (e.PropertyName == Label.TextProperty.PropertyName) updateFirstRow(); };
+            _CYCLE_START_DT.PropertyChanged += (s, e) => { if (e.PropertyName == Label.TextProperty.PropertyName) updateFirstRow(); };
+            _CYCLE_END_DT.PropertyChanged += (s, e) => { if (e.PropertyName == Label.TextProperty.PropertyName) updateFirstRow(); };
             Label label7 = new Label { Text = "Closing Points" };
             Label _CLOSING_POINT_CYCLE = new Label();
             _CLOSING_POINT_CYCLE.SetBinding(Label.TextProperty, new Binding("CLOSING_POINT_CYCLE", BindingMode.Default, null, null, null));
@@ -114,6 +122,8 @@ namespace FenraRen.Views
             {
                 _grid.IsVisible = false;
             }
+            _headeredit.PropertyChanged += (s, e) => { if (e.PropertyName == Label.TextProperty.PropertyName) _grid.IsVisible = _headeredit.Text == "true"; };
+            this.BindingContextChanged += (s, e) => _headeredit.BindingContext = BindingContext;
             StackLayout _S1 = new StackLayout();
             _S1.BackgroundColor = Color.White;
             _S1.Orientation = StackOrientation.Vertical;
