@@ -21,6 +21,9 @@ namespace FenraRen.Views
         /// </summary>
         private EditOmniOrderListViewModel m_viewModel => BindingContext as EditOmniOrderListViewModel;
 
+        // Changed when a timer starts or the page disappears; a timer stops once its own value no longer matches.
+        private int m_timerGeneration;
+
         public EditOmniOrderListPage()
         {
             InitializeComponent();
@@ -68,23 +71,35 @@ namespace FenraRen.Views
                 // also loads the "0" list.
                 statusPicker.SelectedIndex = 0;
                 await m_viewModel.GetOrderList("0");
-                SetTimer();
             }
             catch (System.Exception)
             {
+                UserDialogs.Instance.Alert("The order list could not be loaded.");
             }
             finally
             {
                 UserDialogs.Instance.HideLoading();
+                SetTimer();
             }
+        }
+
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            m_timerGeneration++;
         }
 
         private void SetTimer()
         {
-            // The callback returns true, so it runs every second with no stop. Each call of
-            // OnAppearing starts another timer.
+            // The callback runs every second until the page disappears or another timer is
+            // started.
+            var generation = ++m_timerGeneration;
             Device.StartTimer(new System.TimeSpan(0, 0, 1), () =>
             {
+                if (generation != m_timerGeneration)
+                {
+                    return false;
+                }
                 if (m_viewModel.OrderList != null && m_viewModel.OrderList.Count > 0)
                 {
                     foreach (clsOmni_Order_List_Model item in m_viewModel.OrderList)
@@ -100,8 +115,7 @@ namespace FenraRen.Views
                         item.RemainingTime = time.Days.ToString("00") + ":" + time.Hours.ToString("00") + ":" + time.Minutes.ToString("00") + ":" + time.Seconds.ToString("00");
                     }
                     // Setting the same list again would not rebuild the cells, so it is cleared
-                    // first. This also replaces any search results with the full list on every
-                    // tick.
+                    // first. While a search is in use, OrderList holds its results.
                     OrderListView.ItemsSource = null;
                     OrderListView.ItemsSource = m_viewModel.OrderList;
                 }
@@ -151,7 +165,7 @@ namespace FenraRen.Views
                 }else
                 {
                     // With no status chosen, the page falls back to the "0" (all orders) list.
-                    statusPicker.SelectedItem = 0;
+                    statusPicker.SelectedIndex = 0;
                     await m_viewModel.GetOrderList("0");
                     OrderListView.ItemsSource = null;
                     OrderListView.ItemsSource = m_viewModel.OrderList;
@@ -159,6 +173,7 @@ namespace FenraRen.Views
             }
             catch(System.Exception)
             {
+                UserDialogs.Instance.Alert("The order list could not be loaded.");
             }
             finally
             {
