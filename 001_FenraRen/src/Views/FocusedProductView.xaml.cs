@@ -126,6 +126,7 @@ namespace FenraRen.Views
         }
         protected async override void OnPropertyChanged(string propertyName = null)
         {
+            base.OnPropertyChanged(propertyName);
             try
             {                
                 if (propertyName == "delete")
@@ -134,11 +135,15 @@ namespace FenraRen.Views
                     var FocusedProduct = new BRILEREL_FOCUSED_PRODUCT_JOIN();
                     FocusedProduct = await clsCommon.GetFocusedProducts(GlobalClass.Retailer_code.ToString());
                     lst1 = FocusedProduct.ListDSO_Focused_product;
+                    var lstVideos = await new clsCommonDA().Get_Product_Videos(GlobalClass.Retailer_code.ToString());
                     foreach (clsFocused_product cls in lst1)
                     {
                         cls.Itm_nm = cls.Itm_nm + " (" + cls.Itm_cd + ")";
+                        cls.Video_URL = lstVideos != null && lstVideos.Count > 0 ? (lstVideos.Where(x => x.Product_Id == cls.Itm_cd).FirstOrDefault() != null ? lstVideos.Where(x => x.Product_Id == cls.Itm_cd).FirstOrDefault().Video_URL : string.Empty) : string.Empty;
                     }
-                    listview.ItemsSource = lst1;
+                    FocusedProductList1 = lst1;
+                    vm1 = new ObservableCollection<clsFocused_product>(lst1);
+                    listview.ItemsSource = vm1;
                 }
             }
             catch (Exception objException)
