@@ -78,16 +78,20 @@ namespace FenraRen.Views
 
                     await Navigation.PopAsync();
                 }
+                else
+                {
+                    await Navigation.PopAsync();
+                }
 
             }
             catch (Exception)
             {
-
+                UserDialogs.Instance.HideLoading();
+                await DisplayAlert("Error", "The draft could not be saved. Please try again.", "OK");
             }
             finally
             {
                 UserDialogs.Instance.HideLoading();
-                await Navigation.PopAsync();
 
             }
            
