@@ -54,7 +54,7 @@ namespace FenraRen.Views
                 string file = Id + "-" + fileData.FileName;
                 imgArray = fileData.DataArray;
                 string fileValues = System.Text.Encoding.UTF8.GetString(fileData.DataArray);
-                imgName = "." + (file.Split('.').Count() > 1 ? file.Split('.')[file.Split('.').Length - 1] : string.Empty);
+                imgName = "." + (file.Split('.').Count() > 1 ? file.Split('.')[file.Split('.').Length - 1] : string.Empty).ToLowerInvariant();
                 if (imgName != ".tif" && imgName != ".tiff" && imgName != ".bmp" && imgName != ".jpg" && imgName != ".jpeg" && imgName != ".gif" && imgName != ".png" && imgName != ".eps" && imgName != ".raw" && imgName != ".cr2" && imgName != ".nef" && imgName != ".orf" && imgName != ".sr2" && imgName != ".pdf")
                 {
                     successLBL.Text = "The selected file format is not supported";
@@ -106,10 +106,13 @@ namespace FenraRen.Views
                 });
                 if (file == null)
                     return;
-                Stream stream = file.GetStream();
-                MemoryStream ms = new MemoryStream();
-                stream.CopyTo(ms);
-                imgArray = ms.ToArray();
+                using (file)
+                using (Stream stream = file.GetStream())
+                using (MemoryStream ms = new MemoryStream())
+                {
+                    stream.CopyTo(ms);
+                    imgArray = ms.ToArray();
+                }
                 imgName = ".jpg";
 
                 if (imgArray != null)
