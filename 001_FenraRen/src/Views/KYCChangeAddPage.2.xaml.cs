@@ -24,6 +24,8 @@ namespace FenraRen.Views
         private async void DocNameGesture_Tapped(object sender, EventArgs e)
         {
             UserDialogs.Instance.ShowLoading();
+            try
+            {
             if (m_viewModel.addressProof != null &&
                    !string.IsNullOrWhiteSpace(m_viewModel.addressProof.DocName))
             {
@@ -46,6 +48,12 @@ namespace FenraRen.Views
                         }
                     }
                 }
+            }
+            }
+            catch (Exception)
+            {
+                UserDialogs.Instance.HideLoading();
+                await DisplayAlert("Alert", "Something went wrong. Please try again", "Ok");
             }
             UserDialogs.Instance.HideLoading();
         }
@@ -85,7 +93,7 @@ namespace FenraRen.Views
 
                 string doctFormat1;
                 string imgExt = newFileName.Split(new char[] { '.' }).Count() > 1 ? newFileName.Split(new char[] { '.' })[newFileName.Split(new char[] { '.' }).Length - 1] : string.Empty;
-                doctFormat1 = "." + imgExt;
+                doctFormat1 = "." + imgExt.ToLowerInvariant();
                 if (doctFormat1 != ".tif" && doctFormat1 != ".tiff" && doctFormat1 != ".bmp" &&
                     doctFormat1 != ".jpg" && doctFormat1 != ".jpeg" && doctFormat1 != ".gif" && doctFormat1 != ".png" &&
                     doctFormat1 != ".eps" && doctFormat1 != ".raw" && doctFormat1 != ".cr2" && doctFormat1 != ".nef" &&
@@ -132,9 +140,9 @@ namespace FenraRen.Views
                 });
                 if (file == null)
                     return;
-                var FileStreamForUpload1 = file.GetStream();
-
                 byte[] bts1;
+                using (file)
+                using (var FileStreamForUpload1 = file.GetStream())
                 using (MemoryStream ms = new MemoryStream())
                 {
                     FileStreamForUpload1.CopyTo(ms);
@@ -244,6 +252,7 @@ namespace FenraRen.Views
             catch (Exception ex)
             {
                 UserDialogs.Instance.HideLoading();
+                throw;
             }
             UserDialogs.Instance.HideLoading();
             return temp_model;
@@ -253,7 +262,7 @@ namespace FenraRen.Views
         {
             
             var path = await DependencyService.Get<ISavePdf>().SavePdfToDisk($"{Guid.NewGuid().ToString()}", cat_model.DocUrl);
-            var tempAddressProof = App.settingModel != null && App.settingModel.KYCAddressProof != null ? App.settingModel.KYCAddressProof : cat_model;
+            var tempAddressProof = App.settingModel != null && App.settingModel.KYCAddressProof != null && App.settingModel.KYCAddressProof.DocName == cat_model.DocName ? App.settingModel.KYCAddressProof : cat_model;
             tempAddressProof.FilePath = path;
             var settingModel = new SettingModel
             {
