@@ -119,7 +119,7 @@ namespace FenraRen.Views
                             };
 
                             if (m_viewModel.Kyc_Change_data.Address_Data.UPLOADED_DOC_ID.Split('.').Count() > 1 &&
-                                (m_viewModel.Kyc_Change_data.Address_Data.UPLOADED_DOC_ID.Split('.')[1] == "pdf"))
+                                (m_viewModel.Kyc_Change_data.Address_Data.UPLOADED_DOC_ID.Split('.').Last() == "pdf"))
                             {
                                 imgDocName.IsVisible = true;
                                 imgDocName.Text = m_viewModel.Kyc_Change_data.Address_Data.UPLOADED_DOC_ID;
@@ -225,7 +225,7 @@ namespace FenraRen.Views
                     }
                     else
                     {
-                        await DisplayAlert("Alert", $"{op.Output1.Split('-')[1]}", "Ok");
+                        await DisplayAlert("Alert", $"{(op.Output1.Split('-').Count() > 1 ? op.Output1.Split('-')[1] : op.Output1)}", "Ok");
                         App.KYC_HDR_ID = string.Empty;
                         UserDialogs.Instance.HideLoading();
                         return;
@@ -234,6 +234,8 @@ namespace FenraRen.Views
             }
             catch (Exception)
             {
+                UserDialogs.Instance.HideLoading();
+                await DisplayAlert("Alert", $"Error while saving address", "Ok");
             }
             UserDialogs.Instance.HideLoading();
         }
@@ -317,10 +319,13 @@ namespace FenraRen.Views
                 });
                 if (file == null)
                     return;
-                var stream = file.GetStream();
-                var ms = new System.IO.MemoryStream();
-                stream.CopyTo(ms);
-                byte[] array = ms.ToArray();
+                using (file)
+                using (var stream = file.GetStream())
+                using (var ms = new System.IO.MemoryStream())
+                {
+                    stream.CopyTo(ms);
+                    byte[] array = ms.ToArray();
+                }
             }
             catch (Exception)
             {
@@ -349,10 +354,13 @@ namespace FenraRen.Views
                 if (file == null)
                     return;
 
-                var stream = file.GetStream();
-                var ms = new System.IO.MemoryStream();
-                stream.CopyTo(ms);
-                byte[] array = ms.ToArray();
+                using (file)
+                using (var stream = file.GetStream())
+                using (var ms = new System.IO.MemoryStream())
+                {
+                    stream.CopyTo(ms);
+                    byte[] array = ms.ToArray();
+                }
             }
             catch (Exception)
             {
