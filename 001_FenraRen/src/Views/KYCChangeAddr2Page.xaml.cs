@@ -103,10 +103,14 @@ namespace FenraRen.Views
                     return;
                 }
 
-                var stream = file.GetStream();
-                var memStream = new MemoryStream();
-                stream.CopyTo(memStream);
-                byte[] imageData = memStream.ToArray();
+                byte[] imageData;
+                using (file)
+                using (var stream = file.GetStream())
+                using (var memStream = new MemoryStream())
+                {
+                    stream.CopyTo(memStream);
+                    imageData = memStream.ToArray();
+                }
 
                 imgShopPhoto.Source = null;
                 imgShopPhoto.Source = ImageSource.FromStream(() => new MemoryStream(imageData));
@@ -266,7 +270,7 @@ namespace FenraRen.Views
                             }
                             else
                             {
-                                await DisplayAlert("Alert", output.Output1.Split('-')[1], "Ok");
+                                await DisplayAlert("Alert", output.Output1.Contains("-") ? output.Output1.Split('-')[1] : output.Output1, "Ok");
                                 UserDialogs.Instance.HideLoading();
                             }
                         }
@@ -275,6 +279,8 @@ namespace FenraRen.Views
             }
             catch (Exception)
             {
+                UserDialogs.Instance.HideLoading();
+                await DisplayAlert("Alert", "Error while saving data", "Ok");
             }
         }
 
@@ -306,10 +312,14 @@ namespace FenraRen.Views
                     return;
                 }
 
-                var stream = file.GetStream();
-                var memStream = new MemoryStream();
-                stream.CopyTo(memStream);
-                byte[] imageData = memStream.ToArray();
+                byte[] imageData;
+                using (file)
+                using (var stream = file.GetStream())
+                using (var memStream = new MemoryStream())
+                {
+                    stream.CopyTo(memStream);
+                    imageData = memStream.ToArray();
+                }
 
                 imgShopPhoto.Source = null;
                 imgShopPhoto.Source = ImageSource.FromStream(() => new MemoryStream(imageData));
