@@ -73,6 +73,7 @@ namespace FenraRen.Views
             catch (Exception)
             {
                 UserDialogs.Instance.HideLoading();
+                await DisplayAlert("Alert", "Unable to confirm KYC. Please try again.", "Ok");
             }
 
 
