@@ -294,10 +294,13 @@ namespace FenraRen.Views
                 if (photo == null)
                     return;
 
-                Stream stream = photo.GetStream();
-                ms = new MemoryStream();
-                stream.CopyTo(ms);
-                imageData = ms.ToArray();
+                using (photo)
+                using (Stream stream = photo.GetStream())
+                {
+                    ms = new MemoryStream();
+                    stream.CopyTo(ms);
+                    imageData = ms.ToArray();
+                }
 
                 imgShopPhoto.Source = null;
 
@@ -321,6 +324,7 @@ namespace FenraRen.Views
             }
             catch (Exception)
             {
+                await DisplayAlert("Alert", "Unable to capture photo or fetch location. Please try again.", "Ok");
                 return;
             }
             finally
@@ -363,10 +367,13 @@ namespace FenraRen.Views
                 if (photo == null)
                     return;
 
-                Stream stream = photo.GetStream();
-                ms = new MemoryStream();
-                stream.CopyTo(ms);
-                imageData = ms.ToArray();
+                using (photo)
+                using (Stream stream = photo.GetStream())
+                {
+                    ms = new MemoryStream();
+                    stream.CopyTo(ms);
+                    imageData = ms.ToArray();
+                }
 
                 imgShopPhoto.Source = null;
 
@@ -384,6 +391,7 @@ namespace FenraRen.Views
             }
             catch (Exception)
             {
+                await DisplayAlert("Alert", "Unable to capture photo. Please try again.", "Ok");
                 return;
             }
             finally
