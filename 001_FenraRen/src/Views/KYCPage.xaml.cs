@@ -53,7 +53,7 @@ namespace FenraRen.Views
 						await m_viewModel.GetAddressDetails();
 						await new clsCommonDA().Get_BRILEREL_Cust_data(GlobalClass.Retailer_code);
 						await m_viewModel.GetMarketMappingData();
-						byte[] shopImage = await AzureStorage.GetFileAsync(AzureStorage.ContainerType.dsoretailershopphoto, m_viewModel.marketData.Shop_Data.PHOTO_ID);
+						byte[] shopImage = (m_viewModel.marketData != null && m_viewModel.marketData.Shop_Data != null) ? await AzureStorage.GetFileAsync(AzureStorage.ContainerType.dsoretailershopphoto, m_viewModel.marketData.Shop_Data.PHOTO_ID) : null;
 						if (shopImage != null)
 						{
 							imgShopPhoto.IsVisible = true;
@@ -76,6 +76,7 @@ namespace FenraRen.Views
 								Position = position,
 								Type = PinType.Place
 							};
+							customMap.Pins.Clear();
 							customMap.Pins.Add(pin);
 							// Centres the map on the shop pin with a 600 metre radius.
 							customMap.MoveToRegion(MapSpan.FromCenterAndRadius(new Position(Convert.ToDouble(m_viewModel.marketData.Shop_Data.LATITUDE), Convert.ToDouble(m_viewModel.marketData.Shop_Data.LONGITUDE)), Distance.FromMeters(600)));
@@ -134,7 +135,9 @@ namespace FenraRen.Views
 				}
 			}
 			catch (Exception)
-			{ }
+			{
+				await DisplayAlert("Alert", "Something went wrong, please try again", "Ok");
+			}
 		}
 
 		/// <summary>
@@ -165,18 +168,26 @@ namespace FenraRen.Views
 		private async void TapGestureRecognizer_Tapped_1(object sender, EventArgs e)
 		{
 			UserDialogs.Instance.ShowLoading();
-			// Mirror of the SO handler: the manual option flips and both SO indicators are set
-			// from it.
-			emptyManualRadioBtn.IsVisible = !emptyManualRadioBtn.IsVisible;
-			filledManualRadioBtn.IsVisible = !filledManualRadioBtn.IsVisible;
-			filledSORadioBtn.IsVisible = !filledManualRadioBtn.IsVisible;
-			emptySORadioBtn.IsVisible = filledManualRadioBtn.IsVisible;
-			clsKYC_Details kyc_status = await m_viewModel.Get_Retailer_KYC_Status();
-			// A status with a blank header id is passed on as null.
-			if (kyc_status != null && !string.IsNullOrWhiteSpace(kyc_status.KYC_HDR_ID))
-				await DecideKYCChangeData(kyc_status);
-			else
-				await DecideKYCChangeData(null);
+			try
+			{
+				// Mirror of the SO handler: the manual option flips and both SO indicators are set
+				// from it.
+				emptyManualRadioBtn.IsVisible = !emptyManualRadioBtn.IsVisible;
+				filledManualRadioBtn.IsVisible = !filledManualRadioBtn.IsVisible;
+				filledSORadioBtn.IsVisible = !filledManualRadioBtn.IsVisible;
+				emptySORadioBtn.IsVisible = filledManualRadioBtn.IsVisible;
+				clsKYC_Details kyc_status = await m_viewModel.Get_Retailer_KYC_Status();
+				// A status with a blank header id is passed on as null.
+				if (kyc_status != null && !string.IsNullOrWhiteSpace(kyc_status.KYC_HDR_ID))
+					await DecideKYCChangeData(kyc_status);
+				else
+					await DecideKYCChangeData(null);
+			}
+			catch (Exception)
+			{
+				UserDialogs.Instance.HideLoading();
+				await DisplayAlert("Alert", "Something went wrong, please try again", "Ok");
+			}
 			UserDialogs.Instance.HideLoading();
 		}
 
