@@ -48,14 +48,23 @@ namespace FenraRen.Views
             WidthRequest = CrossScreen.Current.Size.Width * 0.8;
 
             Device.BeginInvokeOnMainThread(async () => {
-                var temp = await DependencyService.Get<ISavePdf>().SavePdfToDisk(Guid.NewGuid().ToString(), url);
-                fileWebView.Uri = temp;
-                fileImg.IsVisible = false;
-                fileWebView.IsVisible = true;
-                fileWebView.HeightRequest = CrossScreen.Current.Size.Height * 0.7;
-                fileWebView.WidthRequest = CrossScreen.Current.Size.Width * 0.9;
+                try
+                {
+                    var temp = await DependencyService.Get<ISavePdf>().SavePdfToDisk(Guid.NewGuid().ToString(), url);
+                    fileWebView.Uri = temp;
+                    fileImg.IsVisible = false;
+                    fileWebView.IsVisible = true;
+                    fileWebView.HeightRequest = CrossScreen.Current.Size.Height * 0.7;
+                    fileWebView.WidthRequest = CrossScreen.Current.Size.Width * 0.9;
+                }
+                catch (Exception)
+                {
+                }
+                finally
+                {
+                    UserDialogs.Instance.HideLoading();
+                }
             });
-            UserDialogs.Instance.HideLoading();
         }
 
         void CloseGesture_Tapped(System.Object sender, System.EventArgs e)
