@@ -136,7 +136,7 @@ namespace FenraRen.Views
 
                 else
                 {
-                    var rt = (from c in App.Dso_Item_Master.DSO_Retailer_trend
+                    var rt = (from c in retailerTrend
                               select new focusedjoinlist
                               {
                                   Itm_cd = c.Itm_cd,
