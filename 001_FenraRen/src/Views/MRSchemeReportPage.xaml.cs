@@ -58,8 +58,9 @@ namespace FenraRen.Views
                 else
                     await DisplayAlert("Alert", result, "Ok");
             }
-            catch (System.Exception)
+            catch (System.Exception ex)
             {
+                await DisplayAlert("Alert", ex.Message, "Ok");
             }
             finally { UserDialogs.Instance.HideLoading(); }
         }
@@ -84,6 +85,7 @@ namespace FenraRen.Views
             }
             catch (System.Exception)
             {
+                await DisplayAlert("Alert", "Error while fetching data", "Ok");
             }
             finally { UserDialogs.Instance.HideLoading(); }
         }
