@@ -29,8 +29,6 @@ namespace FenraRen.Tests
             Assert.Contains("1. Scheme Name  NPG Lighting Scheme | Tenure  Annual", app.Screen());
             Assert.DoesNotContain("Old NPG Scheme", app.Screen());
             app.Do("row npgSchemeListView 1");
-            app.Do("row npgSchemeListView 1");
-            app.Do("answer OK");
             Assert.Contains("== CatalogueDisplay ==", app.Screen());
             var path = Assert.Single(App.settingModel.NPGSchemeList).FilePath;
             Assert.StartsWith("%PDF", File.ReadAllText(path));

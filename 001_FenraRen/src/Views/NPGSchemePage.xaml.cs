@@ -64,12 +64,12 @@ namespace FenraRen.Views
                 {
                     var cat_model = npgSchemeListView.SelectedItem as NPG_Scheme_Data;
 
+                    if (status != PermissionStatus.Granted || status1 != PermissionStatus.Granted)
+                        await RequestStoragePermission();
+
                     if (status == PermissionStatus.Granted && status1 == PermissionStatus.Granted)
                     {
-                        var pdf = await Task.Run(() =>
-                        {
-                            return OpenFile(cat_model);
-                        });
+                        var pdf = await OpenFile(cat_model);
 
                         if (pdf != null)
                         {
@@ -127,18 +127,21 @@ namespace FenraRen.Views
                             temp_model = App.settingModel.NPGSchemeList.Where(x => x.Scheme_Name == cat_model.Scheme_Name).FirstOrDefault();
                         }
                         UserDialogs.Instance.HideLoading();
-                        await DisplayAlert("Warning", "Server Issue, Please Try After Some Time!", "OK");
+                        if (temp_model == null || string.IsNullOrEmpty(temp_model.FilePath))
+                            await DisplayAlert("Warning", "Server Issue, Please Try After Some Time!", "OK");
                     }
                 }
                 else
                 {
                     UserDialogs.Instance.HideLoading();
                     await DisplayAlert("Warning", "Doc url not Found!", "OK");
+                    temp_model = null;
                 }
             }
             catch (Exception)
             {
                 UserDialogs.Instance.HideLoading();
+                temp_model = null;
             }
             UserDialogs.Instance.HideLoading();
             return temp_model;
