@@ -74,7 +74,8 @@ namespace FenraRen.Views
             }
             catch (Exception ex)
             {
-
+                Crashes.TrackError(ex);
+                UserDialogs.Instance.Alert("Could not open this notification. Please try again.");
             }
             // Sits after the catch, so the loading indicator is hidden whether or not a step
             // threw.
