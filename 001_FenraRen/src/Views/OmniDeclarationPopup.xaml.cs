@@ -66,6 +66,7 @@ namespace FenraRen.Views
             catch (Exception ex)
             {
                 Acr.UserDialogs.UserDialogs.Instance.HideLoading();
+                await DisplayAlert("Alert", "Error while saving data", "Ok");
             }
         }
 
