@@ -146,6 +146,7 @@ namespace FenraRen.Views
                 var _bytes = fileData.DataArray;
 
                 var ext = "." + (_fileName.Split('.').Count() > 1 ? _fileName.Split('.')[_fileName.Split('.').Length - 1] : string.Empty);
+                ext = ext.ToLowerInvariant();
                 if (ext != ".tif" && ext != ".tiff" && ext != ".bmp" && ext != ".jpg" && ext != ".jpeg" && ext != ".gif" && ext != ".png" && ext != ".eps" && ext != ".raw" && ext != ".cr2" && ext != ".nef" && ext != ".orf" && ext != ".sr2" && ext != ".pdf")
                 {
                     await DisplayAlert("Alert", "The selected file format is not supported", "Ok");
@@ -196,11 +197,14 @@ namespace FenraRen.Views
                 if (_file == null)
                     return;
 
-                var _stream = _file.GetStream();
-
-                MemoryStream _memoryStream = new MemoryStream();
-                _stream.CopyTo(_memoryStream);
-                byte[] _bytes = _memoryStream.ToArray();
+                byte[] _bytes;
+                using (_file)
+                using (var _stream = _file.GetStream())
+                using (MemoryStream _memoryStream = new MemoryStream())
+                {
+                    _stream.CopyTo(_memoryStream);
+                    _bytes = _memoryStream.ToArray();
+                }
 
                 var ext = ".jpg";
                 if (ext != ".tif" && ext != ".tiff" && ext != ".bmp" && ext != ".jpg" && ext != ".jpeg" && ext != ".gif" && ext != ".png" && ext != ".eps" && ext != ".raw" && ext != ".cr2" && ext != ".nef" && ext != ".orf" && ext != ".sr2")
@@ -234,6 +238,8 @@ namespace FenraRen.Views
         {
             UserDialogs.Instance.ShowLoading();
 
+            try
+            {
             if (m_viewModel.InvoiceCopy != null && !string.IsNullOrWhiteSpace(m_viewModel.InvoiceCopy.DocName))
             {
                 string[] _splittedDocName;
@@ -274,6 +280,11 @@ namespace FenraRen.Views
                     }
                 }
             }
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Alert", ex.Message, "Ok");
+            }
             UserDialogs.Instance.HideLoading();
         }
 
@@ -298,6 +309,10 @@ namespace FenraRen.Views
                 DocArray = imgArray,
                 DocName = "Invoice-" + m_viewModel.Order_Data.Order_number.Split('/')[0] + imgName,
             };
+            if (App.settingModel != null && App.settingModel.OmniInvoiceCopy != null && App.settingModel.OmniInvoiceCopy.DocName == m_viewModel.InvoiceCopy.DocName)
+            {
+                App.settingModel.OmniInvoiceCopy = null;
+            }
 
             if (m_viewModel.InvoiceCopy != null && m_viewModel.InvoiceCopy.DocArray != null)
             {
@@ -370,6 +385,7 @@ namespace FenraRen.Views
             catch (Exception ex)
             {
                 UserDialogs.Instance.HideLoading();
+                throw;
             }
             UserDialogs.Instance.HideLoading();
 
@@ -379,7 +395,7 @@ namespace FenraRen.Views
         private async Task<bool> SavePdfLocal(InvoiceCopy cat_model)
         {
             var filepath = await DependencyService.Get<ISavePdf>().SavePdfToDisk(Guid.NewGuid().ToString(), cat_model.DocUrl);
-            InvoiceCopy docModel = App.settingModel != null && App.settingModel.OmniInvoiceCopy != null ? App.settingModel.OmniInvoiceCopy : cat_model;
+            InvoiceCopy docModel = App.settingModel != null && App.settingModel.OmniInvoiceCopy != null && App.settingModel.OmniInvoiceCopy.DocName == cat_model.DocName ? App.settingModel.OmniInvoiceCopy : cat_model;
             docModel.FilePath = filepath;
             SettingModel _settingModel = new SettingModel
             {
