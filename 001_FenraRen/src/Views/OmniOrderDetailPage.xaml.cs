@@ -8,6 +8,7 @@ using FenraRen.Services;
 using FenraRen.ViewModels;
 using Rg.Plugins.Popup.Extensions;
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
@@ -31,6 +32,8 @@ namespace FenraRen.Views
 
         string docUrl = string.Empty;
         string pageType = string.Empty;
+        bool slaTimerEnabled;
+        int slaTimerGen;
         public OmniOrderDetailPage(clsOmni_Order_List_Model Order_Data)
         {
             
@@ -55,10 +58,13 @@ namespace FenraRen.Views
             });
             if (m_viewModel.Order_Data.Order_Status == "A" || m_viewModel.Order_Data.Order_Status == "E")
             {
+                slaTimerEnabled = true;
                 Device.StartTimer(new TimeSpan(0, 0, 1), () =>
                 {
                     // runs every second
-                    TimeSpan slaDate = DateTime.ParseExact(m_viewModel.Order_Data.SLA_Date, "dd-MMM-yyyy h:mm tt", null) - DateTime.Now;
+                    if (slaTimerGen != 0) return false;
+                    if (!DateTime.TryParseExact(m_viewModel.Order_Data.SLA_Date, "dd-MMM-yyyy h:mm tt", CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime slaDue)) return false;
+                    TimeSpan slaDate = slaDue - DateTime.Now;
 
                     m_viewModel.RemainTime = slaDate.Days.ToString("00")+":"+slaDate.Hours.ToString("00")+":"+slaDate.Minutes.ToString("00")+":"+slaDate.Seconds.ToString("00");
                     orderSummLbl.Text = m_viewModel.RemainTime;
@@ -96,10 +102,13 @@ namespace FenraRen.Views
             });
             if (pageType == "Edit" && m_viewModel.Order_Data.Order_Status == "E")
             {
+                slaTimerEnabled = true;
                 Device.StartTimer(new TimeSpan(0, 0, 1), () =>
                 {
                     // runs every second
-                    TimeSpan slaDate = DateTime.ParseExact(m_viewModel.Order_Data.SLA_Date, "dd-MMM-yyyy h:mm tt", null) - DateTime.Now;
+                    if (slaTimerGen != 0) return false;
+                    if (!DateTime.TryParseExact(m_viewModel.Order_Data.SLA_Date, "dd-MMM-yyyy h:mm tt", CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime slaDue)) return false;
+                    TimeSpan slaDate = slaDue - DateTime.Now;
 
                     m_viewModel.RemainTime = slaDate.Days.ToString("00") + ":" + slaDate.Hours.ToString("00") + ":" + slaDate.Minutes.ToString("00") + ":" + slaDate.Seconds.ToString("00");
                     orderSummLbl.Text = m_viewModel.RemainTime;
@@ -113,6 +122,8 @@ namespace FenraRen.Views
         protected override void OnDisappearing()
         {
             base.OnDisappearing();
+            slaTimerGen++;
+            MessagingCenter.Unsubscribe<string>(this, "ErrorMessage");
 
             Device.StartTimer(new TimeSpan(0, 0, 1), () =>
             {
@@ -122,6 +133,9 @@ namespace FenraRen.Views
         protected override async void OnAppearing()
         {
             base.OnAppearing();
+            SubscribeErrorMessage();
+            if (slaTimerEnabled && slaTimerGen > 0)
+                StartSlaTimer(slaTimerGen);
             try
             {
                 UserDialogs.Instance.ShowLoading();
@@ -187,13 +201,13 @@ namespace FenraRen.Views
                             invoiceDtTimePicker.IsEnabled = uploadNoteLbl.IsEnabled = invoiceUploadBtn.IsEnabled = invoiceUploadLbl.IsEnabled = false;
 
                         imgDocName.IsEnabled = imgDocPhoto.IsEnabled = true;
-                        if (m_viewModel.InvoiceCopy != null && !string.IsNullOrWhiteSpace(m_viewModel.InvoiceCopy.DocUrl) && m_viewModel.InvoiceCopy.DocName.Split('.')[1] == "pdf")
+                        if (m_viewModel.InvoiceCopy != null && !string.IsNullOrWhiteSpace(m_viewModel.InvoiceCopy.DocUrl) && Path.GetExtension(m_viewModel.InvoiceCopy.DocName) == ".pdf")
                         {
                             imgDocName.IsVisible = true;
                             imgDocName.Text = m_viewModel.InvoiceCopy.DocName;
                             imgDocPhoto.IsVisible = false;
                         }
-                        else
+                        else if (m_viewModel.InvoiceCopy != null)
                         {
                             imgDocPhoto.IsVisible = true;
                             imgDocName.IsVisible = false;
@@ -254,6 +268,37 @@ namespace FenraRen.Views
                 await DisplayAlert("Error", ex.Message.ToString(), "Ok");
             }
             UserDialogs.Instance.HideLoading();
+        }
+        private void SubscribeErrorMessage()
+        {
+            MessagingCenter.Unsubscribe<string>(this, "ErrorMessage");
+            MessagingCenter.Subscribe<string>(this, "ErrorMessage", async (value) =>
+            {
+                try
+                {
+                    await DisplayAlert("Alert", value, "Ok");
+                    await Navigation.PopToRootAsync();
+                }
+                catch (Exception)
+                {
+                }
+            });
+        }
+        private void StartSlaTimer(int gen)
+        {
+            Device.StartTimer(new TimeSpan(0, 0, 1), () =>
+            {
+                // runs every second
+                if (gen != slaTimerGen) return false;
+                if (!DateTime.TryParseExact(m_viewModel.Order_Data.SLA_Date, "dd-MMM-yyyy h:mm tt", CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime slaDue)) return false;
+                TimeSpan slaDate = slaDue - DateTime.Now;
+
+                m_viewModel.RemainTime = slaDate.Days.ToString("00") + ":" + slaDate.Hours.ToString("00") + ":" + slaDate.Minutes.ToString("00") + ":" + slaDate.Seconds.ToString("00");
+                orderSummLbl.Text = m_viewModel.RemainTime;
+                cancelledLbl.IsVisible = true;
+                orderSummLbl.IsVisible = true;
+                return true; // Return true to continue the timer or false to stop
+            });
         }
         async Task SetInitials()
         {
