@@ -20,6 +20,7 @@ namespace FenraRen.Views
         List<clsOmni_Order_List_Model> OrderList = new List<clsOmni_Order_List_Model>();
         bool IsFirstTime = false;
         bool IsTimerActive = false;
+        int TimerGeneration = 0;
 
         public OmniOrderListPage()
         {
@@ -81,9 +82,10 @@ namespace FenraRen.Views
         private void SetTimer()
         {
             IsTimerActive = true;
+            int generation = ++TimerGeneration;
             Device.StartTimer(new TimeSpan(0, 0, 1), () =>
             {
-                if (!IsTimerActive)
+                if (!IsTimerActive || generation != TimerGeneration)
                 {
                     return false;
                 }
@@ -166,16 +168,16 @@ namespace FenraRen.Views
                 }
                 else
                 {
-                    statusPicker.SelectedItem = 0;
+                    statusPicker.SelectedIndex = 0;
                     await m_viewModel.GetOrderList("0");
                     OrderListView.ItemsSource = null;
                     OrderListView.ItemsSource = m_viewModel.OrderList;
 
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                await DisplayAlert("Error", ex.Message.ToString(), "Ok");
             }
             finally
             {
