@@ -34,7 +34,8 @@ namespace FenraRen.Views
                 UserDialogs.Instance.ShowLoading();
                 if (m_viewModel != null)
                 {
-                    App.SalesOrderData = new DSO_Retailer_so_join() { OrderList = new System.Collections.Generic.List<focusedjoinlist>(), FocusedOrderList = new System.Collections.Generic.List<focusedjoinlist>(), RetailerTrendOrderList = new System.Collections.Generic.List<focusedjoinlist>(), DistStockOrderList = new System.Collections.Generic.List<focusedjoinlist>() };
+                    if (App.SalesOrderData == null)
+                        App.SalesOrderData = new DSO_Retailer_so_join() { OrderList = new System.Collections.Generic.List<focusedjoinlist>(), FocusedOrderList = new System.Collections.Generic.List<focusedjoinlist>(), RetailerTrendOrderList = new System.Collections.Generic.List<focusedjoinlist>(), DistStockOrderList = new System.Collections.Generic.List<focusedjoinlist>() };
                     App.Retailer_Beat_Map = new System.Collections.Generic.List<DSO_retailer_master>();
                     App.Dso_Item_Master = new DSO_ITEM_MASTER_JOIN_V2() { DSO_Beat_trend = new System.Collections.Generic.List<DSO_Beat_trend_V2>(), DSO_Distributor_Stock = new System.Collections.Generic.List<DSO_distributer_stock_V2>(), DSO_Retailer_trend = new System.Collections.Generic.List<DSO_retailer_trend_V2>(), ListDSO_Focused_Product = new System.Collections.Generic.List<DSO_focused_product_V2>(), ListDSO_ITEM_BEAT_TREND = new System.Collections.Generic.List<clsDSO_ITEM_BEAT_TREND>(), ListDSO_ITEM_MASTER = new System.Collections.Generic.List<clsDSO_ITEM_MASTER_V2>(), ListDSO_ITEM_Retailer_trend = new System.Collections.Generic.List<clsDSO_ITEM_Retailer_trend>(), Price_List = new System.Collections.Generic.List<DSO_SSV_PriceListPIVOT_V2>() };
 
@@ -76,6 +77,8 @@ namespace FenraRen.Views
             }
             catch (Exception)
             {
+                UserDialogs.Instance.HideLoading();
+                await DisplayAlert("Alert", "Unable to load order details. Please try again.", "Ok");
             }
             UserDialogs.Instance.HideLoading();
         }
