@@ -86,8 +86,10 @@ namespace FenraRen.Views
                 Children.Add(new OutstandingDetailPage(m_viewModel.Dso_Retailer_OS_Dtls));
                 Children.Add(new PDCCollectionPage(m_viewModel.PDC_Details));
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                System.Diagnostics.Debug.WriteLine(ex);
+                UserDialogs.Instance.Alert("Unable to load outstanding details.");
             }
             // Sits after the catch, so it runs on success and on failure.
             UserDialogs.Instance.HideLoading();
