@@ -35,6 +35,8 @@ namespace FenraRen.Views
             }
             catch (Exception ex)
             {
+                Acr.UserDialogs.UserDialogs.Instance.HideLoading();
+                await this.DisplayAlert("Alert", "Unable to load targets", "Ok");
 
             }
             Acr.UserDialogs.UserDialogs.Instance.HideLoading();
@@ -49,21 +51,21 @@ namespace FenraRen.Views
                 {
                     var quarterTwo = m_viewModel.RetailersQuarterWiseTargets
                                         .FirstOrDefault(q => q.QTR == "2");
-                    txtYear2.Text = quarterTwo.Yr;
-                    txtQuarter2BaseTarget.Text = $"Rs.{quarterTwo.plat_growth}";
-                    txtQuarter2StretchTarget.Text = $"Rs.{quarterTwo.plat_strech}";
+                    txtYear2.Text = quarterTwo?.Yr;
+                    txtQuarter2BaseTarget.Text = $"Rs.{quarterTwo?.plat_growth}";
+                    txtQuarter2StretchTarget.Text = $"Rs.{quarterTwo?.plat_strech}";
 
                     var quarterThree = m_viewModel.RetailersQuarterWiseTargets
                                         .FirstOrDefault(q => q.QTR == "3");
-                    txtYear3.Text = quarterThree.Yr;
-                    txtQuarter3BaseTarget.Text = $"Rs.{quarterThree.plat_growth}";
-                    txtQuarter3StretchTarget.Text = $"Rs.{quarterThree.plat_strech}";
+                    txtYear3.Text = quarterThree?.Yr;
+                    txtQuarter3BaseTarget.Text = $"Rs.{quarterThree?.plat_growth}";
+                    txtQuarter3StretchTarget.Text = $"Rs.{quarterThree?.plat_strech}";
 
                     var quarterFour = m_viewModel.RetailersQuarterWiseTargets
                                         .FirstOrDefault(q => q.QTR == "4");
-                    txtYear4.Text = quarterFour.Yr;
-                    txtQuarter4BaseTarget.Text = $"Rs.{quarterFour.plat_growth}";
-                    txtQuarter4StretchTarget.Text = $"Rs.{quarterFour.plat_strech}";
+                    txtYear4.Text = quarterFour?.Yr;
+                    txtQuarter4BaseTarget.Text = $"Rs.{quarterFour?.plat_growth}";
+                    txtQuarter4StretchTarget.Text = $"Rs.{quarterFour?.plat_strech}";
                     
                 }
                 if (m_viewModel.QuartersTotalRow != null)
@@ -74,6 +76,7 @@ namespace FenraRen.Views
             }
             catch (Exception ex)
             {
+                throw;
                 
             }
         }
