@@ -35,9 +35,9 @@ namespace FenraRen.Views
                     txtRow2Column2.Text = Multiplers.multiplierRows[1].Column2;
                 }
             }
-            catch(Exception)
+            catch(Exception ex)
             {
-
+                UserDialogs.Instance.Alert(ex.Message, "Unable to load multiplier table", "OK");
             }
             UserDialogs.Instance.HideLoading();
         }
