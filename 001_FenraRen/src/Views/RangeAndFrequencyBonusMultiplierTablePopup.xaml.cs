@@ -32,6 +32,13 @@ namespace FenraRen.Views
                     txtRangeRow3Column1.Text = RangeMultiplers.multiplierRows[2].Column1;
                     txtRangeRow3Column2.Text = RangeMultiplers.multiplierRows[2].Column2;
                 }
+            }
+            catch (Exception)
+            {
+                Acr.UserDialogs.UserDialogs.Instance.Alert("Unable to load the range multiplier table.");
+            }
+            try
+            {
                 FrequncyMultiplers = await clsCommon.GetFrequencyMultipler(retailerClub);
                 if (FrequncyMultiplers != null)
                 {
@@ -45,6 +52,7 @@ namespace FenraRen.Views
             }
             catch (Exception)
             {
+                Acr.UserDialogs.UserDialogs.Instance.Alert("Unable to load the frequency multiplier table.");
             }
             Acr.UserDialogs.UserDialogs.Instance.HideLoading();
         }
