@@ -184,6 +184,7 @@ namespace FenraRen.Views
             catch (Exception)
             {
                 UserDialogs.Instance.HideLoading();
+                await Acr.UserDialogs.UserDialogs.Instance.AlertAsync("Unable to download Scheme Policy, Please Try After Some Time!", "Warning", "OK");
             }
             finally
             {
