@@ -55,7 +55,10 @@ namespace FenraRen.Views
                 // the tap do nothing.
                 if ((tappedLabel.BindingContext != null)&&(!String.IsNullOrWhiteSpace(((SCHEME_FREE_HIT_SKU)tappedLabel.BindingContext).VIDEO_URL)))
                 {
-                    await Launcher.OpenAsync(new Uri(Convert.ToString(((SCHEME_FREE_HIT_SKU)tappedLabel.BindingContext).VIDEO_URL)));
+                    if (Uri.TryCreate(Convert.ToString(((SCHEME_FREE_HIT_SKU)tappedLabel.BindingContext).VIDEO_URL), UriKind.Absolute, out Uri videoUri))
+                    {
+                        await Launcher.OpenAsync(videoUri);
+                    }
                 }
             }
         }
