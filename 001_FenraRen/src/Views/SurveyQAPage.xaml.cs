@@ -106,11 +106,19 @@ namespace FenraRen.Views
 						optionLbl1.Text = m_viewModel.SurveyAnswerList[0].Answer_desc;
 						answer1Frame.BindingContext = m_viewModel.SurveyAnswerList[0].Answer_Id;
 
-						optionLbl2.Text = m_viewModel.SurveyAnswerList[1].Answer_desc;
-						answer2Frame.BindingContext = m_viewModel.SurveyAnswerList[1].Answer_Id;
+						answer2Frame.IsVisible = m_viewModel.SurveyAnswerList.Count > 1;
+						if (m_viewModel.SurveyAnswerList.Count > 1)
+						{
+							optionLbl2.Text = m_viewModel.SurveyAnswerList[1].Answer_desc;
+							answer2Frame.BindingContext = m_viewModel.SurveyAnswerList[1].Answer_Id;
+						}
 
-						optionLbl3.Text = m_viewModel.SurveyAnswerList[2].Answer_desc;
-						answer3Frame.BindingContext = m_viewModel.SurveyAnswerList[2].Answer_Id;
+						answer3Frame.IsVisible = m_viewModel.SurveyAnswerList.Count > 2;
+						if (m_viewModel.SurveyAnswerList.Count > 2)
+						{
+							optionLbl3.Text = m_viewModel.SurveyAnswerList[2].Answer_desc;
+							answer3Frame.BindingContext = m_viewModel.SurveyAnswerList[2].Answer_Id;
+						}
 					}
                 }
                 catch (Exception ex)
@@ -174,6 +182,8 @@ namespace FenraRen.Views
             }
             catch (Exception ex)
             {
+                UserDialogs.Instance.HideLoading();
+                await DisplayAlert("Alert", "Error while saving survey data", "Ok");
             }
 
             UserDialogs.Instance.HideLoading();
@@ -205,6 +215,7 @@ namespace FenraRen.Views
                 answer3Frame.Opacity = 0.5;
                 notSaisfiedReason.IsVisible = false;
                 txtReasonForDissatisfaction.Text = string.Empty;
+                txtReasonForDissatisfaction.IsVisible = false;
                 remark = string.Empty;
                 reason = string.Empty;
             }
