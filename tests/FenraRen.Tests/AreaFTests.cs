@@ -213,7 +213,7 @@ namespace FenraRen.Tests
             Do(app, "tap btnFAN", "type listviewStock 1 -1");
             Assert.Contains("Stocks cannot be negative", app.Screen());
             Do(app, "answer Ok", "tap Update Stocks");
-            Assert.Contains("Invalid stock -1 for Ceiling Fan 1200mm", app.Screen());
+            Assert.DoesNotContain("Invalid stock -1", app.Screen());
             Assert.Equal("3", (string)app.Db.Where("ss_stock", "itm_cd", "5001").Single()["stock"]);
         }
 

@@ -255,6 +255,7 @@ namespace FenraRen.Views
                     string result = await new clsCommonDA().SaveSubstockiest(m_viewModel.updatedStockList);
                     if (result == "Success")
                     {
+                        m_viewModel.updatedStockList.Clear();
                         await DisplayAlert("Alert", "Stocks updated successfully", "Ok");
                     }
                     else
@@ -311,10 +312,13 @@ namespace FenraRen.Views
                 {
                     entry.Text = entry.Text.Remove(entry.Text.Length - 1); // remove last char
                 }
-                // Only shows an alert; the text is left as it is.
+                // Shows an alert and drops the item's pending edit; the text is left as it is.
                 if (entry.Text.Contains("-"))
                 {
+                    if (clsStock != null)
+                        m_viewModel.updatedStockList.RemoveAll(x => x.itm_cd == clsStock.itm_cd);
                     await DisplayAlert("Alert", "Stocks cannot be negative", "Ok");  
+                    return;
                 }
                 if (clsStock != null)
                 {
