@@ -61,16 +61,25 @@ namespace FenraRen.Views
                     // Rows are matched by their QTR string. For example, the row with QTR "3"
                     // fills txtYear3 and txtQuarter3Target, which the layout labels Oct-Dec.
                     clsRetailersQuarterWiseTarget q2data = m_viewModel.RetailersQuarterWiseTargets.FirstOrDefault(q => q.QTR == "2");
-                    txtYear2.Text = q2data.Yr;
-                    txtQuarter2Target.Text = "Rs." + q2data.gold_strech;
+                    if (q2data != null)
+                    {
+                        txtYear2.Text = q2data.Yr;
+                        txtQuarter2Target.Text = "Rs." + q2data.gold_strech;
+                    }
 
                     clsRetailersQuarterWiseTarget q3data = m_viewModel.RetailersQuarterWiseTargets.FirstOrDefault(q => q.QTR == "3");
-                    txtYear3.Text = q3data.Yr;
-                    txtQuarter3Target.Text = "Rs." + q3data.gold_strech;
+                    if (q3data != null)
+                    {
+                        txtYear3.Text = q3data.Yr;
+                        txtQuarter3Target.Text = "Rs." + q3data.gold_strech;
+                    }
 
                     clsRetailersQuarterWiseTarget q4data = m_viewModel.RetailersQuarterWiseTargets.FirstOrDefault(q => q.QTR == "4");
-                    txtYear4.Text = q4data.Yr;
-                    txtQuarter4Target.Text = "Rs." + q4data.gold_strech;
+                    if (q4data != null)
+                    {
+                        txtYear4.Text = q4data.Yr;
+                        txtQuarter4Target.Text = "Rs." + q4data.gold_strech;
+                    }
                 }
 
 
