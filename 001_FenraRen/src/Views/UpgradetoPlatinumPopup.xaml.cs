@@ -67,23 +67,32 @@ namespace FenraRen.Views
                 //Q2
                 if (m_viewModel.RetailersQuarterWiseTargets != null)
                 {
-                    // Each quarter is matched by its QTR string. If a quarter is absent, the
-                    // exception goes to the catch below and the remaining labels stay blank.
+                    // Each quarter is matched by its QTR string. If a quarter is absent, only
+                    // its own labels stay blank.
                     var quarter2 = m_viewModel.RetailersQuarterWiseTargets.FirstOrDefault(q => q.QTR == "2");
-                    txtYear2.Text = quarter2.Yr;
-                    // This is plain string concatenation, so a plat_strech of 50000 displays as
-                    // "Rs.50000".
-                    txtQuarter2Target.Text = "Rs." + quarter2.plat_strech;
+                    if (quarter2 != null)
+                    {
+                        txtYear2.Text = quarter2.Yr;
+                        // This is plain string concatenation, so a plat_strech of 50000 displays as
+                        // "Rs.50000".
+                        txtQuarter2Target.Text = "Rs." + quarter2.plat_strech;
+                    }
 
                     //Q3
                     var quarter3 = m_viewModel.RetailersQuarterWiseTargets.FirstOrDefault(q => q.QTR == "3");
-                    txtYear3.Text = quarter3.Yr;
-                    txtQuarter3Target.Text = "Rs." + quarter3.plat_strech;
+                    if (quarter3 != null)
+                    {
+                        txtYear3.Text = quarter3.Yr;
+                        txtQuarter3Target.Text = "Rs." + quarter3.plat_strech;
+                    }
 
                     //Q4
                     var quarter4 = m_viewModel.RetailersQuarterWiseTargets.FirstOrDefault(q => q.QTR == "4");
-                    txtYear4.Text = quarter4.Yr;
-                    txtQuarter4Target.Text = "Rs." + quarter4.plat_strech;
+                    if (quarter4 != null)
+                    {
+                        txtYear4.Text = quarter4.Yr;
+                        txtQuarter4Target.Text = "Rs." + quarter4.plat_strech;
+                    }
 
                 }
 
