@@ -56,6 +56,8 @@ namespace FenraRen
                {
                    Device.BeginInvokeOnMainThread(async () =>
                   {
+                      try
+                      {
                       UserDialogs.Instance.ShowLoading("Please Wait..");
                       StackLayout stkMain = new StackLayout
                       {
@@ -93,6 +95,7 @@ namespace FenraRen
                       }
                       else
                       {
+                          UserDialogs.Instance.HideLoading();
                           await DisplayAlert(AppResources.ResourceManager.GetString("Warning", new CultureInfo(App.LanguagePreference)), AppResources.ResourceManager.GetString("UnabletoConnecttoServer", new CultureInfo(App.LanguagePreference)), AppResources.ResourceManager.GetString("OK", new CultureInfo(App.LanguagePreference)));
                           return;
                       }
@@ -223,6 +226,14 @@ namespace FenraRen
                           await objclsCommonDA.brilerel_user_activity_log(GlobalClass.deviceType, "Delivery Address", GlobalClass.Retailer_code, CrossDeviceInfo.Current.Id);
                       }
                       UserDialogs.Instance.HideLoading();
+                      }
+                      catch (System.Exception ex)
+                      {
+                          UserDialogs.Instance.HideLoading();
+                          ErrorHandle er = new ErrorHandle();
+                          er.addError(ex.Source, ex.Message, "Error in frmCartAddress Class in Constructor", ex.HResult, null, GlobalClass.Retailer_code, "I");
+                          await DisplayAlert(AppResources.ResourceManager.GetString("Warning", new CultureInfo(App.LanguagePreference)), AppResources.ResourceManager.GetString("UnabletoConnecttoServer", new CultureInfo(App.LanguagePreference)), AppResources.ResourceManager.GetString("OK", new CultureInfo(App.LanguagePreference)));
+                      }
                   });
                });
             }
@@ -268,6 +279,8 @@ namespace FenraRen
             }
             catch (System.Exception)
             {
+                UserDialogs.Instance.HideLoading();
+                await DisplayAlert(AppResources.ResourceManager.GetString("Alert", new CultureInfo(App.LanguagePreference)), AppResources.ResourceManager.GetString("RandomHttpError", new CultureInfo(App.LanguagePreference)), AppResources.ResourceManager.GetString("OK", new CultureInfo(App.LanguagePreference)));
             }
             UserDialogs.Instance.HideLoading();
         }
@@ -275,8 +288,8 @@ namespace FenraRen
         {
             try
             {
-                filledConfirmedRadioBtn.IsVisible = !filledConfirmedRadioBtn.IsVisible;
-                emptyConfirmedRadioBtn.IsVisible = !emptyConfirmedRadioBtn.IsVisible;
+                filledConfirmedRadioBtn.IsVisible = true;
+                emptyConfirmedRadioBtn.IsVisible = false;
                 filledChangeRadioBtn.IsVisible = !filledConfirmedRadioBtn.IsVisible;
                 emptyChangeRadioBtn.IsVisible = filledConfirmedRadioBtn.IsVisible;
                 UserDialogs.Instance.ShowLoading();
@@ -302,6 +315,8 @@ namespace FenraRen
             }
             catch (System.Exception)
             {
+                UserDialogs.Instance.HideLoading();
+                await DisplayAlert(AppResources.ResourceManager.GetString("Alert", new CultureInfo(App.LanguagePreference)), AppResources.ResourceManager.GetString("RandomHttpError", new CultureInfo(App.LanguagePreference)), AppResources.ResourceManager.GetString("OK", new CultureInfo(App.LanguagePreference)));
             }
             UserDialogs.Instance.HideLoading();
         }
@@ -346,6 +361,7 @@ namespace FenraRen
             }
             catch (System.Exception)
             {
+                throw;
             }
         }
         public async Task<clsKYC_Details> Get_Retailer_KYC_Status()
@@ -372,6 +388,7 @@ namespace FenraRen
             }
             catch (System.Exception)
             {
+                throw;
             }
         }
         public async Task GetMarketMappingData()
@@ -389,6 +406,11 @@ namespace FenraRen
             Microsoft.AppCenter.Analytics.Analytics.TrackEvent("BtnOTP_Clicked");
             try
             {
+                if (string.IsNullOrWhiteSpace(txtOTP.Text))
+                {
+                    await DisplayAlert(AppResources.ResourceManager.GetString("Warning", new CultureInfo(App.LanguagePreference)), AppResources.ResourceManager.GetString("EnterOTP", new CultureInfo(App.LanguagePreference)), AppResources.ResourceManager.GetString("OK", new CultureInfo(App.LanguagePreference)));
+                    return;
+                }
                 UserDialogs.Instance.ShowLoading("Please Wait..");
                 List<string> lstStr = new List<string>();
                 if (Connectivity.NetworkAccess == NetworkAccess.Internet)
