@@ -47,6 +47,8 @@ namespace FenraRen
 
                     Device.BeginInvokeOnMainThread(async () =>
                     {
+                        try
+                        {
                         UserDialogs.Instance.ShowLoading("Please Wait..");
 
                         if (Connectivity.NetworkAccess == NetworkAccess.Internet)
@@ -110,6 +112,13 @@ namespace FenraRen
 
 
                         UserDialogs.Instance.HideLoading();
+                        }
+                        catch (Exception ex)
+                        {
+                            UserDialogs.Instance.HideLoading();
+                            ErrorHandle objErr = new ErrorHandle();
+                            objErr.addError(ex.Source, ex.Message, "Error in frmCartNew Class in Constructor", ex.HResult, null, GlobalClass.Retailer_code,"I");
+                        }
                     });
 
                 });
@@ -158,7 +167,9 @@ namespace FenraRen
             }
             catch (Exception ex)
             {
-
+                ErrorHandle objErr = new ErrorHandle();
+                objErr.addError(ex.Source, ex.Message, "Error in frmCart Class in btnCheckout_Clicked Method", ex.HResult, null, GlobalClass.Retailer_code,"I");
+                await DisplayAlert(Resx.AppResources.ResourceManager.GetString("Warning", new CultureInfo(App.LanguagePreference)), Resx.AppResources.ResourceManager.GetString("UnabletoConnecttoServer", new CultureInfo(App.LanguagePreference)), Resx.AppResources.ResourceManager.GetString("OK", new CultureInfo(App.LanguagePreference)));
             }
             finally
             {
@@ -226,7 +237,7 @@ namespace FenraRen
             }
             catch (HttpRequestException)
             {
-
+                await DisplayAlert(Resx.AppResources.ResourceManager.GetString("Warning", new CultureInfo(App.LanguagePreference)), Resx.AppResources.ResourceManager.GetString("UnabletoConnecttoServer", new CultureInfo(App.LanguagePreference)), Resx.AppResources.ResourceManager.GetString("OK", new CultureInfo(App.LanguagePreference)));
             }
             catch (Exception ex)
             {
@@ -254,6 +265,11 @@ namespace FenraRen
                 {
                     if (cartclass.ITM_TYPE == "Obritia" || cartclass.ITM_TYPE == "OBRITIA")
                     {
+                        if (Connectivity.NetworkAccess != NetworkAccess.Internet)
+                        {
+                            await DisplayAlert(Resx.AppResources.ResourceManager.GetString("Warning", new CultureInfo(App.LanguagePreference)), Resx.AppResources.ResourceManager.GetString("UnabletoConnecttoServer", new CultureInfo(App.LanguagePreference)), Resx.AppResources.ResourceManager.GetString("OK", new CultureInfo(App.LanguagePreference)));
+                            return;
+                        }
                         cartclass.QTY = Convert.ToString(Convert.ToDouble(cartclass.QTY) + 1);
                         cartclass.TOTAL_PT = Convert.ToString(Convert.ToDouble(cartclass.TOTAL_PT) + Convert.ToDouble(cartclass.PER_UNIT_PT));
 
@@ -327,6 +343,10 @@ namespace FenraRen
                 {
                     if (cartclass.ITM_TYPE == "Obritia" || cartclass.ITM_TYPE == "OBRITIA")
                     {
+                        if (Convert.ToDouble(cartclass.QTY) <= 1)
+                        {
+                            return;
+                        }
                         cartclass.QTY = Convert.ToString(Convert.ToDouble(cartclass.QTY) - 1);
                         cartclass.TOTAL_PT = Convert.ToString(Convert.ToDouble(cartclass.TOTAL_PT) - Convert.ToDouble(cartclass.PER_UNIT_PT));
 
@@ -388,9 +408,11 @@ namespace FenraRen
 
 
             }
-            catch(Exception)
+            catch(Exception ex)
             {
-
+                ErrorHandle objErr = new ErrorHandle();
+                objErr.addError(ex.Source, ex.Message, "Error in frmCart Class in minusBtn_Clicked Method", ex.HResult, null, GlobalClass.Retailer_code,"I");
+                await DisplayAlert(Resx.AppResources.ResourceManager.GetString("Warning", new CultureInfo(App.LanguagePreference)), Resx.AppResources.ResourceManager.GetString("UnabletoConnecttoServer", new CultureInfo(App.LanguagePreference)), Resx.AppResources.ResourceManager.GetString("OK", new CultureInfo(App.LanguagePreference)));
             }
         }
     }
