@@ -123,7 +123,7 @@ namespace FenraRen
 
 
                     lstClsCycleFilter = await objclsCommonDA.Get_Cycle_data();
-                    if (lstClsCycleFilter != null)
+                    if (lstClsCycleFilter != null && lstClsCycleFilter.Count > 0)
                     {
                         for (int j = 0; j < lstClsCycleFilter.Count; j++)
                         {
@@ -267,10 +267,11 @@ namespace FenraRen
                 nativeListView2.Items = lstEntityData;
                 StackLayoutmain.Children.Add(nativeListView2);
             }
-            catch (Exception)
+            catch (Exception x)
             {
-
-
+                ErrorHandle addD = new ErrorHandle();
+                addD.addError(x.Source, x.Message, "Error in frmEarnedPoints Class in CyclePicker_SelectedIndexChanged", x.HResult, null, GlobalClass.Retailer_code, "I");
+                await DisplayAlert(AppResources.ResourceManager.GetString("Alert", new CultureInfo(App.LanguagePreference)), AppResources.ResourceManager.GetString("RandomHttpError", new CultureInfo(App.LanguagePreference)), AppResources.ResourceManager.GetString("OK", new CultureInfo(App.LanguagePreference)));
             }
             finally
             {
@@ -301,6 +302,10 @@ namespace FenraRen
 
                     }
 
+                }
+                else
+                {
+                    ListMain = null;
                 }
 
 
@@ -360,6 +365,7 @@ namespace FenraRen
                 }
                 else
                 {
+                    lstEntity.Clear();
                     await DisplayAlert(AppResources.ResourceManager.GetString("Alert", new CultureInfo(App.LanguagePreference)), AppResources.ResourceManager.GetString("RandomHttpError", new CultureInfo(App.LanguagePreference)), AppResources.ResourceManager.GetString("OK", new CultureInfo(App.LanguagePreference)));
                 }
                 return lstEntity;
