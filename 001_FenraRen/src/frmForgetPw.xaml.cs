@@ -17,6 +17,7 @@ namespace FenraRen
         clsCommonDA objCommonDA = new clsCommonDA();
         List<clsForgetPw> objForgetPw;
         int str;
+        string otpUserName;
         public frmForgetPw()
         {
             InitializeComponent();
@@ -49,7 +50,9 @@ namespace FenraRen
                     {
                         if (Xamarin.Essentials.Connectivity.NetworkAccess == Xamarin.Essentials.NetworkAccess.Internet)
                         {
-                            objForgetPw = await objCommonDA.Forget_Pw_OTP(txtUserName.Text.ToString(), CrossDeviceInfo.Current.Id.ToString());
+                            string requestedUser = txtUserName.Text.ToString();
+                            objForgetPw = await objCommonDA.Forget_Pw_OTP(requestedUser, CrossDeviceInfo.Current.Id.ToString());
+                            otpUserName = requestedUser;
                         }
                         else
                         {
@@ -120,7 +123,7 @@ namespace FenraRen
 
                         if (Xamarin.Essentials.Connectivity.NetworkAccess == Xamarin.Essentials.NetworkAccess.Internet)
                         {
-                            objLst = await objCommonDA.confirm_Forget_Pw_OTP(txtUserName.Text.ToString(), CrossDeviceInfo.Current.Id.ToString(), Convert.ToString(outletid));
+                            objLst = await objCommonDA.confirm_Forget_Pw_OTP(otpUserName, CrossDeviceInfo.Current.Id.ToString(), Convert.ToString(outletid));
                         }
                         else
                         {
@@ -130,7 +133,7 @@ namespace FenraRen
 
                         if (objLst != null && objLst.Count > 0)
                         {
-                            GlobalClass.Retailer_code = Convert.ToString(txtUserName.Text);
+                            GlobalClass.Retailer_code = otpUserName;
                             await Navigation.PushAsync(new frmResetForgetPasswd());
 
                         }
@@ -181,7 +184,7 @@ namespace FenraRen
                         string outletid = Convert.ToString(objForgetPw[0].SR_NO);
                         if (Xamarin.Essentials.Connectivity.NetworkAccess == Xamarin.Essentials.NetworkAccess.Internet)
                         {
-                            objLst = await objCommonDA.confirm_Forget_Pw_OTP(txtUserName.Text.ToString(), CrossDeviceInfo.Current.Id.ToString(), Convert.ToString(outletid));
+                            objLst = await objCommonDA.confirm_Forget_Pw_OTP(otpUserName, CrossDeviceInfo.Current.Id.ToString(), Convert.ToString(outletid));
                         }
                         else
                         {
@@ -191,7 +194,7 @@ namespace FenraRen
 
                         if (objLst != null && objLst.Count > 0)
                         {
-                            GlobalClass.Retailer_code = Convert.ToString(txtUserName.Text);
+                            GlobalClass.Retailer_code = otpUserName;
                             await Navigation.PushAsync(new frmResetForgetPasswd());
 
                         }
