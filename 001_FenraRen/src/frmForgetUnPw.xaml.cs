@@ -140,7 +140,7 @@ namespace FenraRen
                 List<clsForgetPw> objResult =new List<clsForgetPw>();
                 if (!string.IsNullOrWhiteSpace(txtOTP.Text) && !string.IsNullOrWhiteSpace(txtMobile.Text))
                 {
-                        if (Convert.ToString(objForgetPw[0].OTP) == txtOTP.Text.ToString())
+                        if (objForgetPw != null && objForgetPw.Count > 0 && Convert.ToString(objForgetPw[0].OTP) == txtOTP.Text.ToString())
                         {
                             string reqid = Convert.ToString(objForgetPw[0].SR_NO);
                             if (Connectivity.NetworkAccess != NetworkAccess.Internet)
