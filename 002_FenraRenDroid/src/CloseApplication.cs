@@ -1,7 +1,7 @@
 /*
  * Gives shared Xamarin.Forms code two app-wide actions through the dependency service: ending the
  * app process and showing a dialog with no title bar. ShowPopup hands off to a new TempActivity
- * instance, which builds the dialog on the application context and shows it.
+ * instance, which builds the dialog on the current Forms activity context and shows it.
  */
 using FenraRen.Custom;
 using Android.App;
@@ -43,12 +43,13 @@ namespace FenraRen.Droid
 
         public void ShowPopup()
         {
-            Dialog builder = new Dialog(Application.Context);
+            Context activityContext = Forms.Context;
+            Dialog builder = new Dialog(activityContext);
             // RequestFeature has to come before SetContentView, because Android rejects window
             // features that are requested after the content is set.
             builder.Window.RequestFeature(WindowFeatures.NoTitle);
 
-            builder.SetContentView(LayoutInflater.Inflate(2130968626, null));
+            builder.SetContentView(LayoutInflater.From(activityContext).Inflate(2130968626, null));
 
             builder.Show();
         }
