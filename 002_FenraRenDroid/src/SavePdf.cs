@@ -67,7 +67,7 @@ namespace FenraRen.Droid
                 Application.Context.GrantUriPermission(Application.Context.PackageName, uri, ActivityFlags.GrantReadUriPermission);
 
                 Intent intent = new Intent();
-                intent.SetFlags(ActivityFlags.GrantReadUriPermission);
+                intent.SetFlags(ActivityFlags.GrantReadUriPermission | ActivityFlags.NewTask);
                 intent.SetAction(Intent.ActionView);
                 intent.SetDataAndType(uri, "application/" + extension);
 
