@@ -33,8 +33,8 @@ namespace FenraRen.Droid
         /// </summary>
         static Activity CurrentActivity => Xamarin.Forms.Forms.Context as MainActivity;
         /// <summary>
-        /// HandleActivity completes this with null when a request 105 is cancelled, so it must
-        /// already hold a live source when that result arrives.
+        /// HandleActivity completes this with null when a request 105 is cancelled, if a source
+        /// is held when that result arrives.
         /// </summary>
         private static TaskCompletionSource<String> _tcsVideo;
         private static bool isBusy;
@@ -46,7 +46,7 @@ namespace FenraRen.Droid
             // Only a non-Ok result for request 105 completes the task. An Ok result or any other
             // request code leaves the task untouched.
             if (requestCode == 105 && resultCode != Result.Ok)
-                _tcsVideo.SetResult(null);
+                _tcsVideo?.TrySetResult(null);
         }
 
         public async Task<bool> CompressVideo(string path,string path2)
@@ -72,6 +72,7 @@ namespace FenraRen.Droid
             catch (Exception ex)
             {
                 tcs.SetResult(false);
+                return false;
             }
 
             return true;
@@ -137,7 +138,7 @@ namespace FenraRen.Droid
                 Application.Context.GrantUriPermission(Application.Context.PackageName, uri, ActivityFlags.GrantReadUriPermission);
 
                 Intent intent = new Intent();
-                intent.SetFlags(ActivityFlags.GrantReadUriPermission);
+                intent.SetFlags(ActivityFlags.GrantReadUriPermission | ActivityFlags.NewTask);
                 intent.SetAction(Intent.ActionView);
                 intent.SetDataAndType(uri, "application/" + extension);
 
