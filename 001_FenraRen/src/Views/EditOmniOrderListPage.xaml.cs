@@ -105,9 +105,9 @@ namespace FenraRen.Views
                     foreach (clsOmni_Order_List_Model item in m_viewModel.OrderList)
                     {
                         var format = "dd-MMM-yyyy h:mm tt";
-                        // SLA_Date must match this pattern in the current culture, or ParseExact
+                        // SLA_Date must match this pattern with English month names, or ParseExact
                         // throws inside the timer callback.
-                        var date = System.DateTime.ParseExact(item.SLA_Date, format, null);
+                        var date = System.DateTime.ParseExact(item.SLA_Date, format, System.Globalization.CultureInfo.InvariantCulture);
                         var time = date - System.DateTime.Now;
                         // Gives days:hours:minutes:seconds. A deadline 1 day, 2 h, 3 min and 4 s
                         // away gives "01:02:03:04". Past deadlines give negative parts such as

@@ -95,7 +95,7 @@ namespace FenraRen.Views
                     foreach (var item in m_viewModel.OrderList)
                     {
                         var dateStr1 = item.SLA_Date;
-                        DateTime date1 = DateTime.ParseExact(dateStr1, "dd-MMM-yyyy h:mm tt", null);
+                        DateTime date1 = DateTime.ParseExact(dateStr1, "dd-MMM-yyyy h:mm tt", System.Globalization.CultureInfo.InvariantCulture);
 
                         var diffResult = (date1 - DateTime.Now);
                         if (diffResult.Seconds.ToString("00").Contains("-"))
