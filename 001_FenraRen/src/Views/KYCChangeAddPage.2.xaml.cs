@@ -32,7 +32,7 @@ namespace FenraRen.Views
                 string[] file3 = m_viewModel.addressProof.DocName.Split(new char[] { '.' });
                 if (file3 != null && file3.Count() > 1)
                 {
-                    if (file3[1] == "pdf")
+                    if (file3.Last() == "pdf")
                     {
                         if (Device.RuntimePlatform == "iOS")
                         {
@@ -65,7 +65,7 @@ namespace FenraRen.Views
                 string[] file1 = m_viewModel.addressProof.DocName.Split(new char[] { '.' });
                 if (file1 != null && file1.Count() > 1)
                 {
-                    if (file1[1] != "pdf")
+                    if (file1.Last() != "pdf")
                     {
                         await PopupNavigation.Instance.PushAsync(new KYCViewDocPopup(null, m_viewModel.addressProof.DocArray, "image", m_viewModel.addressProof.DocName));
                     }
@@ -190,7 +190,7 @@ namespace FenraRen.Views
             };
             if (m_viewModel.addressProof != null && m_viewModel.addressProof.DocArray != null)
             {
-                if (m_viewModel.addressProof.DocName.Split(new char[] { '.' })[1] == "pdf")
+                if (m_viewModel.addressProof.DocName.Split(new char[] { '.' }).Last() == "pdf")
                 {
                     imgDocName.IsVisible = true;
                     imgDocName.Text = m_viewModel.addressProof.DocName;

@@ -135,7 +135,7 @@ namespace FenraRen.Views
                         else
                         {
                             if (m_viewModel.addressProof.DocName.Split('.').Count() > 1 &&
-                                (m_viewModel.addressProof.DocName.Split('.')[1] == "pdf"))
+                                (m_viewModel.addressProof.DocName.Split('.').Last() == "pdf"))
                             {
                                 imgDocName.IsVisible = true;
                                 imgDocName.Text = m_viewModel.addressProof.DocName;

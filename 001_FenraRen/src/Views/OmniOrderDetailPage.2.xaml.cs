@@ -244,7 +244,7 @@ namespace FenraRen.Views
             {
                 string[] _splittedDocName;
                 _splittedDocName = m_viewModel.InvoiceCopy.DocName.Split('.');
-                if (_splittedDocName != null && _splittedDocName.Count() > 1 && _splittedDocName[1] == "pdf")
+                if (_splittedDocName != null && _splittedDocName.Count() > 1 && _splittedDocName.Last() == "pdf")
                 {
                     if (Device.RuntimePlatform == "iOS")
                     {
@@ -294,7 +294,7 @@ namespace FenraRen.Views
             {
                 string[] _splittedDocName;
                 _splittedDocName = m_viewModel.InvoiceCopy.DocName.Split('.');
-                if (_splittedDocName != null && _splittedDocName.Count() > 1 && _splittedDocName[1] != "pdf")
+                if (_splittedDocName != null && _splittedDocName.Count() > 1 && _splittedDocName.Last() != "pdf")
                 {
                     await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(new KYCViewDocPopup(null, m_viewModel.InvoiceCopy.DocArray, "image", m_viewModel.InvoiceCopy.DocName), true);
                 }
@@ -316,7 +316,7 @@ namespace FenraRen.Views
 
             if (m_viewModel.InvoiceCopy != null && m_viewModel.InvoiceCopy.DocArray != null)
             {
-                if (m_viewModel.InvoiceCopy.DocName.Split('.')[1] == "pdf")
+                if (m_viewModel.InvoiceCopy.DocName.Split('.').Last() == "pdf")
                 {
                     imgDocName.IsVisible = true;
 
