@@ -239,7 +239,7 @@ namespace FenraRen.Views
                         }
                         else
                         {
-                            await DisplayAlert("Alert", correctAddOutput.Output1.Split('-')[1], "Ok");
+                            await DisplayAlert("Alert", correctAddOutput.Output1.Contains("-") ? correctAddOutput.Output1.Split('-')[1] : correctAddOutput.Output1, "Ok");
                             UserDialogs.Instance.HideLoading();
                             return;
                         }

@@ -164,7 +164,7 @@ namespace FenraRen.Views
 						}
 						else
 						{
-							await DisplayAlert("Alert", isSaved.Split('-')[1], "Ok");
+							await DisplayAlert("Alert", isSaved.Contains("-") ? isSaved.Split('-')[1] : isSaved, "Ok");
 							UserDialogs.Instance.HideLoading();
 							await PopupNavigation.Instance.PopAsync();
 						}
