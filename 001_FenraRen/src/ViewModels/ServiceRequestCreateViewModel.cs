@@ -353,7 +353,7 @@ namespace FenraRen.ViewModels
                     { "Create Service Request", "Scan QR Code"},
                 };
 
-                Crashes.TrackError(ex.InnerException, properties);
+                Crashes.TrackError(ex, properties);
 
                 UserDialogs.Instance.HideLoading();
                 await UserDialogs.Instance.AlertAsync("Unable to Connect to Server. Please check your Network and Try Again!", "Network Error", "OK");
@@ -1125,7 +1125,7 @@ namespace FenraRen.ViewModels
                     { "Create Service Request", "Generate token" }
                 };
 
-                Crashes.TrackError(ex.InnerException, properties);
+                Crashes.TrackError(ex, properties);
 
                 UserDialogs.Instance.HideLoading();
                 await UserDialogs.Instance.AlertAsync("Unable to Connect to Server. Please check your Network and Try Again!", "Network Error", "OK");
