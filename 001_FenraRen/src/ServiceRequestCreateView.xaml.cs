@@ -70,9 +70,11 @@ namespace FenraRen
 			if (photo == null)
 				return null;
 
+			using (photo)
+			using (var photoStream = photo.GetStream())
 			using (var stream = new MemoryStream())
 			{
-				photo.GetStream().CopyTo(stream);
+				photoStream.CopyTo(stream);
 				var data = stream.ToArray();
 				thumbnail.Source = ImageSource.FromStream(() => new MemoryStream(data));
 				return data;
