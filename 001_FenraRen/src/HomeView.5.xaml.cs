@@ -67,39 +67,39 @@ namespace FenraRen
                                     }
                                    
                                     var nextQ = App.QuaterTargets.clsRetailers.FirstOrDefault(q => q.QTR == "2");
-                                    txtYear2.Text = nextQ.Yr;
+                                    txtYear2.Text = nextQ?.Yr;
                                     var nextQ2 = App.QuaterTargets.clsRetailers.FirstOrDefault(q => q.QTR == "3");
-                                    txtYear3.Text = nextQ2.Yr;
+                                    txtYear3.Text = nextQ2?.Yr;
                                     var nextQ3 = App.QuaterTargets.clsRetailers.FirstOrDefault(q => q.QTR == "4");
-                                    txtYear4.Text = nextQ3.Yr;
+                                    txtYear4.Text = nextQ3?.Yr;
                                     if (App.SelectedTarget == "GG")
                                     {
                                         txtCurrentTarget.Text = "Rs." + current.gold_growth;
-                                        txtQuarter2Target.Text = "Rs." + nextQ.gold_growth;
-                                        txtQuarter3Target.Text = "Rs." + nextQ2.gold_growth;
-                                        txtQuarter4Target.Text = "Rs." + nextQ3.gold_growth;
+                                        txtQuarter2Target.Text = "Rs." + nextQ?.gold_growth;
+                                        txtQuarter3Target.Text = "Rs." + nextQ2?.gold_growth;
+                                        txtQuarter4Target.Text = "Rs." + nextQ3?.gold_growth;
                                         txtTotalTarget.Text = "Rs." + App.QuaterTargets.TotalRow.gold_growth;
                                     }
                                     else if (App.SelectedTarget == "GS")
                                     {
                                         txtCurrentTarget.Text = "Rs." + current.gold_strech;
-                                        txtQuarter2Target.Text = "Rs." + nextQ.gold_strech;
-                                        txtQuarter3Target.Text = "Rs." + nextQ2.gold_strech;
-                                        txtQuarter4Target.Text = "Rs." + nextQ3.gold_strech;
+                                        txtQuarter2Target.Text = "Rs." + nextQ?.gold_strech;
+                                        txtQuarter3Target.Text = "Rs." + nextQ2?.gold_strech;
+                                        txtQuarter4Target.Text = "Rs." + nextQ3?.gold_strech;
                                         txtTotalTarget.Text = "Rs." + App.QuaterTargets.TotalRow.gold_strech;
                                     }
                                     else if (App.SelectedTarget == "PG")
                                     {
                                         txtCurrentTarget.Text = "Rs." + current.plat_growth;
-                                        txtQuarter2Target.Text = "Rs." + nextQ.plat_growth;
-                                        txtQuarter3Target.Text = "Rs." + nextQ2.plat_growth;
-                                        txtQuarter4Target.Text = "Rs." + nextQ3.plat_growth;
+                                        txtQuarter2Target.Text = "Rs." + nextQ?.plat_growth;
+                                        txtQuarter3Target.Text = "Rs." + nextQ2?.plat_growth;
+                                        txtQuarter4Target.Text = "Rs." + nextQ3?.plat_growth;
                                         txtTotalTarget.Text = "Rs." + App.QuaterTargets.TotalRow.plat_growth;
                                     }
                                     else if (App.SelectedTarget == "PS")
                                     {
                                         txtCurrentTarget.Text = "Rs." + current.plat_strech;
-                                        txtQuarter2Target.Text = "Rs." + nextQ.plat_strech;
+                                        txtQuarter2Target.Text = "Rs." + nextQ?.plat_strech;
                                         txtQuarter3Target.Text = "Rs." + nextQ2.plat_strech;
                                         txtQuarter4Target.Text = "Rs." + nextQ3.plat_strech;
                                         txtTotalTarget.Text = "Rs." + App.QuaterTargets.TotalRow.plat_strech;
