@@ -134,6 +134,8 @@ namespace FenraRen.Tests
             app.Do("tap buttonSubmit");
             Assert.Contains("Please enter a valid OTP", app.Screen());
             app.Do("answer OK");
+            // The OTP resets the account it was sent for, whatever the user name field holds now.
+            app.Do("type txtUserName 100004");
             app.Do("type txtOTP " + otp);
             app.Do("tap buttonSubmit");
             Assert.Contains("(frmResetForgetPasswd)", app.Screen());
@@ -147,6 +149,7 @@ namespace FenraRen.Tests
             app.Do("answer OK");
             Assert.Contains("(HomeView) ==", app.Screen());
             Assert.Equal("reset77", (string)Retailer(app, "100001")["PASSWORD"]);
+            Assert.Equal("pass123", (string)Retailer(app, "100004")["PASSWORD"]);
         }
 
         [Fact]

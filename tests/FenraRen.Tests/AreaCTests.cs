@@ -166,6 +166,10 @@ namespace FenraRen.Tests
             var rejected = new clsCommonDA().PROC_ADD_TO_CARTV2("100001", "E", "99999", "G101", "1", "0", "0", "x").Result[0];
             Assert.Equal("Insufficient points", rejected.REDEMPTION_HDR_ID);
             Assert.Empty(Lines(app, "C"));
+            // A balance of exactly the gift's 500 points covers it.
+            app.Db.Table("points_opening").Add(new JObject { ["RETAILER_CD"] = "100001", ["POINTS"] = 500 - Balance() });
+            app.Do("tap Add to Cart");
+            Assert.Contains("Total Points (1 Items):500", app.Screen());
         }
 
         [Fact]

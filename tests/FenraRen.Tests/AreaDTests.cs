@@ -244,13 +244,14 @@ namespace FenraRen.Tests
         [Fact]
         public void SubmitNewConsumerAssignsTheQRCodes()
         {
-            using var app = Open("My Consumers");
+            // An area whose name holds a '-' keeps it; the pincode is what follows the last '-'.
+            using var app = Open("My Consumers", db => db.Where("area_pincodes", "AreaCode", "A01").Single()["Area"] = "Shivaji Nagar-East");
             Do(app, "type txtMobile 9822000002", "tap Submit");
             Alert(app, "Please enter consumer name", "OK");
             Do(app, "type Enter Consumer Name Amit Kale", "type txtPincode", "row ItemsSearchListView 1", "type txtEnterQRCode 81001", "tap ADD Product", "tap Submit");
             Alert(app, "Data saved successfully", "OK");
             var consumer = app.Db.Where("consumers", "Mobile", "9822000002").Single();
-            Assert.Equal(new[] { "Amit Kale", "Shivaji Nagar", "411005", "A01" }, new[] { "Consumer_nm", "Consumer_area", "Consumer_pincode", "AreaCode" }.Select(f => (string)consumer[f]));
+            Assert.Equal(new[] { "Amit Kale", "Shivaji Nagar-East", "411005", "A01" }, new[] { "Consumer_nm", "Consumer_area", "Consumer_pincode", "AreaCode" }.Select(f => (string)consumer[f]));
             Assert.All(app.Db.Where("qr_units", "CASE_QR", "81001"), u => Assert.Equal((string)consumer["Consumer_id"], (string)u["CONSUMER_ID"]));
             Assert.Contains("HomeView", app.Screen());
         }

@@ -1,3 +1,4 @@
+using System.Globalization;
 using FenraRen.Host;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -272,6 +273,17 @@ namespace FenraRen.Tests
             var screen = app.Screen();
             Assert.Contains("WO1003/01-Dec-2026", screen);
             Assert.DoesNotContain("WO1001", screen);
+            // On a phone set to French, the list and the open order still count down to the SLA date.
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("fr-FR");
+            try
+            {
+                Do(app, "pick statusPicker All", "wait");
+                Assert.Matches(@"\d\d:\d\d:\d\d:\d\d", app.Screen());
+                Do(app, "row OrderListView 1", "wait");
+                Assert.Matches(@"\d\d:\d\d:\d\d:\d\d", app.Screen());
+            }
+            finally { CultureInfo.CurrentCulture = culture; }
         }
 
         [Fact]
