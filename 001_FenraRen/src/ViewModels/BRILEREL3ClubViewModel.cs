@@ -57,6 +57,7 @@ namespace FenraRen.ViewModels
             }
             catch (Exception)
             {
+                Acr.UserDialogs.UserDialogs.Instance.Alert("Unable to load targets. Please try again.");
             }
          
         }
