@@ -193,6 +193,7 @@ namespace FenraRen.ViewModels
             }
             catch (Exception)
             {
+                Acr.UserDialogs.UserDialogs.Instance.Alert("Unable to load cities.");
             }
         }
 
@@ -234,6 +235,7 @@ namespace FenraRen.ViewModels
             }
             catch (Exception)
             {
+                Acr.UserDialogs.UserDialogs.Instance.Alert("Unable to load areas.");
             }
         }
 
@@ -282,6 +284,7 @@ namespace FenraRen.ViewModels
             }
             catch (Exception)
             {
+                Acr.UserDialogs.UserDialogs.Instance.Alert("Unable to load pincodes.");
             }
         }
 
@@ -323,6 +326,7 @@ namespace FenraRen.ViewModels
             }
             catch (Exception)
             {
+                Acr.UserDialogs.UserDialogs.Instance.Alert("Unable to load the address details.");
             }
         }
         #endregion
