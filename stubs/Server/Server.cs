@@ -110,7 +110,7 @@ namespace StandInServer
             };
             Current = api.Db;
             Api.MapFiles(app, api.Db);
-            AreaA.Map(api); AreaB.Map(api); AreaC.Map(api); AreaD.Map(api); AreaE.Map(api); AreaF.Map(api); AreaG.Map(api);
+            SignInCalls.Map(api); HomeClubCalls.Map(api); RewardsCalls.Map(api); KycConsumersCalls.Map(api); ServiceSurveyCalls.Map(api); SalesOrdersCalls.Map(api); SchemesCalls.Map(api);
             app.StartAsync().GetAwaiter().GetResult();
             return app;
         }

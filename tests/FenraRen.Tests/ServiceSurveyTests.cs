@@ -7,10 +7,10 @@ using Xunit;
 
 namespace FenraRen.Tests
 {
-    /// <summary>Area E: service requests, complaint tracking, the satisfaction survey, product videos.</summary>
-    public class AreaETests
+    /// <summary>service requests, complaint tracking, the satisfaction survey, product videos.</summary>
+    public class ServiceSurveyTests
     {
-        static readonly string Photo = Path.Combine(Path.GetTempPath(), "fenraren-ae-photo.png");
+        static readonly string Photo = Path.Combine(Path.GetTempPath(), "fenraren-service-photo.png");
 
         static AppDriver Start(Action<StandInServer.Db> seed = null, string screen = "New Service Request")
         {

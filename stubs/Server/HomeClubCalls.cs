@@ -1,5 +1,5 @@
-// Stand-in server: the calls of area B, home dashboard start-up prompts, annual club and quarter targets, bonus
-// multiplier tables, the weekly points of the running cycle (see ../shared/gaps/area-B.md section 3).
+// Stand-in server: the calls for home dashboard start-up prompts, annual club and quarter targets, bonus
+// multiplier tables, the weekly points of the running cycle.
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
 using Newtonsoft.Json.Linq;
@@ -7,7 +7,7 @@ using static StandInServer.Api;
 
 namespace StandInServer
 {
-    public static class AreaB
+    public static class HomeClubCalls
     {
 
         /// <summary>The financial-year quarter (1 = Apr-Jun ... 4 = Jan-Mar) of the date.</summary>
@@ -135,7 +135,7 @@ namespace StandInServer
                     CYCLE_ID = DateTime.Today.AddDays(-27).ToString("yyyyMMdd"), cycle_start_dt = DateTime.Today.AddDays(-27).ToString("dd-MMM-yyyy"),
                     cycle_end_dt = DateTime.Today.ToString("dd-MMM-yyyy"), Pts_up_to_dt = bought.Sum(p => Math.Floor(Num(p["VALUE"]) / 100)).ToString(),
                     sls_value = bought.Sum(p => Num(p["VALUE"])).ToString(), BRILERELSalesValues = db.Where("cycle_purchases", "RETAILER_CD", ret).Sum(p => Num(p["VALUE"])).ToString(),
-                    PurCurrQtr = db.Where("cycle_purchases", "RETAILER_CD", ret).Where(AreaC.InQuarter).Sum(p => Num(p["VALUE"])).ToString()
+                    PurCurrQtr = db.Where("cycle_purchases", "RETAILER_CD", ret).Where(RewardsCalls.InQuarter).Sum(p => Num(p["VALUE"])).ToString()
                 } });
             });
 

@@ -1,5 +1,4 @@
-// Stand-in server: the calls of area G, schemes and their acceptance, NPG schemes, progress card, new launches, MR schemes
-// (see ../shared/gaps/area-G.md section 3).
+// Stand-in server: the calls for schemes and their acceptance, NPG schemes, progress card, new launches, MR schemes.
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
 using Newtonsoft.Json.Linq;
@@ -7,7 +6,7 @@ using static StandInServer.Api;
 
 namespace StandInServer
 {
-    public static class AreaG
+    public static class SchemesCalls
     {
         /// <summary>The quarter that holds the date, e.g. "Q3-2026" for 2026-08-15, with its first and last day.</summary>
         static (string id, DateTime start, DateTime end) Quarter(DateTime day)

@@ -1,5 +1,5 @@
-// Stand-in server: the calls of area F (see ../shared/gaps/area-F.md section 3): distributor sales orders (DSO service),
-// price list, ledger, sub-stockiest stock and collections, inactive-retailer letter, omni-channel declaration and web orders.
+// Stand-in server: the calls for distributor sales orders (DSO service), price list, ledger, sub-stockiest stock and
+// collections, inactive-retailer letter, omni-channel declaration and web orders.
 using System.Globalization;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
@@ -7,7 +7,7 @@ using Newtonsoft.Json.Linq;
 
 namespace StandInServer
 {
-    public static class AreaF
+    public static class SalesOrdersCalls
     {
         static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
         static DateTime Day(string s) => DateTime.ParseExact(s, "dd-MMM-yyyy", Inv);
@@ -186,7 +186,7 @@ namespace StandInServer
                 return Api.Json("Success");
             });
 
-            // Inactive-retailer letter (the letters are area A's table; area B tells whether one is unread): Done marks it read.
+            // Inactive-retailer letter (the letters are SignInCalls' table; HomeClubCalls tells whether one is unread): Done marks it read.
             JObject Letter(string ret) => db.Where("inactive_letters", "RETAILER_CD", ret).LastOrDefault();
             api.Svc.MapGet("/SaveInactiveRetDraftDetail/{ret}", (string ret) =>
             {

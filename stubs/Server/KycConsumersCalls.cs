@@ -1,5 +1,4 @@
-// Stand-in server: the calls of area D, retailer KYC and address change, My Consumers and QR codes
-// (see ../shared/gaps/area-D.md section 3).
+// Stand-in server: the calls for retailer KYC and address change, My Consumers and QR codes.
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
 using Newtonsoft.Json.Linq;
@@ -7,7 +6,7 @@ using System.Xml.Linq;
 
 namespace StandInServer
 {
-    public static class AreaD
+    public static class KycConsumersCalls
     {
         public static void Map(Api api)
         {

@@ -5,8 +5,8 @@ using Xunit;
 
 namespace FenraRen.Tests
 {
-    /// <summary>Area A: start, sign-in, passwords and OTPs, side menu, sign-out, back, notifications, contacts, PAN/GSTIN.</summary>
-    public class AreaATests
+    /// <summary>start, sign-in, passwords and OTPs, side menu, sign-out, back, notifications, contacts, PAN/GSTIN.</summary>
+    public class SignInTests
     {
         static JObject Retailer(AppDriver app, string code) => app.Db.Retailer(code);
 
@@ -245,7 +245,7 @@ namespace FenraRen.Tests
         [Fact]
         public void SignOutClearsTheRetailer()
         {
-            var dir = Path.Combine(Path.GetTempPath(), "fenraren-a-" + Guid.NewGuid().ToString("N"));
+            var dir = Path.Combine(Path.GetTempPath(), "fenraren-signin-" + Guid.NewGuid().ToString("N"));
             try
             {
                 using (var app = AppDriver.Start(dataDir: dir))

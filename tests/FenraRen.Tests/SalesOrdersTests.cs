@@ -5,10 +5,10 @@ using Xunit;
 
 namespace FenraRen.Tests
 {
-    /// <summary>Area F: distributor sales orders, price list, ledger, sub-stockiest reports and stock, inactive letter, omni channel.</summary>
-    public class AreaFTests
+    /// <summary>distributor sales orders, price list, ledger, sub-stockiest reports and stock, inactive letter, omni channel.</summary>
+    public class SalesOrdersTests
     {
-        static readonly string Invoice = Path.Combine(Path.GetTempPath(), "fenraren-af-invoice.pdf");
+        static readonly string Invoice = Path.Combine(Path.GetTempPath(), "fenraren-orders-invoice.pdf");
 
         /// <summary>Signs in; a sub-stockiest (100003) first reads its inactive-retailer letter; then opens a menu entry.</summary>
         static AppDriver Start(string retailer = "100001", string menu = null, Action<StandInServer.Db> seed = null, string platform = "Android")
@@ -25,7 +25,7 @@ namespace FenraRen.Tests
         /// <summary>Opens the page that the retailer's notification names (LedgerDetailPage has no other opener; the omni pages no menu entry).</summary>
         internal static void OpenFromNotification(AppDriver app, string page)
         {
-            var rows = app.Db.Where("notifications", "Obritia_retailer_cd", "100001").ToList();
+            var rows = app.Db.Where("notifications", "Obritia_retailer_cd", "100001").OrderBy(n => int.Parse((string)n["Notification_Id"])).ToList();
             Do(app, "menu", "tap My Notifications", "row itemListview " + (rows.FindIndex(n => (string)n["App_Navigation"] == "FenraRen.Views." + page) + 1));
         }
 

@@ -5,8 +5,8 @@ using Xunit;
 
 namespace FenraRen.Tests
 {
-    /// <summary>Area C: gift catalogue, cart and redemption, tracking, earned points, weekly update, catalogues, focused products.</summary>
-    public class AreaCTests
+    /// <summary>gift catalogue, cart and redemption, tracking, earned points, weekly update, catalogues, focused products.</summary>
+    public class RewardsTests
     {
         /// <summary>Signed in as 100001 on the seed changed by seed, the popups of Home closed, then the given commands.</summary>
         static AppDriver Open(Action<StandInServer.Db> seed, string platform, params string[] commands)

@@ -1,5 +1,4 @@
-// Stand-in server: the calls of area E, service requests and complaints, the satisfaction survey, product videos
-// (see ../shared/gaps/area-E.md section 3).
+// Stand-in server: the calls for service requests and complaints, the satisfaction survey, product videos.
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
 using Newtonsoft.Json;
@@ -7,7 +6,7 @@ using Newtonsoft.Json.Linq;
 
 namespace StandInServer
 {
-    public static class AreaE
+    public static class ServiceSurveyCalls
     {
         static IResult Error(int status, string message) => Results.Content(message, "text/plain", null, status);
         static IResult SrResponse(int status, string message) => Api.Json(new { StatusCode = status, ResponseMessage = message });

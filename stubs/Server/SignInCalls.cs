@@ -1,5 +1,4 @@
-// Stand-in server: the calls of area A, sign-in, passwords and OTPs, menu flags, notifications, contacts, PAN/GSTIN
-// (see ../shared/gaps/area-A.md section 3).
+// Stand-in server: the calls for sign-in, passwords and OTPs, menu flags, notifications, contacts, PAN/GSTIN.
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
 using Newtonsoft.Json.Linq;
@@ -7,7 +6,7 @@ using System.Text.RegularExpressions;
 
 namespace StandInServer
 {
-    public static class AreaA
+    public static class SignInCalls
     {
         public static void Map(Api api)
         {
@@ -86,7 +85,9 @@ namespace StandInServer
             api.Svc.MapGet("/GET_DIWALI_DHAMAKA_DETAILS/{ret}", (string ret) =>
                 Api.Json((object)db.Where("diwali_offers", "RETAILER_CD", ret).FirstOrDefault() ?? new { FLAG = "N", URL = "", PIN = "" }));
 
-            api.Svc.MapGet("/Get_Notification_List/{ret}", (string ret) => Api.Json(db.Where("notifications", "Obritia_retailer_cd", ret).ToList()));
+            // The seed files each hold some notifications; they are listed in the order of their ids.
+            api.Svc.MapGet("/Get_Notification_List/{ret}", (string ret) =>
+                Api.Json(db.Where("notifications", "Obritia_retailer_cd", ret).OrderBy(n => int.Parse((string)n["Notification_Id"])).ToList()));
             api.Svc.MapGet("/Update_BRILEREL_Notify_Status/{id}", (string id) =>
             {
                 var n = db.Where("notifications", "Notification_Id", id).FirstOrDefault();

@@ -4,8 +4,8 @@ using Xunit;
 
 namespace FenraRen.Tests
 {
-    /// <summary>Area G: NPG scheme documents, progress card, new launches, current-cycle schemes, scheme acceptance, MR scheme report.</summary>
-    public class AreaGTests
+    /// <summary>NPG scheme documents, progress card, new launches, current-cycle schemes, scheme acceptance, MR scheme report.</summary>
+    public class SchemesTests
     {
         /// <summary>Signs in as 100001 (100007 with a scheme policy pending acceptance) and opens the side-menu entry (the NPG entries
         /// show on iOS) or the notification with that text.</summary>

@@ -5,11 +5,11 @@ using Xunit;
 
 namespace FenraRen.Tests
 {
-    /// <summary>Area D: retailer KYC and address change, My Consumers and their QR codes.</summary>
-    public class AreaDTests
+    /// <summary>retailer KYC and address change, My Consumers and their QR codes.</summary>
+    public class KycConsumersTests
     {
-        static readonly string Photo = Path.Combine(Path.GetTempPath(), "fenraren-ad-shop.png");
-        static readonly string Pdf = Path.Combine(Path.GetTempPath(), "fenraren-ad-bill.pdf");
+        static readonly string Photo = Path.Combine(Path.GetTempPath(), "fenraren-kyc-shop.png");
+        static readonly string Pdf = Path.Combine(Path.GetTempPath(), "fenraren-kyc-bill.pdf");
         static readonly string Year = DateTime.Now.Year.ToString();
 
         /// <summary>Signed in as 100001 at a shop in Pune, the popups of Home closed, on the menu page asked for.</summary>

@@ -7,8 +7,8 @@ using Xunit;
 
 namespace FenraRen.Tests
 {
-    /// <summary>Area B: home dashboard, start-up prompts, annual club and targets, bonus tables, weekly points, Diwali offer.</summary>
-    public class AreaBTests
+    /// <summary>home dashboard, start-up prompts, annual club and targets, bonus tables, weekly points, Diwali offer.</summary>
+    public class HomeClubTests
     {
         /// <summary>Starts with the seed changed by <paramref name="seed"/> and signs in as <paramref name="retailer"/>: 100001 (Home, Gold club,
         /// target GS), or one with no club chosen yet: 100004 (Platinum), 100005 (Gold), 100006 (Silver, invited to the appliances offer).</summary>
@@ -226,7 +226,7 @@ namespace FenraRen.Tests
         public void WeeklyPointsForCpAndMr()
         {
             using var app = Home();
-            AreaFTests.OpenFromNotification(app, "LedgerDetailPage");
+            SalesOrdersTests.OpenFromNotification(app, "LedgerDetailPage");
             app.Do("tap WEEKLY UPDATE");
             var screen = app.Screen();
             Assert.Contains("Earned Points: 160", screen);

@@ -1,5 +1,5 @@
-// Stand-in server: the calls of area C, rewards catalogue, cart and gift redemption, earned points, weekly update,
-// product catalogues and focused products (see ../shared/gaps/area-C.md section 3).
+// Stand-in server: the calls for rewards catalogue, cart and gift redemption, earned points, weekly update,
+// product catalogues and focused products.
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
 using Newtonsoft.Json.Linq;
@@ -7,11 +7,11 @@ using static StandInServer.Api;
 
 namespace StandInServer
 {
-    public static class AreaC
+    public static class RewardsCalls
     {
         static string Date(DateTime d) => d.ToString("dd-MMM-yyyy");
         /// <summary>Whether a purchase (DAYS_AGO) falls in the current financial-year quarter.</summary>
-        public static bool InQuarter(JObject p) => (int)p["DAYS_AGO"] < 92 && AreaB.FyQuarter(DateTime.Today.AddDays(-(int)p["DAYS_AGO"])) == AreaB.FyQuarter(DateTime.Today);
+        public static bool InQuarter(JObject p) => (int)p["DAYS_AGO"] < 92 && HomeClubCalls.FyQuarter(DateTime.Today.AddDays(-(int)p["DAYS_AGO"])) == HomeClubCalls.FyQuarter(DateTime.Today);
 
         public static void Map(Api api)
         {
@@ -32,7 +32,7 @@ namespace StandInServer
             void History(string hdr, string status, string remarks) =>
                 db.Table("redemption_history").Add(new JObject { ["REDEMPTION_HDR_ID"] = hdr, ["Histdate"] = Date(DateTime.Today), ["status"] = status, ["ReMarks"] = remarks });
 
-            // The running cycle is the 28 days ending today (as in area B); cycle k holds the purchases of DAYS_AGO 28k..28k+27.
+            // The running cycle is the 28 days ending today (as in HomeClubCalls); cycle k holds the purchases of DAYS_AGO 28k..28k+27.
             DateTime Start(int k) => DateTime.Today.AddDays(-28 * k - 27);
             int CycleOf(string id) => Enumerable.Range(0, 60).FirstOrDefault(k => Start(k).ToString("yyyyMMdd") == id, -1);
             List<JObject> Bought(string ret, int k, string dvsn) => db.Where("cycle_purchases", "RETAILER_CD", ret)
@@ -48,7 +48,7 @@ namespace StandInServer
                 var bought = Bought(ret, k, dvsn);
                 decimal basic = bought.Sum(p => Math.Floor(Num(p["VALUE"]) / 100));
                 int skus = bought.Select(p => (string)p["ITM_CD"]).Distinct().Count(), days = bought.Select(p => (int)p["DAYS_AGO"]).Distinct().Count();
-                string rangePer = AreaB.Bonus(ret, "RANGE", skus), frqPer = AreaB.Bonus(ret, "FREQUENCY", days);
+                string rangePer = HomeClubCalls.Bonus(ret, "RANGE", skus), frqPer = HomeClubCalls.Bonus(ret, "FREQUENCY", days);
                 decimal extra = Math.Floor(basic * Num(rangePer.TrimEnd('%')) / 100), frq = Math.Floor(basic * Num(frqPer.TrimEnd('%')) / 100);
                 return (bought.Sum(p => Num(p["VALUE"])), basic, skus, days, rangePer, frqPer, extra, frq, basic + extra + frq + Credits(ret, k, dvsn).Sum(c => Num(c["POINTS"])));
             }
@@ -259,9 +259,9 @@ namespace StandInServer
             });
 
             // Weekly update of the running cycle, over all divisions.
-            api.Svc.MapGet("/Getrunning_cycle_dtl/{ret}", (string ret) => AreaB.CycleDetail(ret, null));
+            api.Svc.MapGet("/Getrunning_cycle_dtl/{ret}", (string ret) => HomeClubCalls.CycleDetail(ret, null));
             api.Svc.MapGet("/getCurrCycleSKUDtl/{ret}", (string ret) =>
-                Api.Json(AreaB.CyclePurchases(db, ret).GroupBy(p => (string)p["ITM_CD"]).Select(g => new { COL1 = g.Key, COL2 = (string)g.First()["ITM_NM"] }).ToList()));
+                Api.Json(HomeClubCalls.CyclePurchases(db, ret).GroupBy(p => (string)p["ITM_CD"]).Select(g => new { COL1 = g.Key, COL2 = (string)g.First()["ITM_NM"] }).ToList()));
             api.Svc.MapGet("/getCurrQtrCycleSKUDtl/{ret}", (string ret) =>
                 Api.Json(db.Where("cycle_purchases", "RETAILER_CD", ret).Where(InQuarter).GroupBy(p => (string)p["ITM_CD"])
                     .Select((g, i) => new { COL1 = (i + 1).ToString(), COL2 = g.Key, COL3 = (string)g.First()["ITM_NM"] }).ToList()));
