@@ -31,13 +31,13 @@ namespace FenraRen
                 NavigationPage.SetHasNavigationBar(this, false);
 
                 var f_gestureRecognizer = new TapGestureRecognizer();
-                f_gestureRecognizer.Tapped += Tgr_Tapped;
+                f_gestureRecognizer.Tapped += ForgetPassword_Tapped;
                 lblForgetPw.GestureRecognizers.Add(f_gestureRecognizer);
                 lblForgetPw.TextColor = Color.FromHex("#0075BE");
 
 
                 var f_u_gestureRecognizer = new TapGestureRecognizer();
-                f_u_gestureRecognizer.Tapped += Tgrt_Tapped;
+                f_u_gestureRecognizer.Tapped += ForgetUserName_Tapped;
                 lblForgetUnPw.GestureRecognizers.Add(f_u_gestureRecognizer);
                 lblForgetUnPw.TextColor = Color.FromHex("#0075BE");
 
@@ -95,7 +95,7 @@ namespace FenraRen
         }
 
 
-        private async void Tgrt_Tapped(object sender, EventArgs e)
+        private async void ForgetUserName_Tapped(object sender, EventArgs e)
         {
             Analytics.TrackEvent("Tgrt_Tapped");
 
@@ -111,7 +111,7 @@ namespace FenraRen
                 }
             }
         }
-        private async void Tgr_Tapped(object sender, EventArgs e)
+        private async void ForgetPassword_Tapped(object sender, EventArgs e)
         {
             Analytics.TrackEvent("Tgr_Tapped");
 

@@ -131,7 +131,7 @@ namespace FenraRen
                 HeightRequest = 50,
                 CommandParameter = objBRILEREL_gift_master.ITM_CD + "$" + objBRILEREL_gift_master.POINTS + "$" + objBRILEREL_gift_master.TNC  + "$" + objBRILEREL_gift_master.TNCDetails,
             };
-            button.Clicked += Bt_Clicked;
+            button.Clicked += ViewGift_Clicked;
             grdView.Children.Add(cachedImage, 1, 0);
             CustomLabel lblProduct = new CustomLabel()
             {
@@ -274,7 +274,7 @@ namespace FenraRen
             }
         }
 
-        async void Bt_Clicked(object sender, EventArgs e)
+        async void ViewGift_Clicked(object sender, EventArgs e)
         {
             try
             {

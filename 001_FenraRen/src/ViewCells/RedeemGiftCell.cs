@@ -60,7 +60,7 @@ namespace FenraRen.ViewCells
             };
 
             btn.SetBinding(Button.CommandParameterProperty, new Binding("."));
-            btn.Clicked += Bt_Clicked;
+            btn.Clicked += ViewGift_Clicked;
 
 
             stkImage.Children.Add(imgPL);
@@ -105,7 +105,7 @@ namespace FenraRen.ViewCells
 
         }
 
-        async void Bt_Clicked(object sender, EventArgs e)
+        async void ViewGift_Clicked(object sender, EventArgs e)
         {
             try
             {

@@ -61,14 +61,14 @@ namespace FenraRen.Views
 						Text = AppResources.ResourceManager.GetString("Pleasecheckyourinternetconnection", cultureInfo),
 						HorizontalTextAlignment = TextAlignment.Center
 					};
-					Button rety = new Button()
+					Button retryButton = new Button()
 					{
 
 						Text = AppResources.ResourceManager.GetString("Retry", cultureInfo)
 					};
-					rety.Clicked += BtnRetry_Clicked;
+					retryButton.Clicked += BtnRetry_Clicked;
 
-					stakMaindisplay.Children.Add(rety);
+					stakMaindisplay.Children.Add(retryButton);
 
 					stakMaindisplay.Children.Add(lbl);
 					Content = stakMaindisplay;
@@ -137,7 +137,7 @@ namespace FenraRen.Views
             };
 
             TapGestureRecognizer tapGestureRecognizer = new TapGestureRecognizer();
-            tapGestureRecognizer.Tapped += Tapped_Tapped;
+            tapGestureRecognizer.Tapped += SchemeHeader_Tapped;
 
             if (schemeList != null && schemeList.Count > 0)
             {
@@ -277,7 +277,7 @@ namespace FenraRen.Views
             return mainGrid;
         }
 
-        private void Tapped_Tapped(object sender, EventArgs e)
+        private void SchemeHeader_Tapped(object sender, EventArgs e)
         {
             Grid schemeGrid = sender as Grid;
 

@@ -53,9 +53,9 @@ namespace FenraRen.Views
         protected override async void OnAppearing()
         {
             base.OnAppearing();
-            await getdate();
+            await LoadPriceList();
         }
-        public async Task getdate()
+        public async Task LoadPriceList()
         {
             // The view model comes from BindingContext, which the XAML sets to a
             // frmPriceListViewModel.
