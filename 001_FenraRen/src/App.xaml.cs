@@ -59,7 +59,7 @@ namespace FenraRen
         /// Assigned once in the constructor from CrossDeviceInfo.Current.
         /// </summary>
         public static IDeviceInfo DeviceDetail;
-        public static MasterNavigationPage temp_masterPage;
+        public static MasterNavigationPage CurrentDetailPage;
         public static bool IsLocationEnabled = false;
         /// <summary>
         /// Has no initializer and stays null until a retailer record is assigned.

@@ -24,19 +24,19 @@ namespace FenraRen
             veticalLayout.Children.Add(lblHeader);
 
 
-            Label lblght = new Label();
-            AbsoluteLayout.SetLayoutBounds(lblght, new Rectangle(100, 32, 250, 30));
-            lblght.SetBinding(Label.TextProperty, new Binding("ITM_DESC"));
-            lblght.Style = (Style)Application.Current.Resources["MediumLabel"];
-            veticalLayout.Children.Add(lblght);
-            Label lblthickness = new Label();
+            Label lblItemDesc = new Label();
+            AbsoluteLayout.SetLayoutBounds(lblItemDesc, new Rectangle(100, 32, 250, 30));
+            lblItemDesc.SetBinding(Label.TextProperty, new Binding("ITM_DESC"));
+            lblItemDesc.Style = (Style)Application.Current.Resources["MediumLabel"];
+            veticalLayout.Children.Add(lblItemDesc);
+            Label lblTotalPoints = new Label();
 
-            AbsoluteLayout.SetLayoutBounds(lblthickness, new Rectangle(100, 60, 300, 30));
+            AbsoluteLayout.SetLayoutBounds(lblTotalPoints, new Rectangle(100, 60, 300, 30));
 
-            lblthickness.SetBinding(Label.TextProperty, new Binding("TOTAL_PT", stringFormat: " {0} Points"));
-            lblthickness.Style = (Style)Application.Current.Resources["MediumLabel"];
+            lblTotalPoints.SetBinding(Label.TextProperty, new Binding("TOTAL_PT", stringFormat: " {0} Points"));
+            lblTotalPoints.Style = (Style)Application.Current.Resources["MediumLabel"];
 
-            veticalLayout.Children.Add(lblthickness);
+            veticalLayout.Children.Add(lblTotalPoints);
 
             var btndelete = new Button
             {

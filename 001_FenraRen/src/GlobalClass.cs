@@ -44,7 +44,7 @@ namespace FenraRen
         /// ConsumerID is also a string, defaulting to "0" rather than empty.
         /// </summary>
         public static string ConsumerID = "0";
-        public static string tempRetCd = "";
+        public static string PasswordChangeRetailerCode = "";
         public static string deviceType = "M";         //M- MOBILE, T- TABLET
         public static string AreaCode = "";
     }

@@ -39,30 +39,30 @@ namespace FenraRen
 
                     if (result.ToString() != (Device.RuntimePlatform == Device.Android ? VersionTracking.CurrentVersion : VersionTracking.CurrentVersion + "." + VersionTracking.CurrentBuild)) // Version of Mobile
                     {
-                        string messageV = string.Empty;
-                        string linkB = string.Empty;
+                        string updateMessage = string.Empty;
+                        string storeUrl = string.Empty;
 
                         switch (Device.RuntimePlatform)
                         {
                             case Device.Android:
-                                messageV = "Latest version is " + result + ", Please Update from Play Store";
-                                linkB = "https://play.google.com/store/apps/details?id=com.example.retailerapp";
+                                updateMessage = "Latest version is " + result + ", Please Update from Play Store";
+                                storeUrl = "https://play.google.com/store/apps/details?id=com.example.retailerapp";
 
                                 break;
 
                             case Device.iOS:
-                                messageV = "Latest version is " + result + ", Please Update from App Store";
-                                linkB = "https://itunes.apple.com/us/app/retailer-app/id0000000000?ls=1&mt=8";
+                                updateMessage = "Latest version is " + result + ", Please Update from App Store";
+                                storeUrl = "https://itunes.apple.com/us/app/retailer-app/id0000000000?ls=1&mt=8";
                                 break;
 
                             default:
                                 break;
                         }
 
-                        alertConfig.Message = messageV;
+                        alertConfig.Message = updateMessage;
                         alertConfig.OnAction = () =>
                         {
-                            Device.OpenUri(new Uri(linkB));
+                            Device.OpenUri(new Uri(storeUrl));
                         };
 
                         UserDialogs.Instance.Alert(alertConfig);

@@ -253,7 +253,7 @@ namespace FenraRen
                 });
                 MessagingCenter.Subscribe<string>(this, "PopupClosed", async (value) =>
                 {
-                    if (App.temp_masterPage?.RootPage != this)
+                    if (App.CurrentDetailPage?.RootPage != this)
                         return;
                     await PopupNavigation.Instance.PopAllAsync();
 

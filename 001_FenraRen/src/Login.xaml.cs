@@ -197,7 +197,7 @@ namespace FenraRen
                                         {"End Time",DateTime.Now.ToString("MM/dd/yyyy HH:mm:ss") }
                                     });
 
-                                    GlobalClass.tempRetCd = newLoginDetails.Obritia_retailer_cd.ToString();
+                                    GlobalClass.PasswordChangeRetailerCode = newLoginDetails.Obritia_retailer_cd.ToString();
                                     await Navigation.PushAsync(new frmChangePassword());
                                 }
                                 else

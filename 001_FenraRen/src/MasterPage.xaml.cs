@@ -33,7 +33,7 @@ namespace FenraRen
             Pages.Add((int)MenuPage.MenuItemType.Dashboard, new Controls.MasterNavigationPage(new HomeView()));
             Detail = Pages[(int)MenuPage.MenuItemType.Dashboard];
 
-            App.temp_masterPage = Detail as MasterNavigationPage;
+            App.CurrentDetailPage = Detail as MasterNavigationPage;
             InvalidateMeasure();
         }
         public async Task NavigateAsync(int id)
@@ -181,7 +181,7 @@ namespace FenraRen
 
 
 
-            App.temp_masterPage = Detail as MasterNavigationPage;
+            App.CurrentDetailPage = Detail as MasterNavigationPage;
 
             Detail = newPage;
 
@@ -209,7 +209,7 @@ namespace FenraRen
             var mc = Detail as MasterNavigationPage;
             if (mc == null)
                 return base.OnBackButtonPressed();
-            App.temp_masterPage = mc;
+            App.CurrentDetailPage = mc;
 
             if (mc.Navigation.NavigationStack.Count > 1)
             {

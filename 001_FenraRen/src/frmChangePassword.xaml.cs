@@ -64,7 +64,7 @@ namespace FenraRen
 
                     if (Connectivity.NetworkAccess == NetworkAccess.Internet)
                     {
-                        LoginDtl = await objCommonDA.GET_AUTHENTICATE_RETAILER(Convert.ToString(GlobalClass.tempRetCd), txtPasswd.Text);
+                        LoginDtl = await objCommonDA.GET_AUTHENTICATE_RETAILER(GlobalClass.PasswordChangeRetailerCode, txtPasswd.Text);
                     }
                     else
                     {
@@ -94,7 +94,7 @@ namespace FenraRen
                         clsAuthenticate_Retailer objRetailer = new clsAuthenticate_Retailer();
                         if (Connectivity.NetworkAccess == NetworkAccess.Internet)
                         {
-                            await objCommonDA.ResetPasswd(Convert.ToString(GlobalClass.tempRetCd), txtConfirmPasswd.Text);
+                            await objCommonDA.ResetPasswd(GlobalClass.PasswordChangeRetailerCode, txtConfirmPasswd.Text);
                         }
                         else
                         {
@@ -119,7 +119,7 @@ namespace FenraRen
             catch (Exception ex)
             {
                 ErrorHandle objerrorhandle = new ErrorHandle();
-                objerrorhandle.addError(ex.Source, ex.Message, "Error in Change Password btnChangePw_Clicked Method", ex.HResult, null, Convert.ToString(GlobalClass.tempRetCd), "I");
+                objerrorhandle.addError(ex.Source, ex.Message, "Error in Change Password btnChangePw_Clicked Method", ex.HResult, null, GlobalClass.PasswordChangeRetailerCode, "I");
             }
             finally
             {

@@ -63,7 +63,7 @@ namespace FenraRen
                             Padding= 0
                         };
 
-                        Label retailer_code = new Label
+                        Label lblRetailer = new Label
                         {
                             Text = FenraRen.Resx.AppResources.ResourceManager.GetString("RetailerName", new System.Globalization.CultureInfo(App.LanguagePreference)) + GlobalClass.Retailer_name + " (" + GlobalClass.Retailer_code + ")",
                             Margin = new Thickness(5),
@@ -74,7 +74,7 @@ namespace FenraRen
                             LineBreakMode = LineBreakMode.WordWrap
                         };
                         StackLayout sretailerName = new StackLayout { VerticalOptions = LayoutOptions.Start, HeightRequest = 25 };
-                        sretailerName.Children.Add(retailer_code);
+                        sretailerName.Children.Add(lblRetailer);
                         s.Children.Add(sretailerName);
 
                         StackLayout sCurruntCycleDetl = new StackLayout();

@@ -7,7 +7,7 @@ namespace FenraRen.ViewCells
         public CurrQtrSKUCell()
         {
 
-            Label txt, qty, stk;
+            Label txt, qty, col3Label;
 
             txt = new Label();
             txt.SetBinding(Label.TextProperty, new Binding("COL1"));
@@ -24,12 +24,12 @@ namespace FenraRen.ViewCells
             qty.HorizontalTextAlignment = TextAlignment.Start;
 
 
-            stk = new Label();
-            stk.VerticalOptions = LayoutOptions.Start;
-            stk.SetBinding(Label.TextProperty, new Binding("COL3"));
-            stk.TextColor = Color.Black;
-            stk.FontSize = Device.GetNamedSize(NamedSize.Micro, this);
-            stk.HorizontalTextAlignment = TextAlignment.Start;
+            col3Label = new Label();
+            col3Label.VerticalOptions = LayoutOptions.Start;
+            col3Label.SetBinding(Label.TextProperty, new Binding("COL3"));
+            col3Label.TextColor = Color.Black;
+            col3Label.FontSize = Device.GetNamedSize(NamedSize.Micro, this);
+            col3Label.HorizontalTextAlignment = TextAlignment.Start;
 
 
             Grid grdQtrSKU = new Grid
@@ -54,7 +54,7 @@ namespace FenraRen.ViewCells
 
             grdQtrSKU.Children.Add(txt, 0, 0);
             grdQtrSKU.Children.Add(qty, 1, 0);
-            grdQtrSKU.Children.Add(stk, 2, 0);
+            grdQtrSKU.Children.Add(col3Label, 2, 0);
 
             View = grdQtrSKU;
         }

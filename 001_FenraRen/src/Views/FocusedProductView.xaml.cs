@@ -17,8 +17,8 @@ namespace FenraRen.Views
         ListView listview;
         ErrorHandle objerror = new ErrorHandle();
         clsCommonDA clsCommon = new clsCommonDA();
-        ObservableCollection<clsFocused_product> vm1 = new ObservableCollection<clsFocused_product>();
-        List<clsFocused_product> FocusedProductList1 = new List<clsFocused_product>();
+        ObservableCollection<clsFocused_product> focusedProducts = new ObservableCollection<clsFocused_product>();
+        List<clsFocused_product> allFocusedProducts = new List<clsFocused_product>();
     public FocusedProductView()
         {
             try
@@ -95,12 +95,12 @@ namespace FenraRen.Views
         {
             var txtSearch = (SearchBar)sender;
 
-            if (FocusedProductList1 == null)
+            if (allFocusedProducts == null)
             {
                 return;
             }
             
-            listview.ItemsSource = FocusedProductList1.Where(x => x.Itm_cd.ToLower().Contains(txtSearch.Text.Trim().ToLower()) || x.Itm_nm.ToLower().Contains(txtSearch.Text.Trim().ToLower()));
+            listview.ItemsSource = allFocusedProducts.Where(x => x.Itm_cd.ToLower().Contains(txtSearch.Text.Trim().ToLower()) || x.Itm_nm.ToLower().Contains(txtSearch.Text.Trim().ToLower()));
         }
 
         public void FilterLocations(string filter)
@@ -110,12 +110,12 @@ namespace FenraRen.Views
                 this.listview.BeginRefresh();
                 if (string.IsNullOrWhiteSpace(filter))
                 {
-                    this.listview.ItemsSource = this.vm1;
+                    this.listview.ItemsSource = this.focusedProducts;
 
                 }
                 else
                 {
-                    this.listview.ItemsSource = this.vm1.Where(x => x.Itm_nm.ToLower().Contains(filter.ToLower()));
+                    this.listview.ItemsSource = this.focusedProducts.Where(x => x.Itm_nm.ToLower().Contains(filter.ToLower()));
                 }
                 listview.EndRefresh();
             }
@@ -131,19 +131,19 @@ namespace FenraRen.Views
             {                
                 if (propertyName == "delete")
                 {
-                    List<clsFocused_product> lst1 = new List<clsFocused_product>();
+                    List<clsFocused_product> products = new List<clsFocused_product>();
                     var FocusedProduct = new BRILEREL_FOCUSED_PRODUCT_JOIN();
                     FocusedProduct = await clsCommon.GetFocusedProducts(GlobalClass.Retailer_code.ToString());
-                    lst1 = FocusedProduct.ListDSO_Focused_product;
+                    products = FocusedProduct.ListDSO_Focused_product;
                     var lstVideos = await new clsCommonDA().Get_Product_Videos(GlobalClass.Retailer_code.ToString());
-                    foreach (clsFocused_product cls in lst1)
+                    foreach (clsFocused_product cls in products)
                     {
                         cls.Itm_nm = cls.Itm_nm + " (" + cls.Itm_cd + ")";
                         cls.Video_URL = lstVideos != null && lstVideos.Count > 0 ? (lstVideos.Where(x => x.Product_Id == cls.Itm_cd).FirstOrDefault() != null ? lstVideos.Where(x => x.Product_Id == cls.Itm_cd).FirstOrDefault().Video_URL : string.Empty) : string.Empty;
                     }
-                    FocusedProductList1 = lst1;
-                    vm1 = new ObservableCollection<clsFocused_product>(lst1);
-                    listview.ItemsSource = vm1;
+                    allFocusedProducts = products;
+                    focusedProducts = new ObservableCollection<clsFocused_product>(products);
+                    listview.ItemsSource = focusedProducts;
                 }
             }
             catch (Exception objException)
@@ -163,17 +163,17 @@ namespace FenraRen.Views
             FocusedProduct = await clsCommon.GetFocusedProducts(GlobalClass.Retailer_code.ToString());
             var lstVideos = await new clsCommonDA().Get_Product_Videos(GlobalClass.Retailer_code.ToString());
 
-            FocusedProductList1 = FocusedProduct?.ListDSO_Focused_product;
+            allFocusedProducts = FocusedProduct?.ListDSO_Focused_product;
 
-            if (FocusedProductList1 != null && FocusedProductList1.Count > 0)
+            if (allFocusedProducts != null && allFocusedProducts.Count > 0)
             {
-                foreach (var item in FocusedProductList1)
+                foreach (var item in allFocusedProducts)
                 {
                     item.Itm_nm = item.Itm_nm + " (" + item.Itm_cd + ")";
                     item.Video_URL = lstVideos != null && lstVideos.Count > 0 ? (lstVideos.Where(x => x.Product_Id == item.Itm_cd).FirstOrDefault() != null ? lstVideos.Where(x => x.Product_Id == item.Itm_cd).FirstOrDefault().Video_URL : string.Empty) : string.Empty;
                 }
-                vm1 = new ObservableCollection<clsFocused_product>(FocusedProductList1.ToList());
-                listview.ItemsSource = vm1;
+                focusedProducts = new ObservableCollection<clsFocused_product>(allFocusedProducts.ToList());
+                listview.ItemsSource = focusedProducts;
             }
             else
             {

@@ -64,9 +64,9 @@ namespace FenraRen.Views
                     // runs every second
                     if (slaTimerGen != 0) return false;
                     if (!DateTime.TryParseExact(m_viewModel.Order_Data.SLA_Date, "dd-MMM-yyyy h:mm tt", CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime slaDue)) return false;
-                    TimeSpan slaDate = slaDue - DateTime.Now;
+                    TimeSpan timeLeft = slaDue - DateTime.Now;
 
-                    m_viewModel.RemainTime = slaDate.Days.ToString("00")+":"+slaDate.Hours.ToString("00")+":"+slaDate.Minutes.ToString("00")+":"+slaDate.Seconds.ToString("00");
+                    m_viewModel.RemainTime = timeLeft.Days.ToString("00")+":"+timeLeft.Hours.ToString("00")+":"+timeLeft.Minutes.ToString("00")+":"+timeLeft.Seconds.ToString("00");
                     orderSummLbl.Text = m_viewModel.RemainTime;
                     cancelledLbl.IsVisible = true;
                     orderSummLbl.IsVisible = true;
@@ -108,9 +108,9 @@ namespace FenraRen.Views
                     // runs every second
                     if (slaTimerGen != 0) return false;
                     if (!DateTime.TryParseExact(m_viewModel.Order_Data.SLA_Date, "dd-MMM-yyyy h:mm tt", CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime slaDue)) return false;
-                    TimeSpan slaDate = slaDue - DateTime.Now;
+                    TimeSpan timeLeft = slaDue - DateTime.Now;
 
-                    m_viewModel.RemainTime = slaDate.Days.ToString("00") + ":" + slaDate.Hours.ToString("00") + ":" + slaDate.Minutes.ToString("00") + ":" + slaDate.Seconds.ToString("00");
+                    m_viewModel.RemainTime = timeLeft.Days.ToString("00") + ":" + timeLeft.Hours.ToString("00") + ":" + timeLeft.Minutes.ToString("00") + ":" + timeLeft.Seconds.ToString("00");
                     orderSummLbl.Text = m_viewModel.RemainTime;
                     cancelledLbl.IsVisible = true;
                     orderSummLbl.IsVisible = true;
@@ -291,9 +291,9 @@ namespace FenraRen.Views
                 // runs every second
                 if (gen != slaTimerGen) return false;
                 if (!DateTime.TryParseExact(m_viewModel.Order_Data.SLA_Date, "dd-MMM-yyyy h:mm tt", CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime slaDue)) return false;
-                TimeSpan slaDate = slaDue - DateTime.Now;
+                TimeSpan timeLeft = slaDue - DateTime.Now;
 
-                m_viewModel.RemainTime = slaDate.Days.ToString("00") + ":" + slaDate.Hours.ToString("00") + ":" + slaDate.Minutes.ToString("00") + ":" + slaDate.Seconds.ToString("00");
+                m_viewModel.RemainTime = timeLeft.Days.ToString("00") + ":" + timeLeft.Hours.ToString("00") + ":" + timeLeft.Minutes.ToString("00") + ":" + timeLeft.Seconds.ToString("00");
                 orderSummLbl.Text = m_viewModel.RemainTime;
                 cancelledLbl.IsVisible = true;
                 orderSummLbl.IsVisible = true;

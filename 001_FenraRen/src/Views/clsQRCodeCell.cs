@@ -28,8 +28,8 @@ namespace FenraRen.Views
                 lblPoints.HorizontalTextAlignment = TextAlignment.Center;
                 lblPoints.VerticalTextAlignment = TextAlignment.Center;
 
-                StackLayout stpt = new StackLayout();
-                stpt.WidthRequest = (double)width;
+                StackLayout pointsStack = new StackLayout();
+                pointsStack.WidthRequest = (double)width;
 
 
                 Grid grdHome = new Grid
