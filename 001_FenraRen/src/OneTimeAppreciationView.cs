@@ -89,7 +89,7 @@ namespace FenraRen
                 BackgroundColor = Color.White,
                 HorizontalOptions = LayoutOptions.Center,
                 VerticalOptions = LayoutOptions.FillAndExpand,
-                WidthRequest = Convert.ToDouble(Convert.ToDouble(CrossScreen.Current.Size.Width) / 2),
+                WidthRequest = CrossScreen.Current.Size.Width / 2,
                 ColumnDefinitions =
                         {
                             new ColumnDefinition {Width=new GridLength(1,GridUnitType.Star)},
@@ -159,7 +159,7 @@ namespace FenraRen
                 VerticalOptions = LayoutOptions.Center,
                 HorizontalTextAlignment = TextAlignment.Center
             };
-            double requiredPoints = Convert.ToDouble(Convert.ToDouble(string.IsNullOrWhiteSpace(objBRILEREL_gift_master.POINTS) ? "0" : objBRILEREL_gift_master.POINTS) - Convert.ToDouble(cummulativePoints));
+            double requiredPoints = Convert.ToDouble(string.IsNullOrWhiteSpace(objBRILEREL_gift_master.POINTS) ? "0" : objBRILEREL_gift_master.POINTS) - Convert.ToDouble(cummulativePoints);
             lblRequiredPoints.Text = "Points Needed: " + Convert.ToString(requiredPoints);
             if (requiredPoints <= 0)
             {

@@ -88,7 +88,7 @@ namespace FenraRen
                             if (GlobalClass.Tnc == "Y")
                             {
                                 termsWebView.Text = GlobalClass.TncDetails;
-                                termsWebView.WidthRequest = Convert.ToDouble(Plugin.XamJam.Screen.CrossScreen.Current.Size.Width);
+                                termsWebView.WidthRequest = Plugin.XamJam.Screen.CrossScreen.Current.Size.Width;
                                 stkWebView.IsVisible = termsWebView.IsVisible = layoutAcceptTermsAndConditions.IsVisible = true;
                                 btnAddtoCart.IsEnabled = isAccepted == true ? false : true;
                             }

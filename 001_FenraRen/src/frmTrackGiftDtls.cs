@@ -129,12 +129,12 @@ namespace FenraRen
                             BackgroundColor = Color.White
                         };
                         var screenSize = CrossScreen.Current.Size;
-                        var itemWidhtHistory = Convert.ToDouble((Convert.ToDouble(screenSize.Width) / (Convert.ToDouble(3))));
-                        StackLayout sktProductName = new StackLayout { WidthRequest = itemWidhtHistory };
+                        var historyItemWidth = screenSize.Width / 3;
+                        StackLayout sktProductName = new StackLayout { WidthRequest = historyItemWidth };
                         sktProductName.Style = Xamarin.Forms.Application.Current.Resources["GridStack"] as Style;
-                        StackLayout stkOrderQty = new StackLayout { WidthRequest = itemWidhtHistory };
+                        StackLayout stkOrderQty = new StackLayout { WidthRequest = historyItemWidth };
                         stkOrderQty.Style = Xamarin.Forms.Application.Current.Resources["GridStack"] as Style;
-                        StackLayout stkPoints = new StackLayout { WidthRequest = itemWidhtHistory };
+                        StackLayout stkPoints = new StackLayout { WidthRequest = historyItemWidth };
                         stkPoints.Style = Xamarin.Forms.Application.Current.Resources["GridStack"] as Style;
 
                         Label lblItemName = new Label() { Text = AppResources.ResourceManager.GetString("Date", new CultureInfo(App.LanguagePreference)) };

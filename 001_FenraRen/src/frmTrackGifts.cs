@@ -75,13 +75,13 @@ namespace FenraRen
 
                 var screenSize = CrossScreen.Current.Size;
 
-                var itemWidht = Convert.ToDouble((Convert.ToDouble(screenSize.Width) / (Convert.ToDouble(3))));
+                var itemWidth = screenSize.Width / 3;
 
-                StackLayout sktCategoryName = new StackLayout { WidthRequest = itemWidht };
+                StackLayout sktCategoryName = new StackLayout { WidthRequest = itemWidth };
                 sktCategoryName.Style = Xamarin.Forms.Application.Current.Resources["GridStack"] as Style;
-                StackLayout stkProductName = new StackLayout { WidthRequest = itemWidht };
+                StackLayout stkProductName = new StackLayout { WidthRequest = itemWidth };
                 stkProductName.Style = Xamarin.Forms.Application.Current.Resources["GridStack"] as Style;
-                StackLayout stkOrderQty = new StackLayout { WidthRequest = itemWidht };
+                StackLayout stkOrderQty = new StackLayout { WidthRequest = itemWidth };
                 stkOrderQty.Style = Xamarin.Forms.Application.Current.Resources["GridStack"] as Style;
                 Label lblCategoryName = new Label() { Text = AppResources.ResourceManager.GetString("GiftOrderNumber", new CultureInfo(App.LanguagePreference)), Margin = new Thickness(5, 0, 0, 0) };
                 lblCategoryName.Style = (Style)Xamarin.Forms.Application.Current.Resources["GridHeaderLabel"];

@@ -242,7 +242,7 @@ namespace FenraRen
                             HeightRequest = 30
                         };
                         s.Children.Add(sheader);
-                        double columnWidth = Convert.ToDouble(Convert.ToDouble(CrossScreen.Current.Size.Width) / 3);
+                        double columnWidth = CrossScreen.Current.Size.Width / 3;
 
                         StackLayout sGrid = new StackLayout
                         {

@@ -11,7 +11,7 @@ namespace FenraRen.ViewCells
         public RedeemGiftCell()
         {
            var size = CrossScreen.Current.Size;
-            double width = System.Convert.ToDouble(Convert.ToDouble(size.Width) / 2);
+            double width = size.Width / 2;
 
 
             RowDefinitions.Add(new RowDefinition { Height = GridLength.Star });

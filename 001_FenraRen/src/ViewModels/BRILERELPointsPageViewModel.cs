@@ -14,8 +14,7 @@ namespace FenraRen.ViewModels
         {
             if (Connectivity.NetworkAccess == NetworkAccess.Internet)
             {
-                var list = await new clsCommonDA().Getrunning_cycle_dtlV2(GlobalClass.Retailer_code, dvsn_cd);
-                return list;
+                return await new clsCommonDA().Getrunning_cycle_dtlV2(GlobalClass.Retailer_code, dvsn_cd);
             }
             else
             {
@@ -28,8 +27,7 @@ namespace FenraRen.ViewModels
         {
             if (Connectivity.NetworkAccess == NetworkAccess.Internet)
             {
-                var list = await new clsCommonDA().getCurrCycleSKUDtlV2(GlobalClass.Retailer_code, dvsn_cd);
-                return list;
+                return await new clsCommonDA().getCurrCycleSKUDtlV2(GlobalClass.Retailer_code, dvsn_cd);
             }
             else
             {
@@ -42,8 +40,7 @@ namespace FenraRen.ViewModels
         {
             if (Connectivity.NetworkAccess == NetworkAccess.Internet)
             {
-                var list = await new clsCommonDA().Getrunning_cycle_sumV2(GlobalClass.Retailer_code.ToString());
-                return list;
+                return await new clsCommonDA().Getrunning_cycle_sumV2(GlobalClass.Retailer_code.ToString());
             }
             else
             {

@@ -80,8 +80,7 @@ namespace FenraRen.ViewModels
                     Input2 = writer1.ToString().Replace("<?xml version=\"1.0\" encoding=\"utf-16\"?>", ""),
                     Input3 = App.Cust_Data[0].Retailer_Cd
                 };
-                var Res = await new clsCommonDA().Save_Market_Mapping_Data(iBoreq);
-                return Res;
+                return await new clsCommonDA().Save_Market_Mapping_Data(iBoreq);
             }
             catch (Exception ex)
             {
@@ -125,8 +124,7 @@ namespace FenraRen.ViewModels
                     BIRTH_DT = !string.IsNullOrWhiteSpace(KYCData.BIRTH_DT) ? KYCData.BIRTH_DT : string.Empty,
                     MOTHER_SPOUSE_NM = !string.IsNullOrWhiteSpace(KYCData.MOTHER_SPOUSE_NM) ? KYCData.MOTHER_SPOUSE_NM : string.Empty,
                 };
-                var result = await new clsCommonDA().Save_KYC_Correct_Address(model, dSO_Categories);
-                return result;
+                return await new clsCommonDA().Save_KYC_Correct_Address(model, dSO_Categories);
             }
             catch (Exception)
             {

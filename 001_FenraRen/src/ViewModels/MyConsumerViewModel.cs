@@ -664,7 +664,6 @@ namespace FenraRen.ViewModels
                                                                         {"Status", ""},
                                                                         {"End Time", ""}
                                               });
-                var arrPincode = Pincode.Split('-');
 
                 if (Connectivity.NetworkAccess == NetworkAccess.Internet)
                 {

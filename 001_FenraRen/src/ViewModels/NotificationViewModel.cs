@@ -33,8 +33,7 @@ namespace FenraRen.ViewModels
 
         public async Task<NotificationModel> Update_Notification_Status(string notification_Id)
         {
-            NotificationModel result = await new clsCommonDA().Update_BRILEREL_Notify_Status(notification_Id);
-            return result;
+            return await new clsCommonDA().Update_BRILEREL_Notify_Status(notification_Id);
         }
 
         #endregion

@@ -184,14 +184,12 @@ namespace FenraRen.ViewModels
 
         public async Task<clsKYC_Details> GetDeclarationData()
         {
-            clsKYC_Details result = await new clsCommonDA().Get_BRILEREL_Omni_Declaration();
-            return result;
+            return await new clsCommonDA().Get_BRILEREL_Omni_Declaration();
         }
 
         public async Task<string> SaveOmniDeclarationData()
         {
-            string result = await new clsCommonDA().SaveOmniDeclarationData();
-            return result;
+            return await new clsCommonDA().SaveOmniDeclarationData();
         }
         #endregion
     }

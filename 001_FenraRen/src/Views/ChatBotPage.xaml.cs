@@ -23,8 +23,8 @@ namespace FenraRen.Views
             source.Html = @"<iframe src='https://webchat.botframework.com/embed/RetailerHelpBot?s=YOUR_WEBCHAT_SECRET&userid=" + UrlPart(GlobalClass.Retailer_code) + "&username=" + UrlPart(GlobalClass.Retailer_name) + "' style='width: 100%; min-height: 500px; height: 100%; '></iframe>";
             txtwebView.Source = source;
 
-            webStack.WidthRequest = txtwebView.WidthRequest = Convert.ToDouble(CrossScreen.Current.Size.Width);
-            webStack.HeightRequest = txtwebView.HeightRequest = Convert.ToDouble(CrossScreen.Current.Size.Height);
+            webStack.WidthRequest = txtwebView.WidthRequest = CrossScreen.Current.Size.Width;
+            webStack.HeightRequest = txtwebView.HeightRequest = CrossScreen.Current.Size.Height;
 
         }
 

@@ -13,7 +13,7 @@ namespace FenraRen.Views
         public TrackGiftCell()
         {
             var screenSize = CrossScreen.Current.Size;
-            double columnWidth = Convert.ToDouble(Convert.ToDouble(screenSize.Width) / 3);
+            double columnWidth = screenSize.Width / 3;
 
             StackLayout _stackId = new StackLayout();
             _stackId.WidthRequest = columnWidth;

@@ -12,7 +12,7 @@ namespace FenraRen.Views
             {
                 var size = CrossScreen.Current.Size;
 
-                double width = System.Convert.ToDouble(Convert.ToDouble(size.Width) / 2);
+                double width = size.Width / 2;
 
                 Label lblGrp, lblPoints;
 
@@ -29,7 +29,7 @@ namespace FenraRen.Views
                 lblPoints.VerticalTextAlignment = TextAlignment.Center;
 
                 StackLayout pointsStack = new StackLayout();
-                pointsStack.WidthRequest = (double)width;
+                pointsStack.WidthRequest = width;
 
 
                 Grid grdHome = new Grid
