@@ -44,14 +44,14 @@ namespace FenraRen.Droid
         public void ShowPopup()
         {
             Context activityContext = Forms.Context;
-            Dialog builder = new Dialog(activityContext);
+            Dialog dialog = new Dialog(activityContext);
             // RequestFeature has to come before SetContentView, because Android rejects window
             // features that are requested after the content is set.
-            builder.Window.RequestFeature(WindowFeatures.NoTitle);
+            dialog.Window.RequestFeature(WindowFeatures.NoTitle);
 
-            builder.SetContentView(LayoutInflater.From(activityContext).Inflate(2130968626, null));
+            dialog.SetContentView(LayoutInflater.From(activityContext).Inflate(Resource.Layout.image_layout, null));
 
-            builder.Show();
+            dialog.Show();
         }
     }
 

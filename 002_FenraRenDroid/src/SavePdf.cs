@@ -37,13 +37,12 @@ namespace FenraRen.Droid
                 externalStoragePath = "/storage/emulated/0/Android/data/com.obvimex.brilerel/files/";
                 // For Id "123" the path becomes .../files/123.pdf, and WriteAllBytes overwrites
                 // any existing file with that name.
-                var jpgpath = System.IO.Path.Combine(externalStoragePath.ToString(), Id + ".pdf");
+                var pdfPath = System.IO.Path.Combine(externalStoragePath.ToString(), Id + ".pdf");
 
-                System.IO.File.WriteAllBytes(jpgpath, data);
+                System.IO.File.WriteAllBytes(pdfPath, data);
 
                 // returns the path to the file on the disk
-                var result = await Task.FromResult<string>(jpgpath);
-                return result;
+                return pdfPath;
             }
             catch (Exception ex)
 			{

@@ -61,10 +61,10 @@ namespace FenraRen.Droid
                 externalStorageDirectory = Android.App.Application.Context.GetExternalFilesDir(Android.OS.Environment.DirectoryDownloads).AbsolutePath;
                 // A fresh GUID name means the compressed copy never overwrites an existing file,
                 // and it never contains "rbpapp", so the listing method never picks it up.
-                var jpgpath = System.IO.Path.Combine(externalStorageDirectory.ToString(), System.Guid.NewGuid().ToString() + ".mp4");
+                var videoPath = System.IO.Path.Combine(externalStorageDirectory.ToString(), System.Guid.NewGuid().ToString() + ".mp4");
 
                 // The callback marks tcs as true when IntentHelper reports that it has finished.
-                await IntentHelper.CompressVideo(path,jpgpath, (msg) =>
+                await IntentHelper.CompressVideo(path,videoPath, (msg) =>
                 {
                     tcs.SetResult(true);
                 });
@@ -88,22 +88,21 @@ namespace FenraRen.Droid
                 // For Itm_cd "A1" the path becomes .../A1.mp4, and a later download of the same
                 // item overwrites it. The listing method only finds the file if the item code
                 // contains "rbpapp".
-                var jpgpath = System.IO.Path.Combine(externalStorageDirectory.ToString(), data.Itm_cd + ".mp4");
+                var videoPath = System.IO.Path.Combine(externalStorageDirectory.ToString(), data.Itm_cd + ".mp4");
 
 
                 System.Net.WebClient wc = new System.Net.WebClient();
                 // The whole video is downloaded into memory synchronously before anything is
                 // written to disk.
-                byte[] data1 = wc.DownloadData(url);
+                byte[] videoBytes = wc.DownloadData(url);
 
-                System.IO.File.WriteAllBytes(jpgpath, data1);
+                System.IO.File.WriteAllBytes(videoPath, videoBytes);
                 // Updates the passed record so the caller sees the local path. If the download or
                 // write fails, the record is left unchanged and null is returned.
-                data.Video_Url = jpgpath;
+                data.Video_Url = videoPath;
 
                 // returns the path to the file on the disk
-                var result = await Task.FromResult<String>(jpgpath);
-                return result;
+                return videoPath;
             }
             catch (Exception ex)
             {
