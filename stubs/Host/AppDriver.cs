@@ -267,12 +267,12 @@ namespace FenraRen.Host
 
         static string DialogLine(object d) => d switch
         {
-            AlertArguments a => "!! alert " + Q(a.Title) + (a.Message ?? "") + Buttons(a.Accept, a.Cancel),
-            ActionSheetArguments s => "!! choose " + Q(s.Title).TrimEnd() + Buttons(s.Buttons.Append(s.Destruction).Append(s.Cancel).ToArray()),
-            PromptArguments p => "!! prompt " + Q(p.Title) + (p.Message ?? "") + (string.IsNullOrEmpty(p.Placeholder) ? "" : " (" + p.Placeholder + ")") + Buttons(p.Accept, p.Cancel) + "  (answer <text> | answer " + p.Cancel + ")",
+            AlertArguments a => "!! alert " + TitlePrefix(a.Title) + (a.Message ?? "") + Buttons(a.Accept, a.Cancel),
+            ActionSheetArguments s => "!! choose " + TitlePrefix(s.Title).TrimEnd() + Buttons(s.Buttons.Append(s.Destruction).Append(s.Cancel).ToArray()),
+            PromptArguments p => "!! prompt " + TitlePrefix(p.Title) + (p.Message ?? "") + (string.IsNullOrEmpty(p.Placeholder) ? "" : " (" + p.Placeholder + ")") + Buttons(p.Accept, p.Cancel) + "  (answer <text> | answer " + p.Cancel + ")",
             _ => ""
         };
-        static string Q(string t) => string.IsNullOrEmpty(t) ? "" : "\"" + t + "\": ";
+        static string TitlePrefix(string t) => string.IsNullOrEmpty(t) ? "" : "\"" + t + "\": ";
         static string Buttons(params string[] b) => " " + string.Join(" ", b.Where(x => !string.IsNullOrEmpty(x)).Select(x => "[" + x + "]"));
 
         // ---------- commands ----------

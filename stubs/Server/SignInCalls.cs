@@ -98,8 +98,8 @@ namespace StandInServer
             api.Svc.MapGet("/Get_Contact_List/{ret}", (string ret) =>
             {
                 var r = db.Retailer(ret);
-                JObject C(string type) => r == null ? null : db.Where("contacts", "BR_CD", (string)r["BR_CD"]).FirstOrDefault(c => (string)c["TYPE"] == type);
-                JObject gift = C("Gift"), points = C("Points");
+                JObject Contact(string type) => r == null ? null : db.Where("contacts", "BR_CD", (string)r["BR_CD"]).FirstOrDefault(c => (string)c["TYPE"] == type);
+                JObject gift = Contact("Gift"), points = Contact("Points");
                 return Api.Json(new { GiftFlag = gift != null, GiftEmail = (string)gift?["EMAIL"], GiftPhone = (string)gift?["PHONE"],
                     PointsFlag = points != null, PointsEmail = (string)points?["EMAIL"], PointsPhone = (string)points?["PHONE"] });
             });
