@@ -44,34 +44,11 @@ namespace FenraRen.Views
                 m_viewModel.Order_Data = Order_Data;
             }
             pageType = "Main";
-            MessagingCenter.Subscribe<string>(this, "ErrorMessage", async (value) =>
-            {
-                try
-                {
-                    await DisplayAlert("Alert", value, "Ok");
-                    await Navigation.PopToRootAsync();
-
-                }
-                catch (Exception)
-                {
-                }
-            });
+            SubscribeErrorMessage();
             if (m_viewModel.Order_Data.Order_Status == "A" || m_viewModel.Order_Data.Order_Status == "E")
             {
                 slaTimerEnabled = true;
-                Device.StartTimer(new TimeSpan(0, 0, 1), () =>
-                {
-                    // runs every second
-                    if (slaTimerGen != 0) return false;
-                    if (!DateTime.TryParseExact(m_viewModel.Order_Data.SLA_Date, "dd-MMM-yyyy h:mm tt", CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime slaDue)) return false;
-                    TimeSpan timeLeft = slaDue - DateTime.Now;
-
-                    m_viewModel.RemainTime = timeLeft.Days.ToString("00")+":"+timeLeft.Hours.ToString("00")+":"+timeLeft.Minutes.ToString("00")+":"+timeLeft.Seconds.ToString("00");
-                    orderSummLbl.Text = m_viewModel.RemainTime;
-                    cancelledLbl.IsVisible = true;
-                    orderSummLbl.IsVisible = true;
-                    return true; // Return true to continue the timer or false to stop
-                });
+                StartSlaTimer(slaTimerGen);
             }
             else
             {
@@ -88,34 +65,11 @@ namespace FenraRen.Views
             {
                 m_viewModel.Order_Data = Order_Data;
             }
-            MessagingCenter.Subscribe<string>(this, "ErrorMessage", async (value) =>
-            {
-                try
-                {
-                    await DisplayAlert("Alert", value, "Ok");
-                    await Navigation.PopToRootAsync();
-
-                }
-                catch (Exception)
-                {
-                }
-            });
+            SubscribeErrorMessage();
             if (pageType == "Edit" && m_viewModel.Order_Data.Order_Status == "E")
             {
                 slaTimerEnabled = true;
-                Device.StartTimer(new TimeSpan(0, 0, 1), () =>
-                {
-                    // runs every second
-                    if (slaTimerGen != 0) return false;
-                    if (!DateTime.TryParseExact(m_viewModel.Order_Data.SLA_Date, "dd-MMM-yyyy h:mm tt", CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime slaDue)) return false;
-                    TimeSpan timeLeft = slaDue - DateTime.Now;
-
-                    m_viewModel.RemainTime = timeLeft.Days.ToString("00") + ":" + timeLeft.Hours.ToString("00") + ":" + timeLeft.Minutes.ToString("00") + ":" + timeLeft.Seconds.ToString("00");
-                    orderSummLbl.Text = m_viewModel.RemainTime;
-                    cancelledLbl.IsVisible = true;
-                    orderSummLbl.IsVisible = true;
-                    return true; // Return true to continue the timer or false to stop
-                });
+                StartSlaTimer(slaTimerGen);
             }
             cancelledLbl.IsVisible = orderSummLbl.IsVisible = false;
         }
