@@ -13,7 +13,7 @@ namespace FenraRen.Tests
         static readonly string Year = DateTime.Now.Year.ToString();
 
         /// <summary>Signed in as 100001 at a shop in Pune, the popups of Home closed, on the menu page asked for.</summary>
-        static AppDriver Open(string menu, Action<StandInServer.Db> seed = null, string location = "18.5308,73.8475")
+        static AppDriver Open(string menu, Action<StandInServer.Db> seed = null, string location = "18.5308,73.8475", Action<AppDriver> beforeMenu = null)
         {
             File.WriteAllBytes(Photo, Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8/5+hHgAHggJ/PchI7wAAAABJRU5ErkJggg=="));
             File.WriteAllText(Pdf, "%PDF-1.4\n%%EOF\n");
@@ -21,6 +21,7 @@ namespace FenraRen.Tests
             app.SignIn("100001", "pass123");
             app.Do("wait");
             while (app.Screen().Contains("-- popup")) app.Do("back");
+            beforeMenu?.Invoke(app);
             Do(app, "menu", "tap " + menu);
             return app;
         }
@@ -222,10 +223,18 @@ namespace FenraRen.Tests
         [Fact]
         public void AddProductsByTypedAndScannedQR()
         {
-            using var app = Open("My Consumers");
+            // The pincode list and the added products are bound to the screen: they change on the main thread only.
+            var offMainThread = new List<string>();
+            using var app = Open("My Consumers", beforeMenu: a => a.App.DescendantAdded += (_, e) =>
+            {
+                if (e.Element is not MyConsumerView { BindingContext: ViewModels.MyConsumerViewModel vm }) return;
+                vm.PropertyChanged += (_, p) => { if (Xamarin.Forms.Device.IsInvokeRequired) offMainThread.Add(p.PropertyName); };
+                vm.AddedProductList.CollectionChanged += (_, _) => { if (Xamarin.Forms.Device.IsInvokeRequired) offMainThread.Add("AddedProductList"); };
+            });
             Do(app, "type txtEnterQRCode 81001", "tap ADD Product", "tap SCAN", "answer 81002/FAN");
             var screen = app.Screen();
             Assert.Contains("4. Ceiling Fan 1200mm  5", screen);
+            Assert.Empty(offMainThread);
         }
 
         [Fact]

@@ -28,7 +28,7 @@ namespace FenraRen.ViewModels
         public MyConsumerViewModel()
         {
             objclsCommonDA = new clsCommonDA();
-            Task.Run(() => GetPincodeData());
+            _ = GetPincodeData();
         }
 
         CancellationTokenSource cts;
@@ -364,7 +364,7 @@ namespace FenraRen.ViewModels
                                                  });
 
 
-                        await Task.Run(() => AddProduct());
+                        await AddProduct();
                     }
                     UserDialogs.Instance.HideLoading();
                 }
