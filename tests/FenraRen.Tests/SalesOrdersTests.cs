@@ -200,11 +200,13 @@ namespace FenraRen.Tests
         {
             using var app = Start("100003", "Update Stocks");
             Assert.Contains("Mixer Grinder 750W | Existing Stock:  6", app.Screen());
-            Do(app, "type searchBar Iron", "type listviewStock 1 12", "tap btnOther", "type otherlistviewStock 1 4", "tap Update Stocks");
+            // A count corrected to zero is a count like any other.
+            Do(app, "type listviewStock 1 5", "type listviewStock 1 0", "type searchBar Iron", "type listviewStock 1 12", "tap btnOther", "type otherlistviewStock 1 4", "tap Update Stocks");
             Assert.Contains("Stocks updated successfully", app.Screen());
             app.Do("answer Ok");
             Assert.Contains("Iron 1000W | Existing Stock:  12", app.Screen());
             Assert.Equal("4", (string)app.Db.Where("ss_stock", "itm_cd", "5009").Single()["stock"]);
+            Assert.Equal("0", (string)app.Db.Where("ss_stock", "itm_cd", "5003").Single()["stock"]);
         }
 
         [Fact]

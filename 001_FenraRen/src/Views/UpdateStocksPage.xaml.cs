@@ -327,15 +327,13 @@ namespace FenraRen.Views
                     // the field removes it in the else branch below.
                     var isdata = m_viewModel.updatedStockList.Where(x => x.itm_cd == clsStock.itm_cd).FirstOrDefault();
                     var data = new clsStockModel { itm_cd = clsStock.itm_cd, itm_nm = clsStock.itm_nm, pg = clsStock.pg, stock = entry.Text,obritia_retailer_cd=clsStock.obritia_retailer_cd };
-                    // A first entry is added even when it is "0"; only an item that already has a
-                    // record is removed when its text becomes "0" or blank.
                     if (isdata == null)
                     {
                         m_viewModel.updatedStockList.Add(data);
                     }
                     else
                     {
-                        if (string.IsNullOrWhiteSpace(entry.Text) || entry.Text == "0")
+                        if (string.IsNullOrWhiteSpace(entry.Text))
                         {
                             m_viewModel.updatedStockList.RemoveAll(x => x.itm_cd == clsStock.itm_cd);
                         }
