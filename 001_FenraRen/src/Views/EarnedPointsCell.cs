@@ -70,8 +70,8 @@ namespace FenraRen.Views
             Label _BONUS_PT = new Label();
             _BONUS_PT.SetBinding(Label.TextProperty, new Binding("BONUS_PT", BindingMode.Default, null, null, null));
             Label label18 = new Label { Text = "Total Earned Points" };
-            Label _POINTS_REDEEMED_IN_CYCLE = new Label();
-            _POINTS_REDEEMED_IN_CYCLE.SetBinding(Label.TextProperty, new Binding("POINTS_REDEEMED_IN_CYCLE", BindingMode.Default, null, null, null));
+            Label _TOTAL_PTS = new Label();
+            _TOTAL_PTS.SetBinding(Label.TextProperty, new Binding("TOTAL_PTS", BindingMode.Default, null, null, null));
             Label label10 = new Label { Text = "Points Redeemed in Cycle" };
             Label _POINTS_REDEEMED_IN_CY = new Label();
             _POINTS_REDEEMED_IN_CY.SetBinding(Label.TextProperty, new Binding("POINTS_REDEEMED_IN_CYCLE", BindingMode.Default, null, null, null));
@@ -106,7 +106,7 @@ namespace FenraRen.Views
             _grid.Children.Add(_FRQ_MULTIPLIER_PER, 1, 7);
             _grid.Children.Add(_FRQ_Per_Month, 1, 8);
             _grid.Children.Add(_BONUS_PT, 1, 9);
-            _grid.Children.Add(_POINTS_REDEEMED_IN_CYCLE, 1, 10);
+            _grid.Children.Add(_TOTAL_PTS, 1, 10);
             _grid.Children.Add(_POINTS_REDEEMED_IN_CY, 1, 11);
             _grid.Children.Add(_CUMULATIVE_POINTS_EARNED, 1, 12);
             _grid.Children.Add(_CUMULATIVE_POINTS_REDEEMED, 1, 13);
