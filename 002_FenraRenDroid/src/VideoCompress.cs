@@ -125,8 +125,8 @@ namespace FenraRen.Droid
         }
 
         /// <summary>
-        /// Works the same way as SavePdf.OpenPdf apart from the toast text. For "x.mp4" the MIME
-        /// type becomes "application/mp4".
+        /// Works the same way as SavePdf.OpenPdf apart from the toast text and the MIME type: for
+        /// "x.mp4" it is "video/mp4".
         /// </summary>
         public void OpenPdf(string FilePath)
         {
@@ -139,7 +139,7 @@ namespace FenraRen.Droid
                 Intent intent = new Intent();
                 intent.SetFlags(ActivityFlags.GrantReadUriPermission | ActivityFlags.NewTask);
                 intent.SetAction(Intent.ActionView);
-                intent.SetDataAndType(uri, "application/" + extension);
+                intent.SetDataAndType(uri, "video/" + extension);
 
                 Application.Context.StartActivity(intent);
             }
