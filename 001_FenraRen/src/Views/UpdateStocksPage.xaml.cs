@@ -333,15 +333,8 @@ namespace FenraRen.Views
                     }
                     else
                     {
-                        if (string.IsNullOrWhiteSpace(entry.Text))
-                        {
-                            m_viewModel.updatedStockList.RemoveAll(x => x.itm_cd == clsStock.itm_cd);
-                        }
-                        else
-                        {
-                            m_viewModel.updatedStockList.RemoveAll(x => x.itm_cd == clsStock.itm_cd);
-                            m_viewModel.updatedStockList.Add(data);
-                        }
+                        m_viewModel.updatedStockList.RemoveAll(x => x.itm_cd == clsStock.itm_cd);
+                        m_viewModel.updatedStockList.Add(data);
                     }
 
                 }
